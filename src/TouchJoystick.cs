@@ -1,0 +1,8 @@
+using UnityEngine;
+ 
+/// <summary>
+/// Adds nothing to TouchJoystickBase.
+/// </summary>
+public class TouchJoystick : TouchJoystickBase
+{
+}
