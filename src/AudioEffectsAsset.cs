@@ -17,7 +17,11 @@ public class AudioEffectsAsset
 		GeneralPickup,
 		GainedPickupHealth,
 		GlassExplosion,
-		BodyGibsExplosion
+		BodyGibsExplosion,
+		/// <summary>
+		/// A grenade's impact plays the explosion clips: the same as Explosion.
+		/// </summary>
+		StandardGrenadeImpact = Explosion
 	}
 
 	public List<UnityEngine.AudioClip> m_explosion = new List<UnityEngine.AudioClip>();

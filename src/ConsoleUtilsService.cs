@@ -23,6 +23,7 @@ public class ConsoleUtilsService : MonoBehaviour
         {
             sm_cSingleton = this;
             DontDestroyOnLoad(this);
+            m_cConsoleImpl = new ConsoleUtilsServiceImpl_Standalone();
         }
         else
         {

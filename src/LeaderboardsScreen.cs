@@ -422,10 +422,10 @@ public class LeaderboardsScreen : MonoBehaviour
                 yield return new WaitForSeconds(0.1f);
             }
 
-            // Any non-OK end state leaves 0 used entries, which the error handler turns into a
+            // Any non-ready end state leaves 0 used entries, which the error handler turns into a
             // message.
             m_iNumElementsUsedInCurrentLeaderboardDataCache = 0;    // Only if we have valid Steam Data do we use the GUI
-            if (LeaderboardState.LEADERBOARD_OK == cOnlineService.Leaderboards.GetState())
+            if (LeaderboardState.LEADERBOARD_READY == cOnlineService.Leaderboards.GetState())
             {
                 m_iNumberOfEntriesInRemoteLeaderboardAtLastDataFetch = OnlineService.ActiveInstance.Leaderboards.GetTotalNumberOfScoresInRemoteLeaderboard();
             

@@ -201,8 +201,8 @@ public class LevelScore
 			return;
 		}
 		
-		// Each KillScore increase also counts as one kill, whatever the value passed in.
-		if(scoreType == Enums.ScoreType.KillScore)
+		// Each Kills increase also counts as one kill, whatever the value passed in.
+		if(scoreType == Enums.ScoreType.Kills)
 		{
 			++m_noofKills;
 		}

@@ -59,7 +59,7 @@ public class ScoreScreen : MonoBehaviour
             {
                 // When a last unlocked level is set, it decides alone whether Next Mission is
                 // hidden; the optional flag is not consulted.
-                if (EarlyAccessSteam.LastUnlockedLevel != Enums.Level.None)
+                if (EarlyAccessSteam.LastUnlockedLevel != Enums.Levels.None)
                 {
                     // Have any optional levels beaten if this level matches, so don't display the Next Mission button
                     if (levelInfo.m_level == EarlyAccessSteam.LastUnlockedLevel)

@@ -68,7 +68,7 @@ public class StageBase : MonoBehaviour
 		if (!(m_hudItem == null) && !string.IsNullOrEmpty(m_objectiveText))
 		{
 			// Cleared so the item shows unticked even if it was ticked before.
-			m_hudItem.SetTicked(state: false);
+			m_hudItem.SetTicked(ticked: false);
 			m_hudItem.SetObjectiveText(m_objectiveText);
 			m_hudItem.gameObject.SetActive(value: true);
 		}
@@ -84,7 +84,7 @@ public class StageBase : MonoBehaviour
 		{
 			if (m_hudItem != null)
 			{
-				m_hudItem.SetTicked(state: true);
+				m_hudItem.SetTicked(ticked: true);
 			}
 			GameInput.SendMessage(Enums.InputMessageID.PlayVO, Enums.VO_Pool.objective_complete);
 			// Set before actions run and listeners fire, so a repeat call from either does nothing

@@ -64,6 +64,7 @@ public class UserService : MonoBehaviour
             sm_cSingleton = this;
             DontDestroyOnLoad(this);
 
+            m_cUserInfo = new UserServiceImpl_Standalone();
             m_cUserInfo.RegisterOnActiveUserDisplayInfoChangedCallBack(CBOnActiveUserDisplayInfoChanged);
         }
         else
@@ -232,7 +233,7 @@ public class UserService : MonoBehaviour
             return sm_cSingleton.m_cUserInfo.GetActivePadSystemID();
         }
 
-        return k_uPadId_Invalid;
+        return k_ulPadSystemId_Invalid;
     }
 
     static public bool ThereIsAnActiveUser()

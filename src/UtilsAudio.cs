@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Class containing static references to all the audio assets
@@ -33,6 +34,15 @@ public static class UtilsAudio
         EnemyVO,
         Music,
         CivilianVO,
+    }
+
+    /// <summary>
+    /// Categories of the Objects asset's one-off clips, each equal to the Enums.GameObjectType
+    /// that AudioObjectsAsset.GetRandomClip reads the int as.
+    /// </summary>
+    public enum ObjectFXTypes
+    {
+        SelectAILocation = (int)Enums.GameObjectType.Player_AI_Indicator,
     }
     
     // Dictionary of all the audio container assets

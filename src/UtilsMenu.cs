@@ -29,6 +29,8 @@ public static class UtilsMenu
         Hovered,
         Disabled,
         Locked,
+        On,
+        Unset,
         Noof,
     }
     //-------------------------Menu Methods--------------------------------------

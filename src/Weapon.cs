@@ -6,7 +6,11 @@ public class Weapon : MonoBehaviour
     {
         AvoidSelf,
         AvoidAllPlayers,
-        AvoidAllEnemies
+        AvoidAllEnemies,
+        /// <summary>
+        /// The plain weapon that skips only its owner's collider: the same as AvoidSelf.
+        /// </summary>
+        Default = AvoidSelf
     }
 
     public event Messenger.OnEvent m_onFired;

@@ -393,7 +393,11 @@ public class LevelDifficultyUI : MonoBehaviour
     public enum State
     {
         Locked,
-        Unlocked
+        Unlocked,
+        /// <summary>
+        /// The name the level selection uses for an open level: the same as Unlocked.
+        /// </summary>
+        Active = Unlocked
     }
 
     // Public Members
