@@ -82,7 +82,7 @@ public class CharacterSelectionScene : SelectionManagerBase
         }
 
         UtilsMenu.States state = m_buttons[index].CurrentState;
-        if (state == UtilsMenu.States.Unselected)
+        if (state == UtilsMenu.States.Selected)
         {
 
             // When the list is full, picking an unselected character drops the oldest pick,

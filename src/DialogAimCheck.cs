@@ -69,6 +69,12 @@ private void Awake()
 	m_hudItems = FindObjectOfType< HudGameItems >();
 
 	SetCameraEnabled( false );
+	GameInput.RegisterMenuListener( this );
+}
+
+private void OnDestroy()
+{
+	GameInput.UnRegisterMenuListener( this );
 }
 
 /// <summary>

@@ -261,6 +261,8 @@ public class EnemiesManager
 				continue;
 			}
 			enemy.TypeOfEnemy = point.m_enemyType;
+			enemy.LevelSpawnPointIndex = m_enemySpawnPoints.IndexOf(point);
+			m_freeSpawnPoints.Remove(enemy.LevelSpawnPointIndex);
 			// the point is no longer waiting to be spawned
 			if(m_pointsToSpawnLater.Contains(point))
 			{
@@ -370,9 +372,6 @@ public class EnemiesManager
 			}
 		}
 		m_recalculateEnemies = true;
-		// Runs after the awake spawns, so those use the multiplier left from the previous run;
-		// UpdateMultiplierWithDifficultyMode overwrites this value later.
-		m_levelUpMultiplierWithDifficultyMode = m_enemyLevelUpMultiplier;
 	}
 
 	/// <summary>

@@ -164,7 +164,7 @@ public class EnemyAI : BaseCharacter {
 		m_usedPatrolCount.Clear();
 		m_patrolWayPoints = patrolPoints;
 		if (m_patrolWayPoints == null || m_patrolWayPoints.Count == 0) {
-			UtilsErrors.ThrowError(m_scriptName, "No waypoints have been set up", name);
+			Debug.LogError(string.Format("{0} No waypoints have been set up - [{1}]", m_scriptName, name));
 			return;
 		}
 

@@ -60,9 +60,9 @@ public class LoadingHintsAsset : ScriptableObject
 			return hintInfo;
 		}
 
-		// Keeps drawing until a type has an entry with a valid text key. A type without one stays
-		// in the pool.
-		while(!start)
+		// Keeps drawing until a type has an entry with a valid text key. A type without one leaves
+		// the pool; null when no drawable type is left.
+		while(!start && m_hintsNotUsed.Exists(t => allowWaves || t != Enums.HintTypes.EnemyWaves))
 		{
 			Enums.HintTypes type = m_hintsNotUsed[UnityEngine.Random.Range(0, m_hintsNotUsed.Count)];
 
@@ -78,6 +78,8 @@ public class LoadingHintsAsset : ScriptableObject
                     start = true;
                     break;
                 }
+                m_hintsNotUsed.Remove(type);
+                hintInfo = null;
 			}
 		}
 

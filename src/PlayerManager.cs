@@ -1158,9 +1158,7 @@ public class PlayerManager : MonoBehaviour
         PlayerWithGun otherPlayer = null;
         foreach (PlayerWithGun currentPlayer in m_players)
         {
-            // This test checks player.IsDead, not currentPlayer.IsDead, so the partner chosen may
-            // itself be dead.
-            if (currentPlayer == null || player.ID == currentPlayer.ID || player.IsDead)
+            if (currentPlayer == null || player.ID == currentPlayer.ID || currentPlayer.IsDead)
             {
                 continue;
             }

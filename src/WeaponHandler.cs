@@ -521,7 +521,7 @@ public class WeaponHandler
             return false;
         }
 
-        m_weapons[m_currentWeaponIndex].Ammo += pickup.m_initialAmmo;
+        m_weapons[m_currentWeaponIndex].Ammo += pickup.Ammo;
 
         m_weapons[m_currentWeaponIndex].PlayReloadAudio();
 

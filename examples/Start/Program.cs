@@ -19,7 +19,7 @@ public static class Program
     public static int Main()
     {
         // The services that live from the first frame, each on its own object.
-        new GameObject("OnlineService").AddComponent<OnlineService>();
+        new GameObject("Online").AddComponent<OnlineService>();
         GameObject saveLoad = Inactive("SaveLoadManager");
         saveLoad.AddComponent<SaveLoadManager>().m_SavingUI = new GameObject("SavingUI");
         saveLoad.SetActive(true);

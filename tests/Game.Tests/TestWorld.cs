@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -90,7 +91,12 @@ public abstract class TestWorld : IDisposable
                 bool isExplicit = (type.Attributes & TypeAttributes.BeforeFieldInit) == 0;
                 if (!type.IsGenericTypeDefinition && type.TypeInitializer != null && isExplicit == explicitConstructor)
                 {
-                    type.TypeInitializer.Invoke(null, null);
+                    // Reflection's Invoke of a type initialiser doesn't run it again: call it.
+                    DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+                    ILGenerator il = rerun.GetILGenerator();
+                    il.Emit(OpCodes.Call, type.TypeInitializer);
+                    il.Emit(OpCodes.Ret);
+                    rerun.Invoke(null, null);
                 }
             }
         }

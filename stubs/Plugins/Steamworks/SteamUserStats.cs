@@ -21,6 +21,20 @@ namespace Steamworks
         private static List<List<LeaderboardData.Row>> s_downloads = new List<List<LeaderboardData.Row>>();
 
         /// <summary>
+        /// Host side, for tests: forgets every stat, achievement, board and download, as for a new
+        /// account.
+        /// </summary>
+        public static void ResetForTests()
+        {
+            s_intStats.Clear();
+            s_floatStats.Clear();
+            s_achievements.Clear();
+            s_achievementsToStore.Clear();
+            s_leaderboards.Clear();
+            s_downloads.Clear();
+        }
+
+        /// <summary>
         /// Asks for the user's stats and achievements; UserStatsReceived_t follows.
         /// </summary>
         public static bool RequestCurrentStats()

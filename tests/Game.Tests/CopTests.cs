@@ -1,0 +1,320 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The cops of a level: spawning with their HUD panels, moving and aiming, shooting, melee,
+/// switching and calling the partner, pickups, revive and the retry menu.
+/// </summary>
+public class CopTests : TestWorld
+{
+    private PlayerManager m_manager;
+    private GameObject m_retryMenu;
+    private Camera_SmoothFollow m_camera;
+
+    /// <summary>
+    /// The cop prefab as the engine asset holds it: the character on the root, its mesh, audio
+    /// sources, overlay, melee, shield, touch target, vision and a pistol as children.
+    /// </summary>
+    private static GameObject CopPrefab(string name)
+    {
+        return EngineHost.CreatePrefab(name, root =>
+        {
+            root.tag = "Player";
+            root.layer = LayerMask.NameToLayer("player");
+            root.AddComponent<Animator>();
+            root.AddComponent<Rigidbody>();
+            root.AddComponent<Health>();
+            root.AddComponent<AudioSource>();
+            CapsuleCollider capsule = root.AddComponent<CapsuleCollider>();
+            root.AddComponent<NavMeshAgent>();
+            NavmeshController navmesh = root.AddComponent<NavmeshController>();
+            PlayerWithGun cop = root.AddComponent<PlayerWithGun>();
+            cop.m_capsuleCollider = capsule;
+            cop.m_navmeshController = navmesh;
+            cop.m_visibleMesh = Child(root, "Mesh");
+            cop.m_audioSourceVO = Child(root, "VO").AddComponent<AudioSource>();
+            cop.m_audioSourceWeapons = Child(root, "WeaponAudio").AddComponent<AudioSource>();
+            GameObject overwatch = Child(root, "Overwatch");
+            overwatch.AddComponent<MeshRenderer>();
+            cop.m_overwatchMesh = overwatch.AddComponent<OverwatchMesh>();
+            cop.m_meleeAttack = Child(root, "Melee").AddComponent<MeleeAttack>();
+            cop.m_protectiveShield = Child(root, "Shield");
+            GameObject touch = Child(root, "TouchTarget");
+            touch.AddComponent<SphereCollider>();
+            cop.m_touchTarget = touch.AddComponent<PlayerTouchTarget>();
+            CharacterVision vision = Child(root, "Vision").AddComponent<CharacterVision>();
+            cop.m_vision = vision;
+            GameObject pistol = Child(root, "Pistol");
+            Weapon weapon = pistol.AddComponent<Weapon>();
+            weapon.m_weaponType = Enums.WeaponTypes.Pistol;
+            weapon.m_renderer = Child(pistol, "Renderer");
+            weapon.m_shootingPoint = Child(pistol, "Muzzle").transform;
+            weapon.m_shootingPoint.localPosition = new Vector3(0f, 1.5f, 0.5f);
+            cop.m_weaponHandler.m_weapons.Add(weapon);
+        });
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    /// <summary>
+    /// A level as its scene holds it: the manager with two spawn points, two HUD spawn points,
+    /// the camera and its target, the no-ammo text, the retry menu and the call marker; then the
+    /// two selected cops are spawned by the manager's Awake/Start.
+    /// </summary>
+    private void StartLevel()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        GameManager.CurrentlyPlayingLevel = "Bauhaus_Part2";
+        GameManager.SelectedCharacters.Add("Kowalski");
+        GameManager.SelectedCharacters.Add("Murphy");
+        UtilsGame.GetCharacterInfo("Kowalski").m_prefab = CopPrefab("CopA");
+        UtilsGame.GetCharacterInfo("Murphy").m_prefab = CopPrefab("CopB");
+        UtilsGame.GetCharacterInfo("Kowalski").m_hudPrefab = HudPrefab();
+        UtilsGame.GetCharacterInfo("Murphy").m_hudPrefab = HudPrefab();
+
+        EngineHost.BuildScene(() =>
+        {
+            new GameObject("GameInput").AddComponent<GameInput>();
+            GameObject cameraObject = new GameObject("Camera");
+            cameraObject.tag = "MainCamera";
+            cameraObject.AddComponent<Camera>();
+            m_camera = cameraObject.AddComponent<Camera_SmoothFollow>();
+            GameObject target = new GameObject("CameraTarget");
+            m_camera.m_target = target.transform;
+
+            GameObject managerObject = new GameObject("PlayerManager");
+            m_manager = managerObject.AddComponent<PlayerManager>();
+            m_manager.m_cameraTarget = target.transform;
+            m_manager.m_cameraScript = m_camera;
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject spawn = Child(managerObject, "Spawn" + i);
+                spawn.transform.position = new Vector3(i * 3f, 0f, 0f);
+                spawn.AddComponent<SpawnPoint>();
+                GameObject hud = new GameObject("HudSpawn" + i);
+                hud.tag = UtilsGame.m_hudSpawnPointTag;
+                hud.AddComponent<SpawnPoint>();
+            }
+            GameObject noAmmo = new GameObject("NoAmmo");
+            noAmmo.AddComponent<TextMesh>();
+            LocalisedText text = noAmmo.AddComponent<LocalisedText>();
+            m_manager.m_noAmmoText = noAmmo.AddComponent<DisplayText>();
+            m_manager.m_noAmmoText.m_localisedText = new LocalisedText[] { text };
+            m_retryMenu = new GameObject("RetryMenu");
+            m_retryMenu.AddComponent<MenuController>();
+            m_manager.m_retryMenu = m_retryMenu;
+            m_manager.m_copIndicatorAI = new GameObject("CallMarker");
+            m_manager.m_copIndicatorAI.AddComponent<AudioSource>();
+            m_manager.m_enemiesManager.m_arrestedHUD = new GameObject("ArrestedHUD");
+        });
+        EngineHost.Step(2);
+    }
+
+    private static GameObject HudPrefab()
+    {
+        return EngineHost.CreatePrefab("HudPanel", root =>
+        {
+            MenuItemHUDCharacter hud = root.AddComponent<MenuItemHUDCharacter>();
+            hud.m_ammoText = Child(root, "Ammo").AddComponent<TextMesh>();
+            GameObject healthBar = Child(root, "HealthBar");
+            healthBar.AddComponent<MeshRenderer>();
+            hud.m_healthBar = healthBar.transform;
+            hud.m_textScale = Child(root, "TextScale").AddComponent<ScaleUpDown>();
+            hud.m_weaponScale = Child(root, "WeaponScale").AddComponent<ScaleUpDown>();
+            hud.m_walkieTalkie = Child(root, "WalkieTalkie");
+            hud.m_survivorPackItem = Child(root, "SurvivorPack");
+            hud.m_invisibleForPlatforms = new RuntimePlatform[0];
+            hud.m_materialSwaps = new MaterialSwapHelper[0];
+            hud.m_meshSwaps = new GameObject[0];
+            hud.m_mainTextColourSwap = new TextColourSwapHelper[0];
+            hud.m_textColourSwap = new TextColourSwapHelper[0];
+            hud.m_weaponPistol = Child(root, "PistolIcon").AddComponent<MeshRenderer>();
+            hud.m_weaponRifle = Child(root, "RifleIcon").AddComponent<MeshRenderer>();
+            hud.m_weaponShotgun = Child(root, "ShotgunIcon").AddComponent<MeshRenderer>();
+            hud.m_weaponUzi = Child(root, "UziIcon").AddComponent<MeshRenderer>();
+            hud.m_weaponGrenadeLauncher = Child(root, "LauncherIcon").AddComponent<MeshRenderer>();
+        });
+    }
+
+    private PlayerWithGun Cop(Enums.CharacterID id)
+    {
+        foreach (PlayerWithGun cop in Object.FindObjectsOfType<PlayerWithGun>())
+        {
+            if (cop.ID == id)
+            {
+                return cop;
+            }
+        }
+        return null;
+    }
+
+    [Fact]
+    public void ALevelSpawnsBothCopsSelectsTheFirstAndShowsItsHud()
+    {
+        StartLevel();
+
+        PlayerWithGun first = Cop(Enums.CharacterID.One);
+        PlayerWithGun second = Cop(Enums.CharacterID.Two);
+        Assert.NotNull(first);
+        Assert.NotNull(second);
+        Assert.Equal(new Vector3(3f, 0f, 0f), second.Position);
+        Assert.True(first.IsSelected);
+        Assert.False(second.IsSelected);
+        Assert.Equal(2, Object.FindObjectsOfType<MenuItemHUDCharacter>().Length);
+        Assert.Equal("14 / 14", m_manager.GetCharacterAmmoString(Enums.CharacterID.One));
+    }
+
+    private static T Pickup<T>(string name, System.Action<T> setUp) where T : BasePickup
+    {
+        GameObject pickupObject = Inactive("Pickup", new GameObject(name).transform);
+        pickupObject.AddComponent<BoxCollider>().isTrigger = true;
+        T pickup = pickupObject.AddComponent<T>();
+        pickupObject.AddComponent<Animator>();
+        setUp(pickup);
+        pickupObject.SetActive(true);
+        return pickup;
+    }
+
+    private static Collider BodyOf(PlayerWithGun cop)
+    {
+        return cop.GetComponent<CapsuleCollider>();
+    }
+
+    [Fact]
+    public void ChangeCopButtonSelectsThePartnerAndTheCameraFollowsIt()
+    {
+        StartLevel();
+        PlayerWithGun first = Cop(Enums.CharacterID.One);
+        PlayerWithGun second = Cop(Enums.CharacterID.Two);
+
+        EngineHost.SetButton("ChangeCop", true);
+        EngineHost.Step();
+        EngineHost.SetButton("ChangeCop", false);
+        EngineHost.Step(2);
+
+        Assert.True(second.IsSelected);
+        Assert.False(first.IsSelected);
+        Assert.Equal(second.Position.x + m_manager.m_cameraOffset.x, m_manager.m_cameraTarget.position.x, 3);
+    }
+
+    [Fact]
+    public void WalkingOverTheSameWeaponRefillsWithTheAmmoItWasDroppedWith()
+    {
+        StartLevel();
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        cop.CurrentWeapon.Ammo = 4;
+
+        WeaponPickup pickup = Pickup<WeaponPickup>("DroppedPistol", p =>
+        {
+            p.m_weaponType = Enums.WeaponTypes.Pistol;
+            p.m_animator = p.GetComponent<Animator>();
+            p.m_meshRenderers.Add(p.gameObject.AddComponent<MeshRenderer>());
+        });
+        pickup.Ammo = 5;
+        EngineHost.SendTriggerEnter(pickup.gameObject, BodyOf(cop));
+
+        Assert.Equal(9, cop.CurrentWeapon.Ammo);
+    }
+
+    [Fact]
+    public void HealthPacksHealOnlyAHurtCopAndNeverAboveFull()
+    {
+        StartLevel();
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        float full = cop.InitialHealth;
+
+        HealthPickup unused = Pickup<HealthPickup>("Pack", p =>
+        {
+            p.m_healthPickupType = Enums.HealthPickupTypes.HealthPack;
+            p.m_animator = p.GetComponent<Animator>();
+            p.m_meshRenderers.Add(p.gameObject.AddComponent<MeshRenderer>());
+        });
+        unused.Health = 50f;
+        EngineHost.SendTriggerEnter(unused.gameObject, BodyOf(cop));
+        EngineHost.Step();
+        Assert.True(unused != null);
+
+        cop.ApplyDamage(false, null, 30f, cop.Position);
+        Assert.Equal(full - 30f, cop.Health);
+        EngineHost.SendTriggerEnter(unused.gameObject, BodyOf(cop));
+        Assert.Equal(full, cop.Health);
+        StepUntil(() => unused == null, 20);
+        Assert.True(unused == null);
+    }
+
+    [Fact]
+    public void AGrenadeKillsOutrightAndAFallenCopHandsControlToHisPartner()
+    {
+        StartLevel();
+        PlayerWithGun first = Cop(Enums.CharacterID.One);
+        PlayerWithGun second = Cop(Enums.CharacterID.Two);
+
+        first.ApplyDamage(true, null, 1f, first.Position);
+
+        Assert.True(first.IsDead);
+        Assert.True(first.HasDiedByGrenade);
+        Assert.True(StepUntil(() => second.IsSelected, 30));
+        Assert.False(m_retryMenu.activeSelf);
+    }
+
+    [Fact]
+    public void ACopWhoDiesDropsHisWeaponAndTheRetryMenuOpensWhenBothAreDown()
+    {
+        StartLevel();
+        GameObject groundPistol = EngineHost.CreatePrefab("GroundPistol", root =>
+        {
+            GameObject pickupObject = Child(root, "Pickup");
+            WeaponPickup pickup = pickupObject.AddComponent<WeaponPickup>();
+            pickup.m_weaponType = Enums.WeaponTypes.Pistol;
+            pickup.m_animator = pickupObject.AddComponent<Animator>();
+            pickup.m_meshRenderers.Add(pickupObject.AddComponent<MeshRenderer>());
+        });
+        WeaponDamage pistol;
+        UtilsWeapon.GetWeponDamage(out pistol, Enums.WeaponTypes.Pistol);
+        pistol.m_groundMesh = groundPistol;
+        PlayerWithGun first = Cop(Enums.CharacterID.One);
+        PlayerWithGun second = Cop(Enums.CharacterID.Two);
+
+        first.ApplyDamage(false, null, 1000f, first.Position);
+        first.GetComponent<Animator>().Play("Base Layer.Dead");
+        Assert.True(StepUntil(() => Object.FindObjectOfType<WeaponPickup>() != null, 10));
+        Assert.Equal(14, Object.FindObjectOfType<WeaponPickup>().Ammo);
+
+        second.ApplyDamage(false, null, 1000f, second.Position);
+        Assert.False(second.IsDead);
+        EngineHost.StepSeconds(2.5f);
+        second.ApplyDamage(false, null, 1000f, second.Position);
+        Assert.True(second.IsDead);
+        Assert.False(m_retryMenu.activeSelf);
+        Assert.True(StepUntil(() => m_retryMenu.activeSelf, 100));
+    }
+
+    [Fact]
+    public void WalkingIntoTheDownedPartnerWithASurvivorPackRevivesHimWithThePacksHealth()
+    {
+        StartLevel();
+        PlayerWithGun first = Cop(Enums.CharacterID.One);
+        PlayerWithGun second = Cop(Enums.CharacterID.Two);
+        HealthPickup pack = Pickup<HealthPickup>("SurvivorPack", p =>
+        {
+            p.m_healthPickupType = Enums.HealthPickupTypes.SurvivorPack;
+            p.m_animator = p.GetComponent<Animator>();
+            p.m_meshRenderers.Add(p.gameObject.AddComponent<MeshRenderer>());
+        });
+        pack.Health = 60f;
+        EngineHost.SendTriggerEnter(pack.gameObject, BodyOf(first));
+        second.ApplyDamage(false, null, 1000f, second.Position);
+        second.transform.position = first.Position + new Vector3(1f, 0f, 0f);
+
+        EngineHost.SendTriggerEnter(first.gameObject, BodyOf(second));
+
+        Assert.False(second.IsDead);
+        Assert.Equal(60f, second.Health);
+        Assert.Equal(60f, second.InitialHealth);
+    }
+}

@@ -1,0 +1,643 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class EndOfLevelTests : TestWorld
+{
+    /// <summary>
+    /// The loading screen the scene holds, kept across loads; loaded scenes are registered empty.
+    /// </summary>
+    private static LoadingScreen MakeLoadingScreen()
+    {
+        GameObject go = Inactive("LoadingScreen");
+        LoadingScreen loading = go.AddComponent<LoadingScreen>();
+        loading.m_loadingScene = new GameObject("Blackout");
+        go.SetActive(true);
+        return loading;
+    }
+
+    private static void StartLevel(string level, string playing)
+    {
+        GameManager.CurrentLevel = level;
+        GameManager.CurrentlyPlayingLevel = playing;
+        GameManager.SubPart = playing == level ? string.Empty : playing;
+        Application.LoadLevel(playing);
+    }
+
+    [Fact]
+    public void EndOfLevelTakesTheDestructionAndMovesToTheNextSectionOnce()
+    {
+        EngineHost.RegisterScene("Bauhaus", () => { });
+        EngineHost.RegisterScene("Bauhaus_Part2", () => { });
+        StartLevel("Bauhaus", "Bauhaus");
+        MakeLoadingScreen();
+        new GameObject("Gate").AddComponent<Door>();
+        GameObject end = Inactive("EndOfLevel");
+        EndOfLevel endOfLevel = end.AddComponent<EndOfLevel>();
+        ActionTriggerEndOfLevel trigger = end.AddComponent<ActionTriggerEndOfLevel>();
+        trigger.m_endOfLevel = endOfLevel;
+        end.SetActive(true);
+
+        trigger.Execute();
+        trigger.Execute();
+
+        Assert.Equal("Bauhaus_Part2", GameManager.CurrentlyPlayingLevel);
+        // One door of the level's 8 doors and 1000 health left standing: 99% destroyed.
+        Assert.Equal(99, ScoreManager.GetTotalDestructionPercentage("Bauhaus"));
+        Assert.True(StepUntil(() => Application.loadedLevelName == "Bauhaus_Part2"));
+    }
+
+    [Fact]
+    public void PauseStopsTimeShowsThePauseStageAndResumeOrRestartGoesBackToPlay()
+    {
+        EngineHost.RegisterScene("DonutStore", () => { });
+        StartLevel("DonutStore", "DonutStore");
+        MakeLoadingScreen();
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameInput.Enabled = true;
+        GameInput.UserPauseEnable();
+        GameObject resumeGo = Inactive("Resume");
+        ActionPauseGame resume = resumeGo.AddComponent<ActionPauseGame>();
+        resume.m_checkPauseButtonInUpdate = false;
+        GameMenuItem resumeButton = Button("ResumeButton");
+        resumeButton.m_onSelectActions.Add(resume);
+        resumeGo.SetActive(true);
+        GameObject stageGo = Inactive("PauseStage");
+        StageScenePause stage = stageGo.AddComponent<StageScenePause>();
+        stage.m_background = new GameObject("StageBackground");
+        stage.m_pauseGameAction = resume;
+        stage.m_resumeButton = resumeButton;
+        stageGo.SetActive(true);
+        GameObject menusGo = Inactive("InGameMenus");
+        InGameMenusManager menus = menusGo.AddComponent<InGameMenusManager>();
+        menus.m_pauseCamera = new GameObject("PauseCamera").AddComponent<Camera>();
+        menus.m_background = new GameObject("Background");
+        ActionPauseGame pause = menusGo.AddComponent<ActionPauseGame>();
+        pause.m_pauseGame = true;
+        menusGo.SetActive(true);
+        EngineHost.Step();
+        Assert.False(stage.m_background.activeSelf);
+
+        PressEscape();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(menus.IsShowingMenus);
+        Assert.True(stage.m_background.activeSelf);
+        Assert.True(menus.m_pauseCamera.enabled);
+
+        PressEscape();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(menus.IsShowingMenus);
+        Assert.False(stage.m_background.activeSelf);
+        Assert.False(GameInput.Enabled);
+        EngineHost.StepSeconds(0.2f);
+        Assert.True(GameInput.Enabled);
+
+        pause.PauseGame(true);
+        GameObject restartGo = Inactive("Restart");
+        ActionRestartLevel restart = restartGo.AddComponent<ActionRestartLevel>();
+        restart.m_cameraType = UtilsCamera.CameraType.Pause;
+        restartGo.SetActive(true);
+        restart.Execute();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(StepUntil(() => Application.loadedLevelName == "DonutStore" && !LoadingScreen.IsCurrentlyLoading));
+    }
+
+    private static void PressEscape()
+    {
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void LoadingHintsSkipTypesWithoutAValidHintAndEndWhenNoneIsLeft()
+    {
+        LoadingHintsAsset hints = ScriptableObject.CreateInstance<LoadingHintsAsset>();
+        hints.m_hints.Add(new LoadingHint(Enums.HintTypes.EnemyWaves) { m_hintKey = "HINT_WAVES" });
+        hints.Initialise();
+
+        Assert.Null(hints.GetRandomHint(false));
+        Assert.Equal("HINT_WAVES", hints.GetRandomHint(true).m_hintKey);
+    }
+
+    /// <summary>
+    /// A menu button as a scene holds it: its arrays are serialized empty, never null.
+    /// </summary>
+    private static GameMenuItem Button(string name)
+    {
+        GameObject go = Inactive(name);
+        GameMenuItem item = go.AddComponent<GameMenuItem>();
+        item.m_invisibleForPlatforms = new RuntimePlatform[0];
+        item.m_materialSwaps = new MaterialSwapHelper[0];
+        item.m_meshSwaps = new GameObject[0];
+        item.m_mainTextColourSwap = new TextColourSwapHelper[0];
+        item.m_textColourSwap = new TextColourSwapHelper[0];
+        go.SetActive(true);
+        return item;
+    }
+
+    private static LocalisedText Text(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<TextMesh>();
+        return go.AddComponent<LocalisedText>();
+    }
+
+    [Fact]
+    public void ResultsGradeTheLevelCountUpSaveCompletionAndPostTheScore()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        new GameObject("OnlineService").AddComponent<OnlineService>();
+        GameManager.CurrentDifficultyMode = Enums.DifficultyModes.Hardcore;
+        GameManager.CurrentLevel = "DonutStore";
+        GameManager.CurrentlyPlayingLevel = "DonutStore";
+        ScoreManager.SetLevelScore(Enums.ScoreType.Kills, 30000);
+        ScoreManager.OnPartLevelEnded();
+        int total = ScoreManager.GetTotalLevelScore("DonutStore", Enums.ScoreType.Total);
+
+        MakeScoreScreen();
+        LocalisedText value = Object.FindObjectOfType<ScoreTextEntry>().m_textValue;
+
+        Assert.Equal(4, SaveLoad.GetXP());
+        Assert.True(SaveLoad.GetLevelAttributes(Enums.Levels.DonutStore).GetCompletedInDifficulty(Enums.DifficultyModes.Hardcore));
+        Assert.False(SaveLoad.GetLevelAttributes(Enums.Levels.DonutStore).GetCompletedInDifficulty(Enums.DifficultyModes.Normal));
+        EngineHost.Step();
+        Assert.NotEqual(total.ToString(), value.GetComponent<TextMesh>().text);
+        EngineHost.StepSeconds(0.6f);
+        Assert.Equal(total.ToString(), value.GetComponent<TextMesh>().text);
+        Assert.Contains(SaveLoad.GetLocalLeaderboard(LeaderboardID.DonutStore), e => e.m_score == total);
+
+        EngineHost.RegisterScene("Bauhaus", () => { });
+        MakeLoadingScreen();
+        GameObject nextGo = Inactive("NextMission");
+        nextGo.AddComponent<FadeClips>().m_audioSources = new List<AudioSource> { nextGo.AddComponent<AudioSource>() };
+        ActionLoadNextMission next = nextGo.AddComponent<ActionLoadNextMission>();
+        nextGo.SetActive(true);
+        EngineHost.Step();
+        next.Execute();
+        Assert.Equal("Bauhaus", GameManager.CurrentLevel);
+        Assert.True(StepUntil(() => Application.loadedLevelName == "Bauhaus"));
+    }
+
+    [Fact]
+    public void ACutsceneShowsItsSkipButtonLateThenSkipsToItsLevelOnce()
+    {
+        EngineHost.RegisterScene("Mansion", () => { });
+        GameManager.CurrentLevel = "Mansion";
+        GameManager.CurrentlyPlayingLevel = "Mansion";
+        MakeLoadingScreen();
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameObject go = Inactive("Cutscene");
+        CutsceneEnded cutscene = go.AddComponent<CutsceneEnded>();
+        cutscene.m_cutsceneAudio = go.AddComponent<AudioSource>();
+        cutscene.m_animator = go.AddComponent<Animator>();
+        cutscene.m_nextButton = Button("Skip");
+        cutscene.m_skipButtonVisibilityDelay = 0.5f;
+        go.SetActive(true);
+        Assert.False(cutscene.m_nextButton.gameObject.activeSelf && cutscene.m_nextButton.IsVisible());
+
+        EngineHost.StepSeconds(0.6f);
+        Assert.True(cutscene.m_nextButton.IsVisible());
+        cutscene.m_animator.Play("Base Layer.End");
+        EngineHost.Step();
+
+        Assert.True(LoadingScreen.IsCurrentlyLoading);
+        Assert.True(StepUntil(() => Application.loadedLevelName == "Mansion"));
+        Assert.False(cutscene != null && cutscene.m_nextButton.IsVisible());
+    }
+
+    [Fact]
+    public void SubtitlesShowEachLineWithItsSpeakerOnlyWhileSubtitlesAreOn()
+    {
+        GameObject chief = Inactive("Chief");
+        chief.AddComponent<SubtitlesListener>().m_characterName = SubtitlesListener.Names.Chief;
+        GameObject managerGo = Inactive("Subtitles");
+        SubtitlesManager manager = managerGo.AddComponent<SubtitlesManager>();
+        manager.m_background = new GameObject("Background");
+        LocalisedText text = Text("Line");
+        DisplayText line = text.gameObject.AddComponent<DisplayText>();
+        line.m_localisedText = new[] { text };
+        manager.m_textLines.Add(line);
+        chief.SetActive(true);
+        managerGo.SetActive(true);
+
+        chief.SendMessage("SetLine", "RESULTS_GRADE_A");
+        Assert.False(manager.m_background.activeSelf);
+
+        UtilsAudio.EnabledSubtitles = true;
+        chief.SendMessage("SetLine", "RESULTS_GRADE_A");
+        Assert.True(manager.m_background.activeSelf);
+        Assert.Equal(LocalisationManager.GetText("PLAYER_NAME_CHIEF") + ":  A", text.GetComponent<TextMesh>().text);
+
+        chief.SendMessage("HideAll");
+        Assert.False(manager.m_background.activeSelf);
+    }
+
+    [Fact]
+    public void PooledEffectsAreReusedOnceDeactivatedAndSpacedByTheDelay()
+    {
+        GameObject prefab = EngineHost.CreatePrefab("Spark", p => p.AddComponent<DeativatePoolItemAfterTime>().m_delay = 0.5f);
+        PoolsListManager pools = new PoolsListManager(false, 1, new List<GameObject> { prefab });
+
+        PoolItem first = pools.GetRandomNewPoolItem();
+        GameObject shown = PoolManager.ActivatePoolItem(first, Vector3.one, Quaternion.identity);
+        Assert.True(shown.activeSelf);
+        Assert.Null(pools.GetRandomNewPoolItem());
+
+        EngineHost.StepSeconds(0.6f);
+        Assert.False(shown.activeSelf);
+        Assert.Same(first, pools.GetRandomNewPoolItem());
+    }
+
+    [Fact]
+    public void MusicFollowsTheSettingAndPersistentMusicOutlivesLoadsUntilTheLastSectionFadesIt()
+    {
+        EngineHost.RegisterScene("Casino_Part3", () => { });
+        StartLevel("Casino", "Casino_Part3");
+        UtilsAudio.EnabledMusic = false;
+        GameObject musicGo = new GameObject("Music");
+        AudioSource music = musicGo.AddComponent<AudioSource>();
+        music.clip = AudioClip.Create("Theme", 44100 * 60, 2, 44100, false, false);
+        musicGo.AddComponent<MusicItem>();
+        GameObject persistentGo = new GameObject("Persistent");
+        AudioSource persistent = persistentGo.AddComponent<AudioSource>();
+        persistentGo.AddComponent<PersistentMusic>();
+        EngineHost.Step();
+        Assert.True(music.isPlaying);
+        Assert.True(music.mute);
+
+        Application.LoadLevel("Casino_Part3");
+        EngineHost.Step();
+        GameObject copy = new GameObject("Persistent");
+        copy.AddComponent<AudioSource>();
+        copy.AddComponent<PersistentMusic>();
+        EngineHost.Step();
+        Assert.True(persistentGo != null);
+        Assert.True(copy == null);
+
+        MakeLoadingScreen();
+        GameObject end = Inactive("EndOfLevel");
+        EndOfLevel endOfLevel = end.AddComponent<EndOfLevel>();
+        endOfLevel.m_fadeClips = end.AddComponent<FadeClips>();
+        endOfLevel.m_fadeClips.m_audioSources = new List<AudioSource> { end.AddComponent<AudioSource>() };
+        end.SetActive(true);
+        endOfLevel.OnLevelCompleted();
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(persistent.volume < 1f);
+        Assert.True(StepUntil(() => persistentGo == null, 200));
+    }
+
+    [Fact]
+    public void TheBriefShowsForASectionThenHidesAndPlayBegins()
+    {
+        EngineHost.RegisterScene("Bauhaus_Part2", () => { });
+        StartLevel("Bauhaus", "Bauhaus_Part2");
+        GameObject parent = new GameObject("BriefParent");
+        GameObject go = Inactive("Brief", parent.transform);
+        go.AddComponent<Animator>();
+        go.AddComponent<AudioSource>();
+        BriefScreen brief = go.AddComponent<BriefScreen>();
+        GameObject buttonGo = Inactive("SingleButton");
+        MenuControllerButton controller = buttonGo.AddComponent<MenuControllerButton>();
+        controller.m_button = Button("Go");
+        buttonGo.SetActive(true);
+        brief.m_controllerSingleButton = controller;
+        brief.m_lines.Add(Text("Line"));
+        bool ended = false;
+        brief.m_onBriefEnded += () => ended = true;
+        go.SetActive(true);
+        EngineHost.Step();
+        Assert.False(brief.m_lines[0].gameObject.activeSelf);
+
+        go.SendMessage("OnShow");
+        EngineHost.StepSeconds(0.4f);
+        Assert.True(brief.m_lines[0].gameObject.activeSelf);
+        Assert.True(BriefScreen.BriefScreenIsActive);
+        Assert.False(GameManager.IsInGamePlay());
+
+        controller.m_button.SetState(UtilsMenu.States.Selected, true);
+        Assert.False(BriefScreen.BriefScreenIsActive);
+        Assert.True(GameManager.IsInGamePlay());
+        go.SendMessage("OnHidden");
+        Assert.True(ended);
+        EngineHost.StepSeconds(1.1f);
+        Assert.False(parent.activeSelf);
+    }
+
+    [Fact]
+    public void TheMinimapShowsWhileHeldOrStaysOnOnceTheOptionIsSet()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameInput.Enabled = true;
+        GameInput.GameplayControlsEnable();
+        GameObject cameraGo = Inactive("Minimap");
+        Camera camera = cameraGo.AddComponent<Camera>();
+        cameraGo.AddComponent<MinimapCamera>();
+        cameraGo.SetActive(true);
+        Assert.False(camera.enabled);
+
+        EngineHost.SetButton("Minimap", true);
+        EngineHost.Step();
+        Assert.True(camera.enabled);
+        EngineHost.SetButton("Minimap", false);
+        EngineHost.Step();
+        Assert.False(camera.enabled);
+
+        GameMenuItem item = Button("MinimapOption");
+        item.gameObject.SetActive(false);
+        ActionSetMinimapOption option = item.gameObject.AddComponent<ActionSetMinimapOption>();
+        option.m_materialsToggle = new GameObject("Toggle").AddComponent<MaterialSwapHelper>();
+        option.m_materialsAlwaysOn = new GameObject("AlwaysOn").AddComponent<MaterialSwapHelper>();
+        item.gameObject.SetActive(true);
+        option.Execute();
+        Assert.True(camera.enabled);
+        Assert.True(option.m_materialsAlwaysOn.gameObject.activeSelf);
+        Assert.False(option.m_materialsToggle.gameObject.activeSelf);
+        EngineHost.Step();
+        Assert.True(camera.enabled);
+    }
+
+    [Fact]
+    public void TheFirstLockOnShowsTheNextTutorialHintOnlyOnce()
+    {
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameInput.Enabled = true;
+        GameInput.GameplayControlsEnable();
+        GameObject boxGo = Inactive("HintBox");
+        ObjectiveInputBox box = boxGo.AddComponent<ObjectiveInputBox>();
+        box.m_parentItem = new GameObject("HintParent");
+        boxGo.SetActive(true);
+        GameObject hints = Inactive("Hints");
+        ActionShowObjectiveHint show = hints.AddComponent<ActionShowObjectiveHint>();
+        show.m_action = UtilsInput.Action.Pickup;
+        ActionHideObjectiveHint hide = hints.AddComponent<ActionHideObjectiveHint>();
+        hints.AddComponent<TutorialCheckForLockOn>().m_showNextHint = show;
+        hints.SetActive(true);
+        Assert.False(box.m_parentItem.activeSelf);
+
+        PressLockOn();
+        Assert.True(box.m_parentItem.activeSelf);
+        Assert.True(GameCursor.m_tutorialDisabledCursor);
+        hide.Execute();
+        Assert.False(box.m_parentItem.activeSelf);
+        PressLockOn();
+        Assert.False(box.m_parentItem.activeSelf);
+    }
+
+    private static void PressLockOn()
+    {
+        EngineHost.SetButton("LockOnTarget", true);
+        EngineHost.Step();
+        EngineHost.SetButton("LockOnTarget", false);
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void GatherLevelsInfoLoadsEachLevelAndSectionAndStoresTheirTotals()
+    {
+        EngineHost.RegisterScene("Bauhaus", () => new GameObject("Gate").AddComponent<Door>());
+        EngineHost.RegisterScene("Bauhaus_Part2", () =>
+        {
+            new GameObject("Gate1").AddComponent<Door>();
+            new GameObject("Gate2").AddComponent<Door>();
+        });
+        new GameObject("Gather").AddComponent<GatherLevelsInfo>();
+
+        Assert.True(StepUntil(() => EngineHost.Log.Exists(l => l.Contains("NO LEVEL TO LOAD")), 200));
+        LevelInfo bauhaus = UtilsGame.GetLevelInfo("Bauhaus");
+        Assert.Equal(1, bauhaus.m_score.m_totalDoors);
+        Assert.Equal(2, bauhaus.m_subParts[0].m_score.m_totalDoors);
+        Assert.Equal(3, bauhaus.m_totalScore.m_totalDoors);
+        Assert.Equal(0, UtilsGame.GetLevelInfo("DonutStore").m_totalScore.m_totalDoors);
+    }
+
+    [Fact]
+    public void TheEndEffectBlocksPauseAndEndsTheLevelAfterItsDelayOrNotAtAllWithoutAnEffect()
+    {
+        EngineHost.RegisterScene("DonutStore", () => { });
+        StartLevel("DonutStore", "DonutStore");
+        MakeLoadingScreen();
+        GameInput.UserPauseEnable();
+        GameObject end = Inactive("EndOfLevel");
+        EndOfLevel endOfLevel = end.AddComponent<EndOfLevel>();
+        GameObject effectGo = Inactive("Effect");
+        effectGo.AddComponent<Animator>();
+        effectGo.AddComponent<AudioSource>();
+        ObjectiveCompletedEffect effect = effectGo.AddComponent<ObjectiveCompletedEffect>();
+        effect.m_text = new GameObject("Completed");
+        ActionEndLevelWithEffect withEffect = end.AddComponent<ActionEndLevelWithEffect>();
+        withEffect.m_endOfLevel = endOfLevel;
+        withEffect.m_completedEffect = effect;
+        withEffect.m_loadNextLevel = true;
+        withEffect.m_delay = 0.5f;
+        effectGo.SetActive(true);
+        end.SetActive(true);
+        EngineHost.Step();
+        withEffect.m_completedEffect = null;
+        withEffect.Execute();
+        Assert.True(GameInput.UserPauseIsEnabled());
+
+        withEffect.m_completedEffect = effect;
+        withEffect.Execute();
+        Assert.False(GameInput.UserPauseIsEnabled());
+        Assert.True(effect.m_text.activeSelf);
+        EngineHost.StepSeconds(2.4f);
+        Assert.False(LoadingScreen.IsCurrentlyLoading);
+        EngineHost.StepSeconds(0.2f);
+        Assert.True(LoadingScreen.IsCurrentlyLoading);
+        Assert.True(StepUntil(() => Application.loadedLevelName == "Results"));
+    }
+
+    [Fact]
+    public void ResultsOfAnOptionalLevelHideNextMissionAndTheLastLevelsNextGoesToTheLeaderboards()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        GameManager.CurrentLevel = "OldHouse";
+        ScoreScreen optional = MakeScoreScreen();
+        Assert.False(optional.m_nextMissionButton.transform.parent.gameObject.activeSelf);
+        Assert.True(optional.m_mainMenuButton.transform.parent.gameObject.activeSelf);
+
+        GameManager.CurrentLevel = "Casino";
+        ScoreScreen last = MakeScoreScreen();
+        Assert.True(last.m_nextMissionButton.transform.parent.gameObject.activeSelf);
+        Assert.False(last.m_mainMenuButton.transform.parent.gameObject.activeSelf);
+        Assert.Equal(1 + 1, SaveLoad.GetXP());
+    }
+
+    /// <summary>
+    /// The results scene: a Total score line and the screen with all its references.
+    /// </summary>
+    private ScoreScreen MakeScoreScreen()
+    {
+        GameObject entryGo = Inactive("TotalEntry");
+        ScoreTextEntry entry = entryGo.AddComponent<ScoreTextEntry>();
+        entry.m_scoreType = Enums.ScoreType.Total;
+        entry.m_text = Text("Label");
+        entry.m_textValue = Text("Value");
+        entryGo.SetActive(true);
+        GameObject screenGo = Inactive("ScoreScreen");
+        ScoreScreen screen = screenGo.AddComponent<ScoreScreen>();
+        screen.m_textGrade = Text("Grade");
+        screen.m_textXP = Text("XP");
+        screen.m_textDestructionPercentage = Text("Destruction");
+        screen.m_textTime = Text("Time");
+        screen.m_chiefAnimator = new GameObject("Chief").AddComponent<Animator>();
+        screen.m_nextMissionButton = Button("Next");
+        screen.m_nextMissionButton.transform.parent = new GameObject("NextParent").transform;
+        screen.m_mainMenuButton = Button("MainMenu");
+        screen.m_mainMenuButton.transform.parent = new GameObject("MainMenuParent").transform;
+        screen.m_difficultyModeIcon = new GameObject("Icon").AddComponent<MeshRenderer>();
+        screen.m_menuController = new GameObject("Menu").AddComponent<MenuController>();
+        screen.m_countSpeed = 0.5f;
+        screenGo.SetActive(true);
+        return screen;
+    }
+
+    [Fact]
+    public void RetryAfterTheCopsAreDownRestartsTheSectionBeingPlayed()
+    {
+        EngineHost.RegisterScene("Bauhaus_Part2", () => { });
+        StartLevel("Bauhaus", "Bauhaus_Part2");
+        MakeLoadingScreen();
+        Camera gui = new GameObject("Gui").AddComponent<Camera>();
+        gui.tag = "GUICamera";
+        Camera score = new GameObject("Score").AddComponent<Camera>();
+        score.tag = "ScoreCamera";
+        EngineHost.Step();
+        ScoreManager.SetLevelScore(Enums.ScoreType.Kills, 500);
+
+        UtilsMenu.ShowRetryMenu();
+        Assert.True(UtilsMenu.IsGamePaused());
+        Assert.False(gui.enabled);
+        Assert.True(score.enabled);
+
+        GameObject retryMenu = new GameObject("RetryMenu");
+        GameObject restartGo = Inactive("Retry");
+        ActionRestartLevel restart = restartGo.AddComponent<ActionRestartLevel>();
+        restart.m_cameraType = UtilsCamera.CameraType.Score;
+        restart.m_retryMenu = retryMenu;
+        restartGo.SetActive(true);
+        restart.Execute();
+        Assert.False(UtilsMenu.IsGamePaused());
+        Assert.True(gui.enabled);
+        Assert.False(score.enabled);
+        Assert.False(retryMenu.activeSelf);
+        Assert.Equal(0, ScoreManager.GetLevelScore(Enums.ScoreType.Kills));
+        Assert.True(StepUntil(() => Application.loadedLevelName == "Bauhaus_Part2" && !LoadingScreen.IsCurrentlyLoading));
+        Assert.Equal("Bauhaus_Part2", GameManager.CurrentlyPlayingLevel);
+    }
+
+    [Fact]
+    public void LosingFocusPausesACutsceneAndMutesAndRegainingItResumesButNotOverThePauseMenu()
+    {
+        EngineHost.RegisterScene("FinalCutscene", () => { });
+        StartLevel("Casino", "FinalCutscene");
+        EngineHost.Step();
+        GameObject go = Inactive("Minimise");
+        go.AddComponent<ActionPauseGame>();
+        go.AddComponent<ActionPauseCutscene>();
+        go.AddComponent<PC_AppMinimiseHandler>();
+        go.SetActive(true);
+
+        EngineHost.SendToAll("OnApplicationFocus", false);
+        Assert.True(UtilsMenu.IsGamePaused());
+        Assert.Equal(0f, AudioListener.volume);
+        EngineHost.SendToAll("OnApplicationFocus", true);
+        Assert.False(UtilsMenu.IsGamePaused());
+        Assert.Equal(1f, AudioListener.volume);
+
+        EngineHost.RegisterScene("Casino", () => { });
+        Application.LoadLevel("Casino");
+        EngineHost.Step();
+        GameObject menusGo = Inactive("InGameMenus");
+        InGameMenusManager menus = menusGo.AddComponent<InGameMenusManager>();
+        menus.m_pauseCamera = new GameObject("PauseCamera").AddComponent<Camera>();
+        menus.m_background = new GameObject("Background");
+        menusGo.AddComponent<ActionPauseGame>();
+        menusGo.AddComponent<PC_AppMinimiseHandler>();
+        menusGo.SetActive(true);
+        menusGo.GetComponent<ActionPauseGame>().PauseGame(true);
+        EngineHost.SendToAll("OnApplicationFocus", true);
+        Assert.True(UtilsMenu.IsGamePaused());
+    }
+
+    [Fact]
+    public void QuittingToTheMainMenuResetsTheLevelsScoreAndFadesOutTheKeptMusic()
+    {
+        EngineHost.RegisterScene("DonutStore", () => { });
+        EngineHost.RegisterScene("CityMap_&_CharacterSelect_Screens", () => { });
+        StartLevel("DonutStore", "DonutStore");
+        MakeLoadingScreen();
+        GameObject music = new GameObject("Persistent");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<PersistentMusic>();
+        EngineHost.Step();
+        ScoreManager.SetLevelScore(Enums.ScoreType.Kills, 500);
+        GameObject quitGo = Inactive("Quit");
+        ActionLoadScene quit = quitGo.AddComponent<ActionLoadScene>();
+        quit.m_loadMainMenuScene = true;
+        quitGo.SetActive(true);
+
+        quit.Execute();
+        Assert.Equal(0, ScoreManager.GetLevelScore(Enums.ScoreType.Kills));
+        Assert.True(StepUntil(() => GameManager.IsInMainMenu() && music == null));
+    }
+
+    [Fact]
+    public void APenaltyLineCountsDownInRedToItsValue()
+    {
+        GameObject entryGo = Inactive("Penalty");
+        ScoreTextEntry entry = entryGo.AddComponent<ScoreTextEntry>();
+        entry.m_text = Text("Label");
+        entry.m_textValue = Text("Value");
+        entryGo.SetActive(true);
+        TextMesh value = entry.m_textValue.GetComponent<TextMesh>();
+        int done = 0;
+        entry.m_onCountUpDone += () => done++;
+
+        entry.ShowCountUp(-300, 0.5f);
+        EngineHost.StepSeconds(0.25f);
+        int midway = int.Parse(value.text);
+        Assert.InRange(midway, -299, -1);
+        Assert.Equal(Color.red, value.color);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal("-300", value.text);
+        Assert.Equal(1, done);
+    }
+
+    [Fact]
+    public void TheAudioContainersLoadInTurnOverFrames()
+    {
+        Assert.True(ResourceLoadManager.IsCurrentlyLoadingResources());
+        Assert.Null(UtilsAudio.GetMenuAudioAsset());
+        EngineHost.Step(3);
+        Assert.True(ResourceLoadManager.IsCurrentlyLoadingResources());
+
+        Assert.True(StepUntil(() => !ResourceLoadManager.IsCurrentlyLoadingResources(), 200));
+        Assert.NotNull(UtilsAudio.GetMenuAudioAsset());
+    }
+
+    [Fact]
+    public void SkippingTheFinalCutsceneGoesToTheCredits()
+    {
+        EngineHost.RegisterScene("Credits", () => { });
+        StartLevel("Casino", "FinalCutscene");
+        MakeLoadingScreen();
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameObject go = Inactive("FinalCutscene");
+        FinalCutsceneScript cutscene = go.AddComponent<FinalCutsceneScript>();
+        cutscene.m_cutsceneAudio = go.AddComponent<AudioSource>();
+        cutscene.m_animator = go.AddComponent<Animator>();
+        go.SetActive(true);
+        EngineHost.Step();
+
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Space, false);
+        EngineHost.Step();
+        Assert.True(StepUntil(() => Application.loadedLevelName == "Credits"));
+    }
+}
