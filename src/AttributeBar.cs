@@ -210,8 +210,8 @@ public class AttributeBar : MonoBehaviour
             return;
         }
 
-        // The count and the segment state change before the listener runs, and a false return from
-        // it does not undo them.
+        // The count and the segment state change before the listener runs; a false return from
+        // it undoes them.
         PendingXPAddedToBar++;
         m_selectedIndex = index;
         m_bars[m_selectedIndex].SetState(BarMaterials.States.Selected);
@@ -220,6 +220,8 @@ public class AttributeBar : MonoBehaviour
         {
             if (!m_onAddEvent(this))
             {
+                PendingXPAddedToBar--;
+                m_bars[m_selectedIndex--].SetState(BarMaterials.States.Normal);
                 return;
             }
         }

@@ -226,7 +226,7 @@ public class AttributesScreen : MonoBehaviour
 	
 	bool HandleOnBarAddEvent(AttributeBar bar)
 	{
-		// Refusing here leaves the bar's pending count and Selected segment as they are.
+		// Refusing here makes the bar undo its pending count and Selected segment.
 		if(m_currentXP - 1 < 0)
 		{
 		    return false;

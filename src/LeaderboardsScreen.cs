@@ -466,7 +466,7 @@ public class LeaderboardsScreen : MonoBehaviour
                     // and 8 rows, a user at 20 shows from 16.
                     iIndexInCacheOfTopRankShownInUI = Mathf.Min(iIndexInCacheOfCurrentUser, MaximumCacheIndexDisplayableAsTopUIIndex());
                 }
-            } // GetState() == LEADERBOARD_OK
+            } // GetState() == LEADERBOARD_READY
         }
 
         // Runs for both modes and for failures; rows whose score is the -1 sentinel are shown

@@ -247,7 +247,7 @@ public class ScoreScreen : MonoBehaviour
             // Minutes and seconds from total seconds, e.g. 125.4 gives "2:05".
             string display_value = string.Format("{0:0}:{1:00}",
                 Mathf.Floor(time / 60f),
-                time % 60);
+                Mathf.Floor(time % 60));
             m_textTime.FormatText(display_value);
 
         }

@@ -31,7 +31,7 @@ namespace UnityEngine
                 int longest = 0;
                 foreach (string line in lines)
                 {
-                    longest = Math.Max(longest, line.Length);
+                    longest = Math.Max(longest, line.TrimEnd('\r').Length);
                 }
                 return new Vector3(longest * k_characterWidth, lines.Length * k_lineHeight, 0f);
             }

@@ -51,6 +51,13 @@ public class CopTests : TestWorld
             weapon.m_shootingPoint = Child(pistol, "Muzzle").transform;
             weapon.m_shootingPoint.localPosition = new Vector3(0f, 1.5f, 0.5f);
             cop.m_weaponHandler.m_weapons.Add(weapon);
+            GameObject launcher = Child(root, "Launcher");
+            Weapon grenades = launcher.AddComponent<Weapon>();
+            grenades.m_weaponType = Enums.WeaponTypes.GrenadeLauncher;
+            grenades.m_renderer = Child(launcher, "Renderer");
+            grenades.m_shootingPoint = Child(launcher, "Muzzle").transform;
+            grenades.m_shootingPoint.localPosition = new Vector3(0f, 1.5f, 0.5f);
+            cop.m_weaponHandler.m_weapons.Add(grenades);
         });
     }
 
@@ -66,7 +73,7 @@ public class CopTests : TestWorld
     /// the camera and its target, the no-ammo text, the retry menu and the call marker; then the
     /// two selected cops are spawned by the manager's Awake/Start.
     /// </summary>
-    private void StartLevel()
+    private void StartLevel(System.Action addToScene = null)
     {
         SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
         GameManager.CurrentlyPlayingLevel = "Bauhaus_Part2";
@@ -111,6 +118,10 @@ public class CopTests : TestWorld
             m_manager.m_copIndicatorAI = new GameObject("CallMarker");
             m_manager.m_copIndicatorAI.AddComponent<AudioSource>();
             m_manager.m_enemiesManager.m_arrestedHUD = new GameObject("ArrestedHUD");
+            if (addToScene != null)
+            {
+                addToScene();
+            }
         });
         EngineHost.Step(2);
     }
@@ -316,5 +327,314 @@ public class CopTests : TestWorld
         Assert.False(second.IsDead);
         Assert.Equal(60f, second.Health);
         Assert.Equal(60f, second.InitialHealth);
+    }
+
+    [Fact]
+    public void TheSelectedCopRunsByKeysAimsByMouseAndPadAndTheCameraRotatesAndZooms()
+    {
+        StartLevel();
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        Transform target = m_manager.m_cameraTarget;
+        Camera camera = m_camera.GetComponent<Camera>();
+        camera.transform.parent = target;
+        camera.transform.position = cop.Position + new Vector3(0f, 20f, 0f);
+        camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+        camera.orthographicSize = 8f;
+
+        EngineHost.SetAxis("Vertical_Move", 1f);
+        EngineHost.MousePosition = new Vector3(1280f, 360f, 0f);
+        EngineHost.SetAxis("RotateCamera", 1f);
+        EngineHost.SetAxis("Mouse ScrollWheel", -1f);
+        EngineHost.Step(3);
+
+        Assert.True(cop.GetComponent<Animator>().GetFloat(BaseCharacter.m_speedVar) > 0f);
+        Assert.True(cop.m_weaponHandler.GetTarget().x > cop.Position.x + 2f);
+        Assert.True(target.eulerAngles.y > 0f);
+        Assert.Equal(m_camera.m_maxZoom, camera.orthographicSize);
+
+        EngineHost.SetAxis("Vertical_Move", 0f);
+        EngineHost.SetAxis("RotateCamera", 0f);
+        EngineHost.SetAxis("Mouse ScrollWheel", 0f);
+        SaveLoad.SaveUsingController(true);
+        EngineHost.SetJoystickNames("Xbox Controller");
+        EngineHost.SetAxis("XBOX_AimVertical", 1f);
+        EngineHost.StepSeconds(1.1f);
+        Vector3 aim = cop.m_weaponHandler.GetTarget() - cop.Position;
+        Assert.Equal(0f, cop.GetComponent<Animator>().GetFloat(BaseCharacter.m_speedVar));
+        Assert.Equal(cop.m_mobileReticleDistance, new Vector3(aim.x, 0f, aim.z).magnitude, 2);
+        Assert.Equal(target.eulerAngles.y, cop.transform.eulerAngles.y, 3);
+    }
+
+    /// <summary>
+    /// An enemy prefab as the engine asset holds it (as in EnemyTests): the body with EnemyAI and
+    /// its parts, the navigation object beside it.
+    /// </summary>
+    private static GameObject EnemyPrefab()
+    {
+        return EngineHost.CreatePrefab("Enemy", root =>
+        {
+            GameObject body = Child(root, "Body");
+            body.tag = UtilsGame.m_enemyTag;
+            body.layer = CollisionLayer.m_enemy;
+            body.AddComponent<Animator>();
+            body.AddComponent<Rigidbody>();
+            body.AddComponent<Health>();
+            body.AddComponent<AudioSource>();
+            CapsuleCollider capsule = body.AddComponent<CapsuleCollider>();
+            capsule.center = new Vector3(0, 1, 0);
+            CharacterVision vision = body.AddComponent<CharacterVision>();
+            vision.m_targetType = Enums.CharacterType.Player;
+            GameObject nav = Child(root, "Nav");
+            nav.AddComponent<NavMeshAgent>();
+            EnemyAI enemy = body.AddComponent<EnemyAI>();
+            enemy.m_vision = vision;
+            enemy.m_navmeshController = nav.AddComponent<NavmeshController>();
+            enemy.m_capsuleCollider = capsule;
+            enemy.m_visibleMesh = body;
+            enemy.m_audioSourceVO = body.GetComponent<AudioSource>();
+        });
+    }
+
+    /// <summary>
+    /// A scene's enemy spawn point that spawns on awake, unarmed so it never shoots back.
+    /// </summary>
+    private static EnemySpawnPoint EnemyPoint(Vector3 position)
+    {
+        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab();
+        GameObject go = Inactive("EnemyPoint");
+        go.transform.position = position;
+        EnemySpawnPoint point = go.AddComponent<EnemySpawnPoint>();
+        point.m_enemyType = Enums.EnemyTypes.Vilan_Fat;
+        point.m_spawnOnAwake = true;
+        point.m_wayPoints.Add(go.transform);
+        go.SetActive(true);
+        return point;
+    }
+
+    /// <summary>
+    /// The camera looks straight down on the selected cop and the mouse sits over the point.
+    /// </summary>
+    private void MouseOver(Vector3 point)
+    {
+        Camera camera = m_camera.GetComponent<Camera>();
+        camera.transform.parent = m_manager.m_cameraTarget;
+        camera.transform.position = m_manager.m_cameraTarget.position + new Vector3(0f, 20f, 0f);
+        camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+        point.y = 0f;
+        EngineHost.MousePosition = camera.WorldToScreenPoint(point);
+    }
+
+    private static void Press(string button)
+    {
+        EngineHost.SetButton(button, true);
+        EngineHost.Step();
+        EngineHost.SetButton(button, false);
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void FiringAtAnEnemyInTheLineOfFireSpendsAmmoAndWoundsIt()
+    {
+        EnemySpawnPoint point = null;
+        StartLevel(() => point = EnemyPoint(new Vector3(0f, 0f, 8f)));
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        EnemyAI enemy = point.GetEnemyReference();
+        MouseOver(enemy.Position);
+        EngineHost.Step(2);
+        Assert.True(cop.m_weaponHandler.IsOnEnemyTarget());
+
+        Press("Fire");
+
+        Assert.Equal(13, cop.CurrentWeapon.Ammo);
+        Assert.True(enemy.Health < enemy.InitialHealth);
+    }
+
+    private static WeaponPickup GroundWeapon(Enums.WeaponTypes type)
+    {
+        WeaponPickup pickup = null;
+        GameObject prefab = EngineHost.CreatePrefab("Ground" + type, root =>
+        {
+            GameObject pickupObject = Child(root, "Pickup");
+            pickupObject.AddComponent<BoxCollider>().isTrigger = true;
+            pickup = pickupObject.AddComponent<WeaponPickup>();
+            pickup.m_weaponType = type;
+            pickup.m_animator = pickupObject.AddComponent<Animator>();
+            pickup.m_meshRenderers.Add(pickupObject.AddComponent<MeshRenderer>());
+        });
+        WeaponDamage damage;
+        UtilsWeapon.GetWeponDamage(out damage, type);
+        damage.m_groundMesh = prefab;
+        return pickup;
+    }
+
+    [Fact]
+    public void PickingUpAnotherWeaponSwapsToItWithItsAmmoAndDropsTheOldOneWithWhatWasLeft()
+    {
+        StartLevel();
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        GroundWeapon(Enums.WeaponTypes.Pistol);
+        GameObject launcherObject = (GameObject)Object.Instantiate(GroundWeapon(Enums.WeaponTypes.GrenadeLauncher).transform.parent.gameObject);
+        WeaponPickup launcher = launcherObject.GetComponentInChildren<WeaponPickup>();
+        launcher.Ammo = 3;
+        cop.CurrentWeapon.Ammo = 5;
+
+        EngineHost.SendTriggerEnter(launcher.gameObject, BodyOf(cop));
+        Press("Pickup");
+
+        Assert.Equal(Enums.WeaponTypes.GrenadeLauncher, cop.GetCurrentWeaponType());
+        Assert.Equal(3, cop.CurrentWeapon.Ammo);
+        Assert.True(launcherObject == null);
+        WeaponPickup dropped = Object.FindObjectOfType<WeaponPickup>();
+        Assert.Equal(Enums.WeaponTypes.Pistol, dropped.m_weaponType);
+        Assert.Equal(5, dropped.Ammo);
+    }
+
+    [Fact]
+    public void TheLauncherFiresAGrenadeThatKillsTheEnemyItHitsOutright()
+    {
+        EnemySpawnPoint point = null;
+        StartLevel(() => point = EnemyPoint(new Vector3(0f, 0f, 8f)));
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        EnemyAI enemy = point.GetEnemyReference();
+        WeaponDamage launcher;
+        UtilsWeapon.GetWeponDamage(out launcher, Enums.WeaponTypes.GrenadeLauncher);
+        launcher.m_bulletInfo.m_bulletModel = EngineHost.CreatePrefab("Grenade", root =>
+        {
+            root.AddComponent<SphereCollider>();
+            root.AddComponent<Rigidbody>();
+            root.AddComponent<Bullet>();
+        });
+        cop.SetWeapon(Enums.WeaponTypes.GrenadeLauncher);
+        int ammo = cop.CurrentWeapon.Ammo;
+        MouseOver(enemy.Position);
+        EngineHost.Step(2);
+
+        Press("Fire");
+        Bullet grenade = Object.FindObjectOfType<Bullet>();
+        Assert.NotNull(grenade);
+        Assert.Equal(ammo - 1, cop.CurrentWeapon.Ammo);
+        EngineHost.SendCollisionEnter(grenade.gameObject, enemy.gameObject);
+        EngineHost.Step();
+
+        Assert.True(enemy.IsDead);
+        Assert.True(grenade == null);
+    }
+
+    [Fact]
+    public void MeleeKnocksDownTheEnemyInFrontAndASecondStrikeArrestsIt()
+    {
+        EnemySpawnPoint point = null;
+        StartLevel(() => point = EnemyPoint(new Vector3(0f, 0f, 1.5f)));
+        EnemyAI enemy = point.GetEnemyReference();
+        float health = enemy.Health;
+
+        EngineHost.StepSeconds(0.5f);
+        Press("MeleeAttack");
+        Assert.True(enemy.GetComponent<Animator>().GetBool("KnockDown"));
+        Assert.False(enemy.IsArrested);
+        Assert.Equal(health, enemy.Health);
+
+        EngineHost.StepSeconds(0.5f);
+        Press("MeleeAttack");
+        Assert.True(enemy.IsArrested);
+        Assert.True(enemy.IsDead);
+    }
+
+    [Fact]
+    public void AStandingEnemyWhomOneStrikeWouldFinishSurrendersAndIsArrestedAtOnce()
+    {
+        EnemySpawnPoint point = null;
+        StartLevel(() => point = EnemyPoint(new Vector3(0f, 0f, 1.5f)));
+        EnemyAI enemy = point.GetEnemyReference();
+        MeleeDamageInfo melee;
+        UtilsWeapon.GetMeleeDamage(out melee);
+        enemy.ApplyDamage(false, null, enemy.Health - melee.m_damage.GetValueForLevel(1), enemy.Position);
+        EngineHost.StepSeconds(0.5f);
+
+        Press("MeleeAttack");
+
+        Assert.True(enemy.IsArrested);
+        Assert.True(enemy.IsDead);
+    }
+
+    /// <summary>
+    /// A stage destructible as EnemyTests builds one: two meshes, intact at 100 health.
+    /// </summary>
+    private static DestructibleMeshSwap StageDestructible(Vector3 position)
+    {
+        GameObject go = Inactive("Crate");
+        go.transform.position = position;
+        go.layer = CollisionLayer.m_destructible;
+        go.AddComponent<BoxCollider>();
+        DestructibleMeshSwap destructible = go.AddComponent<DestructibleMeshSwap>();
+        destructible.m_loopingAudioSource = new GameObject("Loop").AddComponent<AudioSource>();
+        destructible.m_singleAudioSource = new GameObject("Single").AddComponent<AudioSource>();
+        destructible.m_healthBar = new GameObject("HealthBar");
+        destructible.m_minimapIcon = new GameObject("MinimapIcon");
+        destructible.m_meshes = new System.Collections.Generic.List<DestructibleMeshInfo>
+        {
+            new DestructibleMeshInfo { m_health = 0f, m_mesh = new GameObject("Wreck") },
+            new DestructibleMeshInfo { m_health = 100f, m_mesh = new GameObject("Intact") },
+        };
+        go.SetActive(true);
+        destructible.IsStageDestructible = true;
+        return destructible;
+    }
+
+    [Fact]
+    public void ThePartnerCalledToAStageDestructibleRunsThereAndShootsIt()
+    {
+        StartLevel(() =>
+        {
+            GameObject floor = new GameObject("Floor");
+            floor.layer = LayerMask.NameToLayer("floor");
+            floor.AddComponent<BoxCollider>().size = new Vector3(100f, 0.1f, 100f);
+        });
+        PlayerWithGun partner = Cop(Enums.CharacterID.Two);
+        DestructibleMeshSwap crate = StageDestructible(new Vector3(6f, 0f, 6f));
+        float health = crate.CurrentHealth;
+        MouseOver(crate.transform.position);
+
+        bool arrived = false;
+        partner.AddAIReachedDestinationDelegate(() => arrived = true);
+        Press("Call_Cop");
+        Assert.True(m_manager.m_copIndicatorAI.activeSelf);
+        Assert.True(StepUntil(() => arrived, 300));
+        Assert.True(Vector3.Distance(new Vector3(6f, partner.Position.y, 6f), partner.Position) < 0.5f);
+
+        Assert.True(StepUntil(() => crate.CurrentHealth < health, 60));
+        Assert.True(partner.CurrentWeapon.Ammo < partner.CurrentWeapon.MaxAmmo);
+    }
+
+    [Fact]
+    public void AnAIUnderFireCallsForHelpOnlyFromALivingPartner()
+    {
+        StartLevel();
+        PlayerWithGun first = Cop(Enums.CharacterID.One);
+        PlayerWithGun second = Cop(Enums.CharacterID.Two);
+        System.Reflection.FieldInfo underFire = typeof(PlayerWithGun).GetField("m_onUnderFireEvent",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        PlayerWithGun.OnUnderFire handler = (PlayerWithGun.OnUnderFire)underFire.GetValue(second);
+        first.transform.position = second.Position + new Vector3(20f, 0f, 0f);
+
+        Assert.True(handler(second));
+        first.ApplyDamage(true, null, 1f, first.Position);
+        Assert.False(handler(second));
+    }
+
+    [Fact]
+    public void LockOnTargetsTheNearEnemyAndKeepsTheAimOnIt()
+    {
+        EnemySpawnPoint point = null;
+        StartLevel(() => point = EnemyPoint(new Vector3(2f, 0f, 3f)));
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        EnemyAI enemy = point.GetEnemyReference();
+        cop.m_touchTarget.GetComponent<SphereCollider>().radius = 10f;
+        EngineHost.StepSeconds(1f);
+
+        Press("LockOnTarget");
+
+        Assert.Equal(enemy.Position, cop.m_touchTarget.GetTargetPosition());
+        Assert.True(cop.m_weaponHandler.IsOnEnemyTarget());
     }
 }

@@ -470,7 +470,7 @@ public class EndOfLevelTests : TestWorld
     /// <summary>
     /// The results scene: a Total score line and the screen with all its references.
     /// </summary>
-    private ScoreScreen MakeScoreScreen()
+    private ScoreScreen MakeScoreScreen(System.Action<ScoreScreen> setUp = null)
     {
         GameObject entryGo = Inactive("TotalEntry");
         ScoreTextEntry entry = entryGo.AddComponent<ScoreTextEntry>();
@@ -492,6 +492,10 @@ public class EndOfLevelTests : TestWorld
         screen.m_difficultyModeIcon = new GameObject("Icon").AddComponent<MeshRenderer>();
         screen.m_menuController = new GameObject("Menu").AddComponent<MenuController>();
         screen.m_countSpeed = 0.5f;
+        if (setUp != null)
+        {
+            setUp(screen);
+        }
         screenGo.SetActive(true);
         return screen;
     }
@@ -639,5 +643,388 @@ public class EndOfLevelTests : TestWorld
         EngineHost.SetKey(KeyCode.Space, false);
         EngineHost.Step();
         Assert.True(StepUntil(() => Application.loadedLevelName == "Credits"));
+    }
+
+    /// <summary>
+    /// The audio containers once loaded in turn, as the first frames of the program load them.
+    /// </summary>
+    private static void LoadAudio()
+    {
+        Assert.True(StepUntil(() => !ResourceLoadManager.IsCurrentlyLoadingResources(), 200));
+    }
+
+    private static AudioClip Clip(string name)
+    {
+        return AudioClip.Create(name, 44100, 1, 44100, false, false);
+    }
+
+    [Fact]
+    public void AmbienceBlendsByTheDistanceToTheFocusPointFromThePlayersEntryOnly()
+    {
+        GameObject go = Inactive("Doorway");
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        AmbienceAudioTransition transition = go.AddComponent<AmbienceAudioTransition>();
+        transition.m_interiorSource = new GameObject("Interior").AddComponent<AudioSource>();
+        transition.m_exteriorSource = new GameObject("Exterior").AddComponent<AudioSource>();
+        transition.m_ambienceType = AmbienceAudioTransition.AmbienceType.Exterior;
+        transition.m_focusPoint = new GameObject("Focus").transform;
+        transition.m_focusPoint.position = new Vector3(10f, 0f, 0f);
+        go.SetActive(true);
+        transition.OnLevelReset(AmbienceAudioTransition.AmbienceType.Interior);
+        GameObject player = new GameObject("Player");
+        player.transform.position = new Vector3(6f, 0f, 0f);
+        Collider body = player.AddComponent<BoxCollider>();
+
+        EngineHost.SendTriggerEnter(go, body);
+        EngineHost.Step();
+        Assert.Equal(0f, transition.m_exteriorSource.volume);
+
+        player.tag = UtilsGame.m_playerTag;
+        EngineHost.SendTriggerEnter(go, body);
+        EngineHost.Step();
+        Assert.Equal(0.04f, transition.m_exteriorSource.volume, 3);
+        Assert.Equal(0.06f, transition.m_interiorSource.volume, 3);
+
+        player.transform.position = new Vector3(-2f, 0f, 0f);
+        EngineHost.Step();
+        player.transform.position = new Vector3(6f, 0f, 0f);
+        EngineHost.Step();
+        Assert.Equal(0f, transition.m_interiorSource.volume);
+
+        transition.OnLevelReset(AmbienceAudioTransition.AmbienceType.Exterior);
+        EngineHost.SendTriggerEnter(go, body);
+        EngineHost.Step();
+        Assert.Equal(0.1f, transition.m_exteriorSource.volume, 3);
+    }
+
+    [Fact]
+    public void ACopBumpingADoorPlaysTheWalkClipAsLoudAsTheHingeSwingsOncePerCooldown()
+    {
+        LoadAudio();
+        AudioClip walk = Clip("DoorWalk");
+        Resources.Load<AudioObjectsAsset>("Audio/AudioObjectsContainer").m_doorsWalk.Add(walk);
+        GameObject door = Inactive("Door");
+        door.AddComponent<BoxCollider>();
+        door.AddComponent<HingeJoint>().velocity = -225f;
+        AudioSource source = door.AddComponent<AudioSource>();
+        door.AddComponent<PlayAudioOnCharacterCollision>();
+        door.SetActive(true);
+        GameObject cop = Inactive("Cop");
+        cop.tag = UtilsGame.m_playerTag;
+        cop.AddComponent<BaseCharacter>();
+        EngineHost.Step();
+
+        EngineHost.SendCollisionEnter(door, cop);
+        Assert.True(source.isPlaying);
+        Assert.Same(walk, source.clip);
+        Assert.Equal(0.75f, source.volume, 3);
+
+        source.Stop();
+        EngineHost.SendCollisionEnter(door, cop);
+        Assert.False(source.isPlaying);
+        EngineHost.StepSeconds(0.6f);
+        cop.tag = "Untagged";
+        EngineHost.SendCollisionEnter(door, cop);
+        Assert.False(source.isPlaying);
+        cop.tag = UtilsGame.m_playerTag;
+        EngineHost.SendCollisionEnter(door, cop);
+        Assert.True(source.isPlaying);
+    }
+
+    [Fact]
+    public void AnEffectPlaysARandomClipWhereItIsEachTimeItIsEnabledAndAGrenadeThroughTheExplosionPrefab()
+    {
+        LoadAudio();
+        AudioPrefabAsset prefabs = Resources.Load<AudioPrefabAsset>("Audio/AudioPrefabAsset");
+        prefabs.m_singleHitAudioSource = EngineHost.CreatePrefab("SingleHit", p => p.AddComponent<AudioSource>());
+        prefabs.m_explosionHitAudioSource = EngineHost.CreatePrefab("ExplosionHit", p => p.AddComponent<AudioSource>());
+        AudioEffectsAsset effects = Resources.Load<AudioEffectsAsset>("Audio/AudioEffectsContainer");
+        AudioClip pickup = Clip("Pickup");
+        AudioClip bang = Clip("Bang");
+        effects.m_generalPickup.Add(pickup);
+        effects.m_explosion.Add(bang);
+        GameObject go = Inactive("PickupEffect");
+        go.transform.position = new Vector3(1f, 2f, 3f);
+        go.AddComponent<PlayRandomAudioOnAwake>().m_effectType = AudioEffectsAsset.EffectType.GeneralPickup;
+
+        go.SetActive(true);
+        go.SetActive(false);
+        go.SetActive(true);
+        AudioSource[] played = System.Array.FindAll(Object.FindObjectsOfType<AudioSource>(), s => s.clip == pickup);
+        Assert.Equal(2, played.Length);
+        Assert.All(played, s => Assert.True(s.isPlaying && s.name.StartsWith("SingleHit") && s.transform.position == go.transform.position));
+        EngineHost.StepSeconds(1.2f);
+        Assert.True(played[0] == null);
+
+        GameObject grenade = Inactive("GrenadeImpact");
+        grenade.AddComponent<PlayRandomAudioOnAwake>().m_effectType = AudioEffectsAsset.EffectType.StandardGrenadeImpact;
+        grenade.SetActive(true);
+        Assert.StartsWith("ExplosionHit", System.Array.Find(Object.FindObjectsOfType<AudioSource>(), s => s.clip == bang).name);
+    }
+
+    [Fact]
+    public void ASoundEffectPlaysMutedWhileEffectsAreOffFollowsTheToggleAndReplaysWhenReenabled()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        UtilsAudio.EnabledSoundFX = false;
+        GameObject go = new GameObject("Alarm");
+        AudioSource source = go.AddComponent<AudioSource>();
+        source.clip = Clip("Alarm");
+        go.AddComponent<SoundFXItem>();
+        EngineHost.Step();
+        Assert.True(source.isPlaying);
+        Assert.True(source.mute);
+
+        GameObject toggleGo = Inactive("SoundToggle");
+        toggleGo.AddComponent<ActionSetMusicOnOff>().m_audioType = ActionSetMusicOnOff.AudioType.SoundFX;
+        toggleGo.SetActive(true);
+        toggleGo.GetComponent<ActionSetMusicOnOff>().Execute();
+        Assert.True(UtilsAudio.EnabledSoundFX);
+        Assert.False(source.mute);
+
+        go.SetActive(false);
+        source.Stop();
+        go.SetActive(true);
+        Assert.True(source.isPlaying);
+    }
+
+    [Fact]
+    public void TheInGameMenuIsSwitchedOffASecondAfterTheSceneStarts()
+    {
+        MenuControllerVertical menu = Menu("PauseMenu", true);
+        GameObject setupGo = Inactive("Setup");
+        setupGo.AddComponent<InGameMenuSetup>().m_menuController = menu;
+        setupGo.SetActive(true);
+
+        EngineHost.StepSeconds(0.8f);
+        Assert.True(menu.IsEnabled());
+        EngineHost.StepSeconds(0.4f);
+        Assert.False(menu.IsEnabled());
+    }
+
+    /// <summary>
+    /// A one-item vertical menu with its selection and highlight markers, as a scene holds it.
+    /// </summary>
+    private static MenuControllerVertical Menu(string name, bool enableOnAwake)
+    {
+        GameObject go = Inactive(name);
+        MenuControllerVertical menu = go.AddComponent<MenuControllerVertical>();
+        GameMenuItem item = Button(name + "Item");
+        item.m_info = item.gameObject.AddComponent<MenuItemInfo>();
+        item.m_info.m_index = 0;
+        menu.m_menuItems.Add(item);
+        menu.m_markerSelectionInfo.m_default = new GameObject("Selected");
+        menu.m_markerHighlightInfo.m_default = new GameObject("Highlighted");
+        menu.m_enableOnAwake = enableOnAwake;
+        go.SetActive(true);
+        return menu;
+    }
+
+    /// <summary>
+    /// Records the menu messages sent, as the main menu's listener receives them.
+    /// </summary>
+    private class MenuMessages : IMenuInputListener
+    {
+        public readonly List<Enums.InputMenuMessageID> m_received = new List<Enums.InputMenuMessageID>();
+
+        public void OnInputEvent(Enums.InputMenuMessageID ID, object parameter)
+        {
+            m_received.Add(ID);
+        }
+    }
+
+    [Fact]
+    public void ForcingBackToStartLoadsTheMainMenuWithTheMusicFadedOrInItShowsTheIntro()
+    {
+        EngineHost.RegisterScene("DonutStore", () => { });
+        EngineHost.RegisterScene("CityMap_&_CharacterSelect_Screens", () => { });
+        StartLevel("DonutStore", "DonutStore");
+        MakeLoadingScreen();
+        GameObject music = new GameObject("Persistent");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<PersistentMusic>();
+        EngineHost.Step();
+        Action_ForceBackToStart force = new GameObject("Force").AddComponent<Action_ForceBackToStart>();
+
+        force.Execute();
+        Assert.True(StepUntil(() => GameManager.IsInMainMenu() && music == null && !LoadingScreen.IsCurrentlyLoading));
+
+        MenuMessages listener = new MenuMessages();
+        GameInput.RegisterMenuListener(listener);
+        new GameObject("Force").AddComponent<Action_ForceBackToStart>().Execute();
+        Assert.Equal(new[] { Enums.InputMenuMessageID.Show_Intro }, listener.m_received);
+    }
+
+    [Fact]
+    public void CutscenePausesCountSoTheLastReleaseResumesAndOutsideACutsceneNothingCounts()
+    {
+        EngineHost.RegisterScene("DonutStore", () => { });
+        EngineHost.RegisterScene("FinalCutscene", () => { });
+        StartLevel("Casino", "FinalCutscene");
+        EngineHost.Step();
+        ActionPauseCutscene pause = CutscenePause(true);
+        ActionPauseCutscene resume = CutscenePause(false);
+        GameObject changedGo = Inactive("Changed");
+        ActionPlayAudio changed = changedGo.AddComponent<ActionPlayAudio>();
+        changed.m_audioSource = changedGo.AddComponent<AudioSource>();
+        changed.m_audioSource.clip = Clip("PauseJingle");
+        changedGo.SetActive(true);
+        pause.m_OnCutscenePauseStateChanged = changed;
+
+        pause.Execute();
+        pause.Execute();
+        Assert.True(UtilsMenu.IsGamePaused());
+        Assert.True(changed.m_audioSource.isPlaying);
+        resume.Execute();
+        Assert.True(UtilsMenu.IsGamePaused());
+        resume.Execute();
+        Assert.False(UtilsMenu.IsGamePaused());
+
+        Application.LoadLevel("DonutStore");
+        EngineHost.Step();
+        CutscenePause(true).Execute();
+        Assert.False(UtilsMenu.IsGamePaused());
+    }
+
+    private static ActionPauseCutscene CutscenePause(bool pause)
+    {
+        GameObject go = Inactive("CutscenePause");
+        ActionPauseCutscene action = go.AddComponent<ActionPauseCutscene>();
+        action.m_pauseCutscene = pause;
+        go.SetActive(true);
+        return action;
+    }
+
+    private static SceneManager MenuScene(string name)
+    {
+        GameObject go = Inactive(name);
+        SceneManager scene = go.AddComponent<SceneManager>();
+        scene.m_parentItem = new GameObject(name + "Items");
+        go.SetActive(true);
+        return scene;
+    }
+
+    [Fact]
+    public void OptionsAndControlsFromThePauseMenuEachReplaceTheStageShownUntilPlayResumes()
+    {
+        EngineHost.RegisterScene("DonutStore", () => { });
+        StartLevel("DonutStore", "DonutStore");
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameObject pauseGo = Inactive("PauseStage");
+        StageScenePause pause = pauseGo.AddComponent<StageScenePause>();
+        pause.m_background = new GameObject("PauseBackground");
+        pauseGo.SetActive(true);
+        GameObject settingsGo = Inactive("SettingsStage");
+        StageSceneSettings settings = settingsGo.AddComponent<StageSceneSettings>();
+        settings.m_settingsScene = MenuScene("Settings");
+        settings.m_settingsMenuControllerShortVersion = Menu("SettingsMenu", false);
+        settingsGo.SetActive(true);
+        GameObject controlsGo = Inactive("ControlsStage");
+        StageSceneControls controls = controlsGo.AddComponent<StageSceneControls>();
+        controls.m_controlsScene = MenuScene("Controls");
+        GameObject controlMenusGo = Inactive("ControlMenus");
+        controls.m_desktopControlMenuManager = controlMenusGo.AddComponent<MenusManager>();
+        controls.m_desktopControlMenuManager.m_controllers.Add(Menu("ControlsMenu", false));
+        controlMenusGo.SetActive(true);
+        controls.m_closeButton = Button("Close");
+        controlsGo.SetActive(true);
+        GameObject menusGo = Inactive("InGameMenus");
+        InGameMenusManager menus = menusGo.AddComponent<InGameMenusManager>();
+        menus.m_pauseCamera = new GameObject("PauseCamera").AddComponent<Camera>();
+        menus.m_background = new GameObject("Background");
+        ActionPauseGame pauseAction = menusGo.AddComponent<ActionPauseGame>();
+        pauseAction.m_checkPauseButtonInUpdate = false;
+        ActionShowOptionsMenu options = menusGo.AddComponent<ActionShowOptionsMenu>();
+        ActionShowControlsMenu showControls = menusGo.AddComponent<ActionShowControlsMenu>();
+        menusGo.SetActive(true);
+        EngineHost.Step();
+        pauseAction.PauseGame(true);
+        Assert.True(pause.m_background.activeSelf);
+
+        options.Execute();
+        Assert.False(pause.m_background.activeSelf);
+        Assert.True(settings.m_settingsScene.m_parentItem.activeSelf);
+        Assert.True(settings.m_settingsMenuControllerShortVersion.IsEnabled());
+        Assert.True(menus.m_pauseCamera.enabled);
+
+        showControls.Execute();
+        Assert.False(settings.m_settingsScene.m_parentItem.activeSelf);
+        Assert.False(settings.m_settingsMenuControllerShortVersion.IsEnabled());
+        Assert.True(controls.m_controlsScene.m_parentItem.activeSelf);
+        Assert.True(controls.m_desktopControlMenuManager.m_enabled);
+
+        pauseAction.PauseGame(false);
+        Assert.False(controls.m_controlsScene.m_parentItem.activeSelf);
+        Assert.False(controls.m_desktopControlMenuManager.m_enabled);
+        Assert.False(menus.IsShowingMenus);
+        Assert.False(menus.m_pauseCamera.enabled);
+    }
+
+    [Fact]
+    public void ResultsShowTheLevelsDestructionAndItsTimeInWholeMinutesAndSeconds()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        GameManager.CurrentLevel = "DonutStore";
+        GameManager.CurrentlyPlayingLevel = "DonutStore";
+        ScoreManager.SetLevelTime(119.7f);
+        ScoreManager.SetLevelDestruction(1, new DestructibleMeshSwap[0], new FracturedObject[0]);
+        ScoreManager.OnPartLevelEnded();
+        int destruction = ScoreManager.GetTotalDestructionPercentage("DonutStore");
+        Assert.InRange(destruction, 1, 99);
+
+        ScoreScreen screen = MakeScoreScreen(s => s.m_textDestructionPercentage.GetComponent<TextMesh>().text = "[n]%");
+
+        Assert.Equal(destruction + "%", screen.m_textDestructionPercentage.GetComponent<TextMesh>().text);
+        Assert.Equal("1:59", screen.m_textTime.GetComponent<TextMesh>().text);
+    }
+
+    [Fact]
+    public void ShotsSpawnTheirMaterialsDecalFromAPoolThatReusesADecalOnceItHasGone()
+    {
+        GameObject prefab = EngineHost.CreatePrefab("Shattered", p => p.AddComponent<DeativatePoolItemAfterTime>().m_delay = 1f);
+        Resources.Load<DecalEffectsAsset>("Effects/EffectsDecalContainer").m_glassShattered.Add(prefab);
+        Vector3 first = new Vector3(1f, 1f, 0f);
+
+        UtilsWeapon.SpawnEffectOnFiredImpact(Enums.MaterialType.Glass, 1, first, Quaternion.identity);
+        GameObject decal = Assert.Single(Object.FindObjectsOfType<DeativatePoolItemAfterTime>()).gameObject;
+        Assert.Equal(first, decal.transform.position);
+        UtilsWeapon.SpawnEffectOnFiredImpact(Enums.MaterialType.Fabric, 1, Vector3.zero, Quaternion.identity);
+        UtilsWeapon.SpawnEffectOnFiredImpact(Enums.MaterialType.Glass, 1, Vector3.zero, Quaternion.identity);
+        Assert.Single(Object.FindObjectsOfType<DeativatePoolItemAfterTime>());
+
+        EngineHost.StepSeconds(1.1f);
+        Assert.False(decal.activeSelf);
+        UtilsWeapon.SpawnEffectOnFiredImpact(Enums.MaterialType.Glass, 1, Vector3.one, Quaternion.identity);
+        Assert.True(decal.activeSelf);
+        Assert.Equal(Vector3.one, decal.transform.position);
+    }
+
+    [Fact]
+    public void ATutorialPickupStageShowsItsPickupOnlyWhileActiveAndHandsItToTheSecondCop()
+    {
+        GameManager.CurrentLevel = "Tutorial";
+        GameObject pickupGo = Inactive("Shotgun", new GameObject("ShotgunPickup").transform);
+        pickupGo.AddComponent<BoxCollider>().isTrigger = true;
+        WeaponPickup pickup = pickupGo.AddComponent<WeaponPickup>();
+        pickup.m_weaponType = Enums.WeaponTypes.Shotgun;
+        pickup.m_animator = pickupGo.AddComponent<Animator>();
+        MeshRenderer mesh = pickupGo.AddComponent<MeshRenderer>();
+        pickup.m_meshRenderers.Add(mesh);
+        pickupGo.SetActive(true);
+        GameObject stageGo = Inactive("PickUpTheShotgun");
+        StagePickup stage = stageGo.AddComponent<StagePickup>();
+        stage.m_pickup = pickup;
+        stageGo.SetActive(true);
+
+        stage.SetStageActive(false);
+        Assert.False(mesh.enabled);
+        stage.SetStageActive(true);
+        Assert.True(mesh.enabled);
+        Assert.Equal(Enums.CharacterID.Two, PlayerManager.TutorialPlayerID);
+
+        PlayerManager.TutorialPlayerID = Enums.CharacterID.One;
+        GameManager.CurrentLevel = "DonutStore";
+        stage.SetStageActive(true);
+        Assert.Equal(Enums.CharacterID.One, PlayerManager.TutorialPlayerID);
     }
 }

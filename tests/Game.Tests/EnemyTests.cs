@@ -447,6 +447,455 @@ public class EnemyTests : TestWorld
         Assert.True(gameCompleted.m_text.activeSelf);
     }
 
+    [Fact]
+    public void WhenTheLastStageCompletesWithACopAliveTheLevelEndsAfterItsDelay()
+    {
+        GameManager.CurrentLevel = "Bauhaus";
+        GameManager.SubPart = "Bauhaus_Part2";
+        StageListenToInputMessage stage = null;
+        StartLevel(() =>
+        {
+            GameObject loading = Inactive("LoadingScreen");
+            loading.AddComponent<LoadingScreen>().m_loadingScene = new GameObject("Blackout");
+            loading.SetActive(true);
+            GameObject endObject = Inactive("EndOfLevel");
+            FadeClips fade = endObject.AddComponent<FadeClips>();
+            fade.m_audioSources = new List<AudioSource> { endObject.AddComponent<AudioSource>() };
+            EndOfLevel end = endObject.AddComponent<EndOfLevel>();
+            end.m_fadeClips = fade;
+            endObject.SetActive(true);
+            stage = ListenStage("Stage", Enums.InputMessageID.Jump);
+            GameObject levelObject = Inactive("Level");
+            LevelStages level = levelObject.AddComponent<LevelStages>();
+            level.m_stages.Add(stage);
+            level.m_endLevelScript = end;
+            level.m_delay = 1f;
+            levelObject.SetActive(true);
+        });
+
+        GameInput.SendMessage(Enums.InputMessageID.Jump, null);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal("Bauhaus_Part2", GameManager.CurrentlyPlayingLevel);
+        EngineHost.StepSeconds(0.7f);
+        Assert.Equal(string.Empty, GameManager.CurrentlyPlayingLevel);
+        Assert.True(StepUntil(() => Application.loadedLevelName == UtilsGame.GetResultsSceneName()));
+    }
+
+    [Fact]
+    public void TheLastStageCompletingWithNoCopAliveDoesNotEndTheLevel()
+    {
+        StageListenToInputMessage stage = null;
+        LevelStages level = null;
+        int completed = 0;
+        StartLevel(() =>
+        {
+            stage = ListenStage("Stage", Enums.InputMessageID.Jump);
+            GameObject levelObject = Inactive("Level");
+            level = levelObject.AddComponent<LevelStages>();
+            level.m_stages.Add(stage);
+            levelObject.SetActive(true);
+        });
+        PlayerWithGun cop = Object.FindObjectOfType<PlayerWithGun>();
+        cop.ApplyDamage(false, null, 10000f, cop.Position);
+        stage.m_onCompleted += i => completed++;
+
+        GameInput.SendMessage(Enums.InputMessageID.Jump, null);
+        Assert.Equal(1, completed);
+        Assert.False(level.IsInvoking("TriggerAllCompleted"));
+    }
+
+    [Fact]
+    public void KillingTheCivilianFailsTheMissionAndSendsItBackToItsFirstSection()
+    {
+        GameManager.CurrentLevel = "Bauhaus";
+        GameManager.SubPart = "Bauhaus_Part2";
+        EngineHost.RegisterScene("Bauhaus", () => { });
+        CivilianAI civilian = null;
+        GameObject triggerObject = null;
+        ObjectiveCompletedEffect failed = null;
+        StartLevel(() =>
+        {
+            GameObject loading = Inactive("LoadingScreen");
+            loading.AddComponent<LoadingScreen>().m_loadingScene = new GameObject("Blackout");
+            loading.SetActive(true);
+            civilian = Civilian(new Vector3(10, 0, 0));
+            triggerObject = Inactive("GoTo");
+            triggerObject.AddComponent<BoxCollider>();
+            triggerObject.AddComponent<ActionEnableObject>();
+            Trigger_Actions trigger = triggerObject.AddComponent<Trigger_Actions>();
+            triggerObject.SetActive(true);
+            failed = Effect("CivilianKilled");
+            GameObject stageObject = Inactive("Stage");
+            StageGoToTrigger stage = stageObject.AddComponent<StageGoToTrigger>();
+            stage.m_isSubStage = true;
+            stage.m_trigger = trigger;
+            stage.m_civilian = civilian;
+            stage.m_civilianKilledEffect = failed;
+            GameObject levelObject = Inactive("Level");
+            levelObject.AddComponent<LevelStages>().m_stages.Add(stage);
+            levelObject.SetActive(true);
+            stageObject.SetActive(true);
+        });
+
+        civilian.ApplyDamage(false, null, 1000f, civilian.Position);
+        Assert.False(triggerObject.activeSelf);
+        Assert.True(failed.m_text.activeSelf);
+        EngineHost.StepSeconds(2.5f);
+        Assert.Equal("Bauhaus_Part2", GameManager.CurrentlyPlayingLevel);
+        EngineHost.StepSeconds(1f);
+        Assert.Equal("Bauhaus", GameManager.CurrentlyPlayingLevel);
+        Assert.Equal(string.Empty, GameManager.SubPart);
+        Assert.True(StepUntil(() => Application.loadedLevelName == "Bauhaus"));
+    }
+
+    [Fact]
+    public void TheEnemiesKilledStageCompletesOnlyWhenEveryGroupIsWipedOut()
+    {
+        EnemySpawnPoint a = null, b = null;
+        StageEnemiesKilled stage = null;
+        StartLevel(() =>
+        {
+            EnemiesGroup first = Group("GroupA", new Vector3(0, 0, 40), out a);
+            EnemiesGroup second = Group("GroupB", new Vector3(40, 0, 40), out b);
+            GameObject stageObject = Inactive("Stage");
+            stage = stageObject.AddComponent<StageEnemiesKilled>();
+            stage.m_isSubStage = true;
+            stage.m_enemiesGroup.Add(first);
+            stage.m_enemiesGroup.Add(second);
+            stageObject.SetActive(true);
+        });
+        int completed = 0;
+        stage.m_onCompleted += i => completed++;
+
+        Kill(a);
+        Assert.Equal(0, completed);
+        Kill(b);
+        Assert.Equal(1, completed);
+    }
+
+    [Fact]
+    public void TheAllEnemiesKilledStageCompletesWhenTheManagerReportsTheLevelClear()
+    {
+        EnemySpawnPoint point = null;
+        StageAllEnemiesKilled stage = null;
+        StartLevel(() =>
+        {
+            point = Point("P0", new Vector3(0, 0, 40));
+            GameObject stageObject = Inactive("Stage");
+            stage = stageObject.AddComponent<StageAllEnemiesKilled>();
+            stage.m_isSubStage = true;
+            stage.m_playerManager = Object.FindObjectOfType<PlayerManager>();
+            stageObject.SetActive(true);
+        });
+        int completed = 0;
+        stage.m_onCompleted += i => completed++;
+
+        EngineHost.Step(3);
+        Assert.Equal(0, completed);
+        Kill(point);
+        EngineHost.Step(2);
+        Assert.Equal(1, completed);
+    }
+
+    [Fact]
+    public void ThePickupStageShowsItsPickupWhenActiveAndCompletesWhenACopTakesIt()
+    {
+        WeaponPickup pickup = null;
+        StagePickup stage = null;
+        StartLevel(() =>
+        {
+            GameObject pickupObject = Inactive("Pickup", new GameObject("PickupRoot").transform);
+            pickupObject.AddComponent<BoxCollider>().isTrigger = true;
+            pickup = pickupObject.AddComponent<WeaponPickup>();
+            pickup.m_weaponType = Enums.WeaponTypes.Shotgun;
+            pickup.m_animator = pickupObject.AddComponent<Animator>();
+            pickup.m_meshRenderers.Add(pickupObject.AddComponent<MeshRenderer>());
+            pickupObject.SetActive(true);
+            GameObject stageObject = Inactive("Stage");
+            stage = stageObject.AddComponent<StagePickup>();
+            stage.m_isSubStage = true;
+            stage.m_pickup = pickup;
+            stageObject.SetActive(true);
+        });
+        int completed = 0;
+        stage.m_onCompleted += i => completed++;
+        stage.SetStageActive(false);
+        Assert.False(pickup.m_meshRenderers[0].enabled);
+        stage.SetStageActive(true);
+        Assert.True(pickup.m_meshRenderers[0].enabled);
+
+        PlayerWithGun cop = Object.FindObjectOfType<PlayerWithGun>();
+        GameObject shotgun = Inactive("Shotgun", cop.transform);
+        Weapon weapon = shotgun.AddComponent<Weapon>();
+        weapon.m_weaponType = Enums.WeaponTypes.Shotgun;
+        weapon.m_renderer = Child(shotgun, "Renderer");
+        weapon.m_shootingPoint = Child(shotgun, "Muzzle").transform;
+        shotgun.SetActive(true);
+        cop.m_weaponHandler.m_weapons.Add(weapon);
+        cop.CurrentWeapon.Ammo = 0;
+        EngineHost.SendTriggerEnter(pickup.gameObject, cop.m_capsuleCollider);
+        Assert.Equal(0, completed);
+        GameInput.SendMessage(Enums.InputMessageID.PickUp, null);
+        Assert.Equal(1, completed);
+    }
+
+    [Fact]
+    public void TheSurviveStageCountsDownOnItsTimerAndCompletesAtZeroWithACopAlive()
+    {
+        StageSurviveTime stage = null;
+        LocalisedText timer = null;
+        StartLevel(() =>
+        {
+            GameObject timerObject = new GameObject("Timer");
+            timerObject.AddComponent<TextMesh>();
+            timerObject.AddComponent<MeshRenderer>();
+            timer = timerObject.AddComponent<LocalisedText>();
+            GameObject stageObject = Inactive("Stage");
+            stage = stageObject.AddComponent<StageSurviveTime>();
+            stage.m_isSubStage = true;
+            stage.m_levelTimeInSeconds = 4.5f;
+            stage.m_timerText = timer;
+            stageObject.SetActive(true);
+        });
+        int completed = 0;
+        stage.m_onCompleted += i => completed++;
+        TextMesh text = timer.GetComponent<TextMesh>();
+
+        Assert.Equal("0:04", text.text);
+        Assert.False(stage.HasReachedPercentage(50f));
+        EngineHost.StepSeconds(2.5f);
+        Assert.True(stage.HasReachedPercentage(50f));
+        Assert.Equal(0, completed);
+        Assert.True(StepUntil(() => completed == 1, 200));
+        Assert.Equal("0:00", text.text);
+    }
+
+    [Fact]
+    public void TheRotateCameraStageCompletesOnceTheCameraHasTurnedFarEnoughEitherWay()
+    {
+        StageRotateCamera stage = null;
+        StartLevel(() =>
+        {
+            GameObject stageObject = Inactive("Stage");
+            stage = stageObject.AddComponent<StageRotateCamera>();
+            stage.m_isSubStage = true;
+            stage.m_minAngle = 45f;
+            stage.m_cameraScript = Object.FindObjectOfType<Camera_SmoothFollow>();
+            stageObject.SetActive(true);
+        });
+        int completed = 0;
+        stage.m_onCompleted += i => completed++;
+        stage.SetupStage();
+
+        EngineHost.SetAxis("RotateCamera", -1f);
+        Assert.True(StepUntil(() => completed == 1, 600));
+        Assert.True(stage.m_cameraScript.GetRotationAngleY() <= -45f);
+    }
+
+    [Fact]
+    public void TheWavesManagerStartsTimedWavesAfterItsDelayAndRepeatsThem()
+    {
+        EnemyWaveSpawner spawner = null;
+        StartLevel(() =>
+        {
+            spawner = WaveDoor("WaveDoor", new Vector3(0, 0, 20));
+            GameObject wavesObject = Inactive("Waves");
+            EnemyWavesManager waves = wavesObject.AddComponent<EnemyWavesManager>();
+            waves.m_initialEnemiesGroup = new GameObject("Initial").AddComponent<EnemiesGroup>();
+            waves.m_incomingWaveText = Text<DisplayText>("IncomingWave");
+            waves.m_startWavesAfterTime = 2f;
+            waves.m_delayBetweenWaves = 3f;
+            wavesObject.SetActive(true);
+        });
+        EnemiesManager enemies = Object.FindObjectOfType<PlayerManager>().m_enemiesManager;
+
+        EngineHost.StepSeconds(4.5f);
+        Assert.False(spawner.IsActive);
+        Assert.Equal(0, enemies.NoofEnemies);
+        EngineHost.StepSeconds(1f);
+        Assert.True(StepUntil(() => enemies.NoofEnemies == 1, 200));
+        Assert.True(StepUntil(() => enemies.NoofEnemies == 2, 400));
+    }
+
+    [Fact]
+    public void TheWavesManagerSpawnsAWaveAtOnceWhenTheInitialGroupDiesIfSetToSpawnOnce()
+    {
+        EnemySpawnPoint guard = null;
+        EnemyWaveSpawner spawner = null;
+        StartLevel(() =>
+        {
+            EnemiesGroup initial = Group("Initial", new Vector3(40, 0, 40), out guard);
+            spawner = WaveDoor("WaveDoor", new Vector3(0, 0, 20));
+            GameObject wavesObject = Inactive("Waves");
+            EnemyWavesManager waves = wavesObject.AddComponent<EnemyWavesManager>();
+            waves.m_initialEnemiesGroup = initial;
+            waves.m_incomingWaveText = Text<DisplayText>("IncomingWave");
+            waves.m_startWavesAfterTime = 1000f;
+            waves.m_spawnOnceWave = true;
+            wavesObject.SetActive(true);
+        });
+
+        Assert.False(spawner.IsActive);
+        Kill(guard);
+        Assert.True(spawner.IsActive);
+    }
+
+    [Fact]
+    public void ADoorAPlayerJustPushedKnocksDownTheEnemyItSwingsIntoButNotLater()
+    {
+        EnemySpawnPoint first = null, second = null;
+        StartLevel(() =>
+        {
+            first = Point("P0", new Vector3(0, 0, 40));
+            second = Point("P1", new Vector3(40, 0, 40));
+        });
+        GameObject doorObject = Inactive("Door");
+        doorObject.AddComponent<HingeJoint>();
+        doorObject.AddComponent<BoxCollider>();
+        doorObject.AddComponent<Rigidbody>();
+        doorObject.AddComponent<Door>().m_meshes = new List<DestructibleMeshInfo> { new DestructibleMeshInfo { m_health = 100f, m_mesh = new GameObject("Whole") } };
+        doorObject.SetActive(true);
+        PlayerWithGun cop = Object.FindObjectOfType<PlayerWithGun>();
+        EnemyAI knocked = first.GetEnemyReference();
+        EnemyAI spared = second.GetEnemyReference();
+
+        EngineHost.SendCollisionEnter(doorObject, cop.gameObject);
+        EngineHost.SendCollisionEnter(doorObject, knocked.gameObject);
+        Assert.Same(cop, knocked.m_vision.GetTarget());
+        EngineHost.StepSeconds(0.5f);
+        EngineHost.SendCollisionEnter(doorObject, spared.gameObject);
+        Assert.Null(spared.m_vision.GetTarget());
+    }
+
+    [Fact]
+    public void TheEnemyInsideTriggerTracksLiveEnemiesAndKillsACopWhoEnters()
+    {
+        EnemySpawnPoint point = null;
+        StartLevel(() => point = Point("P0", new Vector3(0, 0, 40)));
+        GameObject box = Inactive("Inside");
+        box.AddComponent<BoxCollider>();
+        TriggerEnemyInside inside = box.AddComponent<TriggerEnemyInside>();
+        box.SetActive(true);
+        EnemyAI enemy = point.GetEnemyReference();
+        PlayerWithGun cop = Object.FindObjectOfType<PlayerWithGun>();
+
+        Assert.False(inside.HasEnemies());
+        EngineHost.SendTriggerEnter(box, enemy.m_capsuleCollider);
+        Assert.True(inside.HasEnemies());
+        EngineHost.SendTriggerExit(box, enemy.m_capsuleCollider);
+        Assert.False(inside.HasEnemies());
+        EngineHost.SendTriggerEnter(box, enemy.m_capsuleCollider);
+        Kill(point);
+        Assert.False(inside.HasEnemies());
+
+        EngineHost.SendTriggerEnter(box, cop.m_capsuleCollider);
+        Assert.True(cop.IsDead);
+    }
+
+    [Fact]
+    public void AnInvalidAIBoxPutsACopBackOnItsPointAndOnlyAgainWhileStayingAfterACooldown()
+    {
+        StartLevel(() => { });
+        GameObject valid = new GameObject("Valid");
+        valid.transform.position = new Vector3(5, 0, 5);
+        GameObject box = Inactive("InvalidBox");
+        box.AddComponent<BoxCollider>().isTrigger = true;
+        box.AddComponent<InvalidAIBox>().m_validPositionToMovePlayerAI = valid.transform;
+        box.SetActive(true);
+        PlayerWithGun cop = Object.FindObjectOfType<PlayerWithGun>();
+
+        EngineHost.SendTriggerEnter(box, cop.m_capsuleCollider);
+        Assert.Equal(valid.transform.position, cop.Position);
+        cop.transform.position = Vector3.zero;
+        EngineHost.SendTriggerStay(box, cop.m_capsuleCollider);
+        Assert.Equal(Vector3.zero, cop.Position);
+        EngineHost.StepSeconds(2.1f);
+        EngineHost.SendTriggerStay(box, cop.m_capsuleCollider);
+        Assert.Equal(valid.transform.position, cop.Position);
+    }
+
+    [Fact]
+    public void TheAIReachedTargetStageFiresOnlyForThePartnerTheAIMovesAndRunsItsActionsAfterIt()
+    {
+        GameObject shown = new GameObject("Shown");
+        shown.SetActive(false);
+        StageCheckAIReachedTarget target = null;
+        StartLevel(() =>
+        {
+            GameManager.SelectedCharacters.Add("Murphy");
+            UtilsGame.GetCharacterInfo("Murphy").m_prefab = UtilsGame.GetCharacterInfo("Kowalski").m_prefab;
+            UtilsGame.GetCharacterInfo("Murphy").m_hudPrefab = UtilsGame.GetCharacterInfo("Kowalski").m_hudPrefab;
+            GameObject box = Inactive("Target");
+            box.AddComponent<BoxCollider>();
+            box.AddComponent<ActionEnableObject>().m_object = shown;
+            target = box.AddComponent<StageCheckAIReachedTarget>();
+            box.SetActive(true);
+        });
+        int entered = 0;
+        target.m_onTriggerActionsEvent += () => entered++;
+        PlayerWithGun selected = null, partner = null;
+        foreach (PlayerWithGun cop in Object.FindObjectsOfType<PlayerWithGun>())
+        {
+            if (cop.IsSelected) { selected = cop; } else { partner = cop; }
+        }
+
+        EngineHost.SendTriggerEnter(target.gameObject, selected.m_capsuleCollider);
+        EngineHost.Step(2);
+        Assert.Equal(0, entered);
+        GameInput.SendMessage(Enums.InputMessageID.CallCop, new CallAICopInfo { m_destination = new Vector3(3f, 0f, 6f) });
+        EngineHost.SendTriggerEnter(target.gameObject, partner.m_capsuleCollider);
+        EngineHost.Step(2);
+        Assert.Equal(0, entered);
+        Assert.True(StepUntil(() => entered == 1, 600));
+        Assert.True(Vector3.Distance(new Vector3(3f, 0f, 6f), partner.Position) < 0.5f);
+        Assert.False(shown.activeSelf);
+        EngineHost.StepSeconds(0.2f);
+        Assert.True(shown.activeSelf);
+        Assert.Equal(1, entered);
+    }
+
+    private static EnemiesGroup Group(string name, Vector3 position, out EnemySpawnPoint point)
+    {
+        GameObject groupObject = Inactive(name);
+        EnemiesGroup group = groupObject.AddComponent<EnemiesGroup>();
+        point = Point(name + "_P", position, true, groupObject.transform);
+        groupObject.SetActive(true);
+        return group;
+    }
+
+    private static EnemyWaveSpawner WaveDoor(string name, Vector3 position)
+    {
+        GameObject door = Inactive(name);
+        door.AddComponent<EnemiesGroup>().m_waveGroup = true;
+        EnemyWaveSpawner spawner = door.AddComponent<EnemyWaveSpawner>();
+        spawner.m_noofEnemiesPerWave = 1;
+        Point(name + "_P", position, false, door.transform);
+        door.SetActive(true);
+        return spawner;
+    }
+
+    private static StageListenToInputMessage ListenStage(string name, Enums.InputMessageID message)
+    {
+        GameObject go = Inactive(name);
+        StageListenToInputMessage stage = go.AddComponent<StageListenToInputMessage>();
+        stage.m_isSubStage = true;
+        stage.m_messageID = message;
+        go.SetActive(true);
+        return stage;
+    }
+
+    private static ObjectiveCompletedEffect Effect(string name)
+    {
+        GameObject go = Inactive(name);
+        go.AddComponent<Animator>();
+        go.AddComponent<AudioSource>();
+        ObjectiveCompletedEffect effect = go.AddComponent<ObjectiveCompletedEffect>();
+        effect.m_particleSystem = go.AddComponent<ParticleSystem>();
+        effect.m_text = new GameObject(name + "Text");
+        go.SetActive(true);
+        return effect;
+    }
+
     private static void Hit(EnemyAI boss, BaseCharacter cop, int times)
     {
         for (int i = 0; i < times; i++)

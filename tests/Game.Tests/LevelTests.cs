@@ -205,6 +205,230 @@ public class LevelTests : TestWorld
         Assert.Equal(1, destroyed);
     }
 
+    [Fact]
+    public void ASendEventTriggerPassesOnlyTheCharacterTypeItListensForOnEnterAndExit()
+    {
+        GameObject box = Inactive("Box");
+        box.AddComponent<BoxCollider>();
+        TriggerSendEventOnEnter trigger = box.AddComponent<TriggerSendEventOnEnter>();
+        trigger.m_characterType = Enums.CharacterType.Enemy;
+        box.SetActive(true);
+        List<Collider> entered = new List<Collider>(), left = new List<Collider>();
+        trigger.m_onTriggerEnterEvent += c => entered.Add(c);
+        trigger.m_onTriggerExitEvent += c => left.Add(c);
+        GameObject cop = new GameObject("Cop");
+        cop.tag = UtilsGame.m_playerTag;
+        GameObject enemy = new GameObject("Enemy");
+        enemy.tag = UtilsGame.m_enemyTag;
+        Collider copCollider = cop.AddComponent<CapsuleCollider>(), enemyCollider = enemy.AddComponent<CapsuleCollider>();
+
+        Assert.True(box.GetComponent<BoxCollider>().isTrigger);
+        EngineHost.SendTriggerEnter(box, copCollider);
+        EngineHost.SendTriggerEnter(box, enemyCollider);
+        EngineHost.SendTriggerExit(box, copCollider);
+        EngineHost.SendTriggerExit(box, enemyCollider);
+        Assert.Equal(new[] { enemyCollider }, entered);
+        Assert.Equal(new[] { enemyCollider }, left);
+    }
+
+    [Fact]
+    public void CrossingFromBackToFrontShowsTheNextFracturedGroupsAndCrossingBackRestoresThePrevious()
+    {
+        FracturedObject next = null, previous = null;
+        FractureGroup nextGroup = FracturedGroup("Next", out next);
+        FractureGroup previousGroup = FracturedGroup("Previous", out previous);
+        previousGroup.m_disableOnAwake = false;
+        TriggerWithDirection front = DirectionTrigger("Front", Enums.Direction.Front);
+        TriggerWithDirection back = DirectionTrigger("Back", Enums.Direction.Back);
+        GameObject chunksObject = Inactive("Chunks");
+        TriggerFracturedChunks chunks = chunksObject.AddComponent<TriggerFracturedChunks>();
+        chunks.m_frontCollider = front;
+        chunks.m_backCollider = back;
+        chunks.m_nextGroups = new List<BaseDestructibleGroup> { nextGroup };
+        chunks.m_previousGroups = new List<BaseDestructibleGroup> { previousGroup };
+        chunksObject.SetActive(true);
+        GameObject cop = Inactive("Cop");
+        cop.tag = UtilsGame.m_playerTag;
+        cop.AddComponent<PlayerWithGun>();
+        Collider body = cop.AddComponent<CapsuleCollider>();
+        cop.SetActive(true);
+        EngineHost.Step();
+        Assert.False(next.gameObject.activeSelf);
+        Assert.True(previous.gameObject.activeSelf);
+        Assert.True(front.GetComponent<BoxCollider>().isTrigger);
+
+        EngineHost.SendTriggerEnter(back.gameObject, body);
+        EngineHost.SendTriggerEnter(back.gameObject, body);
+        Assert.False(next.gameObject.activeSelf);
+        EngineHost.SendTriggerEnter(front.gameObject, body);
+        Assert.True(next.gameObject.activeSelf);
+        Assert.False(previous.gameObject.activeSelf);
+
+        EngineHost.SendTriggerEnter(front.gameObject, body);
+        EngineHost.SendTriggerEnter(back.gameObject, body);
+        Assert.False(next.gameObject.activeSelf);
+        Assert.True(previous.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheObjectiveEffectShowsItsTextAndParticlesForTwoSecondsAndNothingWhileDisabled()
+    {
+        GameObject go = Inactive("Effect");
+        Animator animator = go.AddComponent<Animator>();
+        go.AddComponent<AudioSource>();
+        ObjectiveCompletedEffect effect = go.AddComponent<ObjectiveCompletedEffect>();
+        effect.m_particleSystem = go.AddComponent<ParticleSystem>();
+        effect.m_text = new GameObject("Text");
+        go.SetActive(true);
+        Assert.False(effect.m_text.activeSelf);
+
+        effect.Show();
+        Assert.True(effect.m_text.activeSelf);
+        Assert.True(effect.m_particleSystem.isPlaying);
+        EngineHost.StepSeconds(1.9f);
+        Assert.True(effect.m_text.activeSelf);
+        EngineHost.StepSeconds(0.2f);
+        Assert.False(effect.m_text.activeSelf);
+        Assert.False(effect.m_particleSystem.isPlaying);
+
+        effect.SetEnabled(false);
+        effect.Show();
+        Assert.False(effect.m_text.activeSelf);
+    }
+
+    [Fact]
+    public void ADestructionStageBelowFullCompletesOnceThatShareOfAllGroupsHealthIsGone()
+    {
+        GameManager.CurrentlyPlayingLevel = "Bauhaus";
+        DestructiblesGroup first = Group("First", out DestructibleMeshSwap a);
+        DestructiblesGroup second = Group("Second", out DestructibleMeshSwap b);
+        GameObject stageObject = Inactive("Stage");
+        StageDestructibleGroups stage = stageObject.AddComponent<StageDestructibleGroups>();
+        stage.m_isSubStage = true;
+        stage.m_groups = new List<DestructiblesGroup> { first, second };
+        stage.m_destructionPercentage = 50f;
+        stageObject.SetActive(true);
+        EngineHost.Step();
+        int completed = 0;
+        List<float> progress = new List<float>();
+        stage.m_onCompleted += i => completed++;
+        stage.m_onDamagedEvent += p => progress.Add(p);
+
+        a.ApplyDamage(0, 40f, Vector3.zero, Vector3.up, false);
+        Assert.Equal(0, completed);
+        Assert.Equal(40f, progress[0], 3);
+        b.ApplyDamage(0, 60f, Vector3.zero, Vector3.up, false);
+        Assert.Equal(1, completed);
+    }
+
+    [Fact]
+    public void AFractureReceiverKeepsChunksInPlaceWhenACopBumpsThemButNotOtherBodies()
+    {
+        GameObject objectRoot = Inactive("Glass");
+        FracturedObject glass = objectRoot.AddComponent<FracturedObject>();
+        objectRoot.AddComponent<DestructionEvent>();
+        FracturedChunk left = Inactive("Left", objectRoot.transform).AddComponent<FracturedChunk>();
+        FracturedChunk right = Inactive("Right", objectRoot.transform).AddComponent<FracturedChunk>();
+        left.gameObject.SetActive(true);
+        right.gameObject.SetActive(true);
+        objectRoot.SetActive(true);
+        GameObject cop = new GameObject("Cop");
+        cop.tag = UtilsGame.m_playerTag;
+        cop.AddComponent<CapsuleCollider>();
+        GameObject crate = new GameObject("Crate");
+        crate.AddComponent<BoxCollider>();
+
+        EngineHost.SendCollisionEnter(left.gameObject, cop);
+        Assert.False(left.IsDetachedChunk);
+        EngineHost.SendCollisionEnter(right.gameObject, crate);
+        Assert.True(right.IsDetachedChunk);
+        Assert.Equal(1, glass.NoofTotalChunks);
+    }
+
+    [Fact]
+    public void AStaticMeshSwapShowsTheStageItsHealthHasFallenTo()
+    {
+        GameObject intact = new GameObject("Intact"), damaged = new GameObject("Damaged"), wreck = new GameObject("Wreck");
+        GameObject wall = Inactive("Wall");
+        wall.AddComponent<BoxCollider>();
+        wall.AddComponent<StaticDecal>();
+        StaticMeshSwap swap = wall.AddComponent<StaticMeshSwap>();
+        swap.m_meshes = new List<DestructibleMeshInfo>
+        {
+            new DestructibleMeshInfo { m_health = 0f, m_mesh = wreck },
+            new DestructibleMeshInfo { m_health = 100f, m_mesh = intact },
+            new DestructibleMeshInfo { m_health = 60f, m_mesh = damaged },
+        };
+        wall.SetActive(true);
+
+        swap.OnImpact(0, 50f, Vector3.zero, Vector3.right, 1, false);
+        Assert.False(intact.activeSelf);
+        Assert.True(damaged.activeSelf);
+        swap.OnImpact(0, 50f, Vector3.zero, Vector3.right, 1, false);
+        Assert.True(wreck.activeSelf);
+        Assert.False(damaged.activeSelf);
+    }
+
+    [Fact]
+    public void AShotWallGetsADecalFacingTheHitWithinItsBoundsAndAnExplosionGetsOneEachSide()
+    {
+        GameObject decal = EngineHost.CreatePrefab("Crack", root => root.AddComponent<MeshRenderer>());
+        StaticDecalEffectsAsset decals = (StaticDecalEffectsAsset)Resources.Load("Effects/EffectsStaticDecalContainer", typeof(StaticDecalEffectsAsset));
+        decals.m_crakedEffects.Add(decal);
+        GameObject wall = Inactive("Wall");
+        wall.transform.position = new Vector3(0f, 1.5f, 0f);
+        wall.AddComponent<BoxCollider>().size = new Vector3(1f, 3f, 4f);
+        StaticDecal walls = wall.AddComponent<StaticDecal>();
+        walls.m_decalType = Enums.StaticDecalType.Cracked;
+        DestructibleStatic target = wall.AddComponent<DestructibleStatic>();
+        wall.SetActive(true);
+
+        target.OnImpact(0, 10f, new Vector3(0.5f, 1f, 9f), Vector3.right, 1, false);
+        Assert.Equal(1, wall.transform.childCount);
+        Transform hit = wall.transform.GetChild(0);
+        Assert.Equal(1f, hit.up.x, 3);
+        Assert.InRange(hit.position.z, -2f, 2f);
+        Assert.InRange(hit.position.y, 0f, 3f);
+
+        target.OnExplosionImpact(false);
+        Assert.Equal(3, wall.transform.childCount);
+        walls.m_canSpawnOnWall = false;
+        target.OnImpact(0, 10f, Vector3.zero, Vector3.right, 1, false);
+        Assert.Equal(3, wall.transform.childCount);
+    }
+
+    private static FractureGroup FracturedGroup(string name, out FracturedObject fractured)
+    {
+        GameObject go = Inactive(name);
+        FractureGroup group = go.AddComponent<FractureGroup>();
+        fractured = Inactive(name + "Object", go.transform).AddComponent<FracturedObject>();
+        fractured.gameObject.SetActive(true);
+        go.SetActive(true);
+        return group;
+    }
+
+    private static TriggerWithDirection DirectionTrigger(string name, Enums.Direction direction)
+    {
+        GameObject go = Inactive(name);
+        go.AddComponent<BoxCollider>();
+        TriggerWithDirection trigger = go.AddComponent<TriggerWithDirection>();
+        trigger.m_direction = direction;
+        go.SetActive(true);
+        return trigger;
+    }
+
+    private static DestructiblesGroup Group(string name, out DestructibleMeshSwap destructible)
+    {
+        GameObject go = Inactive(name);
+        DestructiblesGroup group = go.AddComponent<DestructiblesGroup>();
+        group.m_disableOnAwake = false;
+        destructible = Destructible(name + "Item", Vector3.zero, new GameObject("I"), new GameObject("D"), new GameObject("W"), null, go.transform);
+        destructible.m_healthBar = new GameObject("HealthBar");
+        destructible.m_minimapIcon = new GameObject("MinimapIcon");
+        go.SetActive(true);
+        return group;
+    }
+
     private static StageListenToInputMessage ListenStage(string name, Enums.InputMessageID message)
     {
         GameObject go = Inactive(name);

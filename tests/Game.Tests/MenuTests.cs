@@ -146,4 +146,421 @@ public class MenuTests : TestWorld
         Assert.False(check.m_dialogCamera.enabled);
         Assert.False(check.m_mouseIcon.activeSelf);
     }
+
+    // ---------------------------------------------------------------- main menu flow
+
+    /// <summary>A menu manager holding vertical controllers of two items each, not yet woken.</summary>
+    private static MenusManager Manager(string name, int controllers = 1)
+    {
+        GameObject go = Inactive(name);
+        MenusManager menus = go.AddComponent<MenusManager>();
+        for (int c = 0; c < controllers; c++)
+        {
+            MenuControllerVertical controller = go.AddComponent<MenuControllerVertical>();
+            controller.m_menuIndex = c;
+            controller.m_markerHighlightInfo.m_default = new GameObject("Highlight");
+            controller.m_markerSelectionInfo.m_default = new GameObject("Selection");
+            controller.m_menuItems.Add(Item(0, go.transform));
+            controller.m_menuItems.Add(Item(1, go.transform));
+            menus.m_controllers.Add(controller);
+        }
+        go.SetActive(true);
+        return menus;
+    }
+
+    private static SceneManager SceneWithCamera(string name)
+    {
+        GameObject go = Inactive(name);
+        SceneManager scene = go.AddComponent<SceneManager>();
+        scene.m_camera = go.AddComponent<Camera>();
+        scene.m_parentItem = new GameObject(name + "Items");
+        go.SetActive(true);
+        return scene;
+    }
+
+    private static T Stage<T>(System.Action<T> setUp) where T : StageSceneBase
+    {
+        GameObject go = Inactive(typeof(T).Name);
+        T stage = go.AddComponent<T>();
+        setUp(stage);
+        go.SetActive(true);
+        return stage;
+    }
+
+    private static MoveOverTime Mover(string name, Vector3 end)
+    {
+        GameObject go = Inactive(name);
+        MoveOverTime mover = go.AddComponent<MoveOverTime>();
+        mover.m_objectToMove = go;
+        mover.m_endPosition = end;
+        go.SetActive(true);
+        return mover;
+    }
+
+    [Fact]
+    public void TheMainMenuGoesFromPreLogoToLogoToTheCityMapAndEachMessageMovesToItsStage()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        GameObject saveLoad = Inactive("SaveLoadManager");
+        SaveLoadManager saving = saveLoad.AddComponent<SaveLoadManager>();
+        saving.m_SavingUI = Inactive("SavingUI");
+        saving.m_DisplayTextObject = saving.m_SavingUI.AddComponent<LocalisedText>();
+        saveLoad.SetActive(true);
+        GameObject fades = Inactive("Fades");
+        fades.AddComponent<FadeClips>().m_audioSources = new List<AudioSource> { fades.AddComponent<AudioSource>() };
+        fades.SetActive(true);
+        GameObject loadingGo = Inactive("LoadingScreen");
+        loadingGo.AddComponent<LoadingScreen>().m_loadingScene = new GameObject("Blackout");
+        loadingGo.SetActive(true);
+
+        StageScenePreLogo preLogo = Stage<StageScenePreLogo>(s => { });
+        StageSceneLogo logo = Stage<StageSceneLogo>(s => s.m_logoAnimator = new GameObject("Logo").AddComponent<Animator>());
+        StageSceneLevels levels = Stage<StageSceneLevels>(s =>
+        {
+            s.m_levelsMenuController = Manager("LevelsMenu", 2);
+            s.m_settingsButton = new GameObject("SettingsAnim").AddComponent<Animator>();
+            s.m_settingsMenuItemButton = Item(0, null);
+            s.m_moveWithinCityMap = Mover("CityMapMove", Vector3.zero);
+            s.m_nextButton = Item(1, null);
+            GameObject dialogs = Inactive("Dialogs");
+            s.m_showQuitDialogAction = dialogs.AddComponent<ActionShowDialog>();
+            s.m_leaderboardsOffLineDialog = dialogs.AddComponent<PromptDialog>();
+            s.m_showQuitDialogAction.m_dialog = s.m_leaderboardsOffLineDialog;
+        });
+        StageSceneSettings settings = Stage<StageSceneSettings>(s =>
+        {
+            s.m_settingsScene = SceneWithCamera("SettingsScene");
+            s.m_settingsMenuController = Manager("SettingsMenu");
+        });
+        StageSceneControls controls = Stage<StageSceneControls>(s =>
+        {
+            s.m_controlsScene = SceneWithCamera("ControlsScene");
+            s.m_desktopControlMenuManager = Manager("ControlsMenu");
+            s.m_closeButton = Item(0, null);
+        });
+        StageSceneCredits credits = Stage<StageSceneCredits>(s => s.m_creditsScene = SceneWithCamera("CreditsScene"));
+
+        GameObject managerGo = Inactive("MainMenu");
+        MainMenuSceneManager manager = managerGo.AddComponent<MainMenuSceneManager>();
+        manager.m_mainCamera = managerGo.AddComponent<Camera>();
+        manager.m_moveIntroToCityMap = Mover("IntroMove", new Vector3(10f, 0f, 0f));
+        manager.m_fadeBetweenClips = new List<FadeBetweenClips>();
+        manager.m_scrollScene.m_leftScroll = new GameObject("Left").AddComponent<TriggerEvent>();
+        manager.m_scrollScene.m_rightScroll = new GameObject("Right").AddComponent<TriggerEvent>();
+        managerGo.SetActive(true);
+        GameObject preLogoArt = new GameObject("PreLogoArt");
+        GameObject logoArt = new GameObject("LogoArt");
+        manager.AddObjectToStage(preLogoArt, StageSceneBase.SceneStage.PreLogo);
+        manager.AddObjectToStage(logoArt, StageSceneBase.SceneStage.Logo);
+
+        // The first frame starts on the pre-logo, which hands over to the logo at its first update.
+        EngineHost.Step();
+        Assert.False(preLogoArt.activeSelf);
+        Assert.True(logoArt.activeSelf);
+
+        // The logo waits for its animation to loop, then the camera moves to the city map.
+        logo.m_logoAnimator.Play("Base Layer.LACopsLogoStart_loop");
+        Assert.True(StepUntil(() => levels.m_levelsMenuController.m_enabled, 300));
+        Assert.False(logoArt.activeSelf);
+
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Show_Options, null);
+        Assert.True(settings.m_settingsScene.m_camera.enabled);
+        Assert.False(levels.m_levelsMenuController.m_enabled);
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Show_Controls, null);
+        Assert.True(controls.m_controlsScene.m_camera.enabled);
+        Assert.False(settings.m_settingsScene.m_camera.enabled);
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Close_Controls_Confirm, null);
+        Assert.True(settings.m_settingsScene.m_camera.enabled);
+        Assert.False(controls.m_controlsScene.m_camera.enabled);
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Close_Options, null);
+        Assert.True(levels.m_levelsMenuController.m_enabled);
+        Assert.False(settings.m_settingsScene.m_camera.enabled);
+        Assert.False(credits.m_creditsScene.m_camera.enabled);
+
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Show_Intro, null);
+        Assert.True(preLogoArt.activeSelf);
+        Assert.False(levels.m_levelsMenuController.m_enabled);
+
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.LoadCredits, "Credits");
+        Assert.True(LoadingScreen.IsCurrentlyLoading);
+    }
+
+    // ---------------------------------------------------------------- dialogs
+
+    /// <summary>A yes/no prompt as a scene holds it: its buttons in a horizontal menu under its parent.</summary>
+    private static PromptDialog YesNoDialog()
+    {
+        GameObject go = Inactive("Prompt");
+        PromptDialog dialog = go.AddComponent<PromptDialog>();
+        dialog.m_parentItem = Inactive("PromptParent", go.transform);
+        dialog.m_message = go.AddComponent<LocalisedText>();
+        GameObject menuGo = Inactive("Buttons", dialog.m_parentItem.transform);
+        MenuControllerHorizontal menu = menuGo.AddComponent<MenuControllerHorizontal>();
+        menu.m_highlightMenuOnEnabled = true;
+        menu.m_markerHighlightInfo.m_default = new GameObject("Highlight");
+        menu.m_markerSelectionInfo.m_default = new GameObject("Selection");
+        dialog.m_yesButton = Item(0, menuGo.transform);
+        dialog.m_noButton = Item(1, menuGo.transform);
+        menu.m_menuItems.Add(dialog.m_yesButton);
+        menu.m_menuItems.Add(dialog.m_noButton);
+        dialog.m_menuController = menu;
+        menuGo.SetActive(true);
+        go.SetActive(true);
+        return dialog;
+    }
+
+    private static DialogButtonInfo Button(GameObject turnsOn)
+    {
+        GameObject go = Inactive("Action");
+        ActionEnableObject action = go.AddComponent<ActionEnableObject>();
+        action.m_object = turnsOn;
+        go.SetActive(true);
+        return new DialogButtonInfo { m_actions = new ActionBase[] { action } };
+    }
+
+    [Fact]
+    public void APromptsPadPicksRunOnlyTheChosenButtonsActionsAndQuitClosesItWhenAsked()
+    {
+        PromptDialog dialog = YesNoDialog();
+        int shown = 0;
+        int closed = 0;
+        dialog.m_onDialogShownEvent += () => shown++;
+        dialog.m_onDialogClosedEvent += () => closed++;
+        GameObject yes = Inactive("YesDone");
+        GameObject no = Inactive("NoDone");
+
+        dialog.ShowDialog("TITLE", "MESSAGE", Button(yes), Button(no));
+        Assert.True(PromptDialog.IsDialogVisible);
+        Assert.True(dialog.m_parentItem.activeSelf);
+        EngineHost.StepSeconds(0.15f);
+        Push("XBOX_MenuHorizontal", 1f);
+        Tap("Menu_Select");
+        Assert.False(PromptDialog.IsDialogVisible);
+        Assert.False(dialog.m_parentItem.activeSelf);
+        Assert.True(no.activeSelf);
+        Assert.False(yes.activeSelf);
+        Assert.Equal(1, shown);
+        Assert.Equal(1, closed);
+
+        // Quit closes it only once the flag is set, and not on the frame it was shown.
+        dialog.ShowDialog("MESSAGE", Button(yes));
+        Assert.False(dialog.m_noButton.IsVisible());
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step(3);
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step(2);
+        Assert.True(PromptDialog.IsDialogVisible);
+        dialog.SetSendEventOnQuitFlag = true;
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+        Assert.False(PromptDialog.IsDialogVisible);
+        Assert.False(yes.activeSelf);
+        Assert.Equal(2, closed);
+    }
+
+    private static LocalisedText Text(string name, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        go.AddComponent<TextMesh>();
+        go.AddComponent<MeshRenderer>();
+        return go.AddComponent<LocalisedText>();
+    }
+
+    [Fact]
+    public void APopupOpensAfterItsDelayAndMenuSelectClosesItRunningTheCloseActionOfItsOwnMessage()
+    {
+        GameObject boxGo = Inactive("PopupBox");
+        PopupBox box = boxGo.AddComponent<PopupBox>();
+        box.m_parentItem = new GameObject("PopupParent");
+        box.m_localisedText = Text("PopupText", box.m_parentItem.transform);
+        box.m_closeButton = Item(0, box.m_parentItem.transform);
+        boxGo.SetActive(true);
+        GameObject done = Inactive("Done");
+        GameObject actionGo = Inactive("OpenPopup");
+        ActionOpenPopupBox open = actionGo.AddComponent<ActionOpenPopupBox>();
+        open.m_popupBox = box;
+        open.m_message = "TUTORIAL_MOVE";
+        open.m_delay = 0.5f;
+        ActionEnableObject closeAction = actionGo.AddComponent<ActionEnableObject>();
+        closeAction.m_object = done;
+        open.m_onPopupBoxClosedAction = closeAction;
+        actionGo.SetActive(true);
+        GameInput.GameplayControlsEnable();
+
+        open.Execute();
+        Assert.False(GameInput.GameplayControlsAreEnabled());
+        Assert.False(box.IsOpened);
+        EngineHost.StepSeconds(0.6f);
+        Assert.True(box.IsOpened);
+        Assert.True(box.m_parentItem.activeSelf);
+
+        Tap("Menu_Select");
+        Assert.False(box.IsOpened);
+        Assert.False(box.m_parentItem.activeSelf);
+        Assert.True(GameInput.GameplayControlsAreEnabled());
+        Assert.True(done.activeSelf);
+
+        // Another message's close leaves this action's close action alone.
+        done.SetActive(false);
+        box.Show("TUTORIAL_SHOOT");
+        Tap("Menu_Select");
+        Assert.False(box.IsOpened);
+        Assert.False(done.activeSelf);
+    }
+
+    [Fact]
+    public void ThePadReEngageDialogTakesTheEngagePressAsTheActivePadAndRunsItsActions()
+    {
+        new GameObject("UserService").AddComponent<UserService>();
+        GameObject dialogGo = Inactive("ReEngage");
+        ActivePadReEngageDialog dialog = dialogGo.AddComponent<ActivePadReEngageDialog>();
+        dialog.m_parentItem = new GameObject("ReEngageParent");
+        dialogGo.SetActive(true);
+        GameObject done = Inactive("Engaged");
+        Action_ActivePadReEngage_Show show = new GameObject("Show").AddComponent<Action_ActivePadReEngage_Show>();
+        show.m_dialog = dialog;
+        show.m_engageButton = Button(done);
+        Assert.False(dialog.m_parentItem.activeSelf);
+
+        show.Execute();
+        Assert.True(dialog.m_parentItem.activeSelf);
+        Assert.False(GameInput.GetInput_MenuNext());
+        Tap("Menu_Select");
+        Assert.False(dialog.m_parentItem.activeSelf);
+        Assert.True(done.activeSelf);
+        Assert.Equal(UserServiceImpl_Standalone.k_uLocalPadId, UserService.GetActivePad());
+    }
+
+    [Fact]
+    public void TheInfoDialogShowsItsMessageAndTheUsersNameThenHidesWithItsEvents()
+    {
+        GameObject dialogGo = Inactive("Info");
+        InfoDialog dialog = dialogGo.AddComponent<InfoDialog>();
+        dialog.m_parentItem = new GameObject("InfoParent");
+        dialog.m_message = Text("InfoText", dialog.m_parentItem.transform);
+        dialog.m_userGameDisplayName = Text("InfoName", dialog.m_parentItem.transform);
+        dialogGo.SetActive(true);
+        int shown = 0;
+        int closed = 0;
+        dialog.m_onDialogShownEvent += () => shown++;
+        dialog.m_onDialogClosedEvent += () => closed++;
+        ActionShowInfoDialog showAction = new GameObject("ShowInfo").AddComponent<ActionShowInfoDialog>();
+        showAction.m_dialog = dialog;
+        showAction.m_message = "SAVE_MSG_AUTOSAVE";
+        ActionHideInfoDialog hideAction = new GameObject("HideInfo").AddComponent<ActionHideInfoDialog>();
+        hideAction.m_dialog = dialog;
+        Assert.False(dialog.m_parentItem.activeSelf);
+
+        showAction.Execute();
+        Assert.True(dialog.m_parentItem.activeSelf);
+        Assert.False(string.IsNullOrEmpty(dialog.m_message.GetComponent<TextMesh>().text));
+        hideAction.Execute();
+        Assert.False(dialog.m_parentItem.activeSelf);
+        Assert.Equal(1, shown);
+        Assert.Equal(1, closed);
+    }
+
+    // ---------------------------------------------------------------- menu managers
+
+    [Fact]
+    public void AMenusManagerMovesFocusBetweenItsMenusBySidewaysKeysAndByHoveringAnotherMenusItem()
+    {
+        MenusManager menus = Manager("Menus", 2);
+        MenuController left = (MenuController)menus.m_controllers[0];
+        MenuController right = (MenuController)menus.m_controllers[1];
+        EngineHost.Step();
+        menus.SetEnabledAndSelect(0);
+        EngineHost.StepSeconds(0.15f);
+        Assert.True(left.IsEnabled());
+        Assert.False(right.IsEnabled());
+
+        Push("Menu_Horizontal", 1f);
+        Assert.Equal(1, menus.GetSelectedIndex());
+        Assert.True(right.IsEnabled());
+        Assert.False(left.IsEnabled());
+        Push("Menu_Vertical", 1f);
+        Assert.Equal(1, right.GetHighlightedItemIndex());
+        Assert.Equal(0, left.GetHighlightedItemIndex());
+
+        EngineHost.MousePosition = new Vector3(100f, 100f, 0f);
+        EngineHost.Step();
+        EngineHost.SendMouseEnter(left.m_menuItems[1].gameObject);
+        Assert.Equal(0, menus.GetSelectedIndex());
+        Assert.True(left.IsEnabled());
+        Assert.False(right.IsEnabled());
+    }
+
+    // ---------------------------------------------------------------- settings and controls screens
+
+    [Fact]
+    public void TheControlsScreenShowsTheChosenLayoutSavesItOnConfirmAndQuitPressesClose()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        GameObject uiGo = Inactive("StandaloneControls");
+        ControlsUI ui = uiGo.AddComponent<ControlsUI>();
+        ui.m_menuManager = Manager("ControlsButtons");
+        ui.m_defaultControllerButton = ((MenuController)ui.m_menuManager.m_controllers[0]).m_menuItems[0];
+        ui.m_padControllerButton = ((MenuController)ui.m_menuManager.m_controllers[0]).m_menuItems[1];
+        ui.m_mouseDefaultText = new GameObject("MouseDefault");
+        ui.m_controllerDefaultText = new GameObject("PadDefault");
+        ControlsInfo keys = new GameObject("KeysLayout").AddComponent<ControlsInfo>();
+        ControlsInfo pad = new GameObject("PadLayout").AddComponent<ControlsInfo>();
+        pad.m_platform = ControlsInfo.ControllerPlatform.XboxPC;
+        ui.m_controlsInfo.Add(keys);
+        ui.m_controlsInfo.Add(pad);
+        uiGo.SetActive(true);
+        GameObject sceneGo = Inactive("ControlsScene");
+        ControlsSceneManager scene = sceneGo.AddComponent<ControlsSceneManager>();
+        scene.m_parentItem = new GameObject("ControlsItems");
+        scene.m_standaloneControls = ui;
+        sceneGo.SetActive(true);
+        StageSceneControls stage = Stage<StageSceneControls>(s =>
+        {
+            s.m_controlsScene = scene;
+            s.m_desktopControlMenuManager = Manager("ControlsMenu");
+            s.m_closeButton = Item(0, null);
+        });
+        ActionSendInputMenuMessage cancel = new GameObject("Cancel").AddComponent<ActionSendInputMenuMessage>();
+        cancel.m_messageID = Enums.InputMenuMessageID.Close_Controls_Cancel;
+        stage.m_closeButton.m_onSelectActions.Add(cancel);
+        List<Enums.InputMenuMessageID> messages = new List<Enums.InputMenuMessageID>();
+        GameInput.RegisterMenuListener(new MenuMessages(messages));
+        EngineHost.Step();
+
+        stage.EnableStage(null);
+        Assert.True(keys.gameObject.activeSelf);
+        Assert.False(pad.gameObject.activeSelf);
+        ui.m_padControllerButton.SetState(UtilsMenu.States.Selected);
+        Assert.True(pad.gameObject.activeSelf);
+        Assert.False(keys.gameObject.activeSelf);
+        Assert.True(ui.m_controllerDefaultText.activeSelf);
+        Assert.False(SaveLoad.IsUsingController());
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Close_Controls_Confirm, null);
+        Assert.True(SaveLoad.IsUsingController());
+
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+        Assert.Contains(Enums.InputMenuMessageID.Close_Controls_Cancel, messages);
+    }
+
+    /// <summary>Records the menu messages sent, as the main menu's scene manager receives them.</summary>
+    private sealed class MenuMessages : IMenuInputListener
+    {
+        private readonly List<Enums.InputMenuMessageID> m_received;
+
+        public MenuMessages(List<Enums.InputMenuMessageID> received)
+        {
+            m_received = received;
+        }
+
+        public void OnInputEvent(Enums.InputMenuMessageID messageID, object parameter)
+        {
+            m_received.Add(messageID);
+        }
+    }
 }

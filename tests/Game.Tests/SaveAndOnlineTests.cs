@@ -18,6 +18,7 @@ public class SaveAndOnlineTests : TestWorld, IDisposable
     public new void Dispose()
     {
         base.Dispose();
+        Steamworks.SteamApps.GameLanguage = "english";
         ClearSaveFolder();
     }
 
@@ -205,6 +206,193 @@ public class SaveAndOnlineTests : TestWorld, IDisposable
         Assert.Equal(new[] { "https://example.com/news" }, EngineHost.OpenedUrls);
     }
 
+    [Fact]
+    public void TheLeaderboardsScreenShowsTheLocalBoardAndTheLevelButtonsStepThroughTheLevels()
+    {
+        StartOnline();
+        StartSaveServices();
+        SignInAndLoad();
+        StatsManager.OnSendScore(Enums.Levels.DonutStore, 700);
+        LeaderboardsScreen screen = BuildLeaderboardsScreen();
+        EngineHost.StepSeconds(0.3f);
+
+        Assert.Equal("Donut Store", Label(screen.m_LeaderboardNameLabel));
+        Assert.Equal(new[] { "1", "Player", "700" }, Row(screen, 0));
+        Assert.Equal(UtilsMenu.States.Disabled, screen.m_leaderboardMenuItems[1].CurrentState);
+        Assert.False(screen.m_leaderboardMessageOverlay.activeSelf);
+
+        Click(screen.m_buttonNext);
+        EngineHost.StepSeconds(0.3f);
+        Assert.Equal("Bauhaus", Label(screen.m_LeaderboardNameLabel));
+        Assert.Equal(UtilsMenu.States.Disabled, screen.m_leaderboardMenuItems[0].CurrentState);
+        Assert.True(screen.m_leaderboardMessageOverlay.activeSelf);
+        Assert.Equal("You have no score on this leaderboard.", Label(screen.m_messageOverlayTextObject));
+
+        Click(screen.m_buttonPrevious);
+        EngineHost.StepSeconds(0.3f);
+        Assert.Equal("Donut Store", Label(screen.m_LeaderboardNameLabel));
+        Assert.False(screen.m_leaderboardMessageOverlay.activeSelf);
+        Click(screen.m_buttonPrevious);
+        EngineHost.StepSeconds(0.3f);
+        Assert.Equal("Restaurant", Label(screen.m_LeaderboardNameLabel));
+    }
+
+    [Fact]
+    public void TheGlobalAndFriendsBoardsShowTheDownloadedScoresOrSayTheyAreEmpty()
+    {
+        StartOnline();
+        StartSaveServices();
+        SignInAndLoad();
+        LeaderboardsScreen screen = BuildLeaderboardsScreen();
+        EngineHost.StepSeconds(0.3f);
+
+        Click(screen.m_buttonGlobal);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal("No scores yet.", Label(screen.m_messageOverlayTextObject));
+        Click(screen.m_buttonFriends);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal("No friends on this leaderboard.", Label(screen.m_messageOverlayTextObject));
+
+        Steamworks.SteamUserStats.AddOtherUsersScoreForTests("DonutStore", 42UL, 900);
+        StatsManager.OnSendScore(Enums.Levels.DonutStore, 500);
+        EngineHost.Step(3);
+        Click(screen.m_buttonFriends);
+        EngineHost.StepSeconds(0.5f);
+        Assert.False(screen.m_leaderboardMessageOverlay.activeSelf);
+        Assert.Equal(new[] { "2", "Player", "500" }, Row(screen, 0));
+        Assert.Equal(UtilsMenu.States.Disabled, screen.m_leaderboardMenuItems[1].CurrentState);
+
+        Click(screen.m_buttonGlobal);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(new[] { "1", "[unknown]", "900" }, Row(screen, 0));
+        Assert.Equal(new[] { "2", "Player", "500" }, Row(screen, 1));
+    }
+
+    [Fact]
+    public void TheGlobalBoardPagesToTheTopUpDownAndBottom()
+    {
+        StartOnline();
+        StartSaveServices();
+        SignInAndLoad();
+        for (int user = 1; user <= 30; user++)
+        {
+            Steamworks.SteamUserStats.AddOtherUsersScoreForTests("DonutStore", (ulong)user, 1000 - user);
+        }
+        LeaderboardsScreen screen = BuildLeaderboardsScreen();
+        EngineHost.StepSeconds(0.3f);
+        Click(screen.m_buttonGlobal);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal("1", Row(screen, 0)[0]);
+
+        Click(screen.m_buttonDown);
+        Assert.Equal("2", Row(screen, 0)[0]);
+        Click(screen.m_buttonUp);
+        Click(screen.m_buttonUp);
+        Assert.Equal("1", Row(screen, 0)[0]);
+
+        Click(screen.m_buttonBottom);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal("23", Row(screen, 0)[0]);
+        Assert.Equal(new[] { "30", "[unknown]", "970" }, Row(screen, 7));
+
+        Click(screen.m_buttonTop);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal("1", Row(screen, 0)[0]);
+    }
+
+    [Fact]
+    public void TheResetButtonResetsTheSaveAndRefreshesTheMapsLockedLevels()
+    {
+        StartSaveServices();
+        SignInAndLoad();
+        SaveLoad.GetLevelAttributes(Enums.Levels.DonutStore).SetCompletedInDifficulty(Enums.DifficultyModes.Normal, true);
+        StageSceneLevels stage = BuildCityMap("DonutStore", "Bauhaus");
+        EngineHost.Step();
+        stage.InitialiseLevels();
+        GameMenuItem bauhaus = GameObject.Find("Bauhaus").GetComponent<GameMenuItem>();
+        Assert.Equal(UtilsMenu.States.Unselected, bauhaus.CurrentState);
+
+        GameObject go = Inactive("ResetButton");
+        go.AddComponent<ActionResetSavedGame>();
+        go.AddComponent<ActionReloadLevelsOnSaveReset>().m_levelsStage = stage;
+        AddButton(go, 0).SetState(UtilsMenu.States.Selected);
+
+        Assert.Equal(UtilsMenu.States.Locked, bauhaus.CurrentState);
+        Assert.Equal(UtilsMenu.States.Unselected, GameObject.Find("DonutStore").GetComponent<GameMenuItem>().CurrentState);
+    }
+
+    [Fact]
+    public void TheDifficultyChosenStaysThroughTheLevelLoadAndScalesTheScore()
+    {
+        int normalKillScore = UtilsGame.GetScoring(Enums.ScoreType.Kills);
+        GameObject go = Inactive("Hardcore");
+        go.AddComponent<ActionSetDifficultyMode>().mode = Enums.DifficultyModes.Hardcore;
+        AddButton(go, 0).SetState(UtilsMenu.States.Selected);
+
+        Application.LoadLevel("DonutStore");
+        EngineHost.Step(2);
+
+        Assert.Equal(Enums.DifficultyModes.Hardcore, GameManager.CurrentDifficultyMode);
+        Assert.Equal(normalKillScore * 2, UtilsGame.GetScoring(Enums.ScoreType.Kills));
+    }
+
+    [Fact]
+    public void TheControlsScreenShowsTheSavedLayoutAndSavesThePadChoiceOnClose()
+    {
+        StartSaveServices();
+        SignInAndLoad();
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameObject controlsGo = Inactive("Controls");
+        ControlsUI controls = controlsGo.AddComponent<ControlsUI>();
+        controls.m_defaultControllerButton = Buttons("MouseButton")[0];
+        controls.m_padControllerButton = Buttons("PadButton")[0];
+        controls.m_menuManager = new GameObject("ControlsMenu").AddComponent<MenusManager>();
+        controls.m_mouseDefaultText = new GameObject("MouseDefault");
+        controls.m_controllerDefaultText = new GameObject("PadDefault");
+        foreach (ControlsInfo.ControllerPlatform platform in new[] { ControlsInfo.ControllerPlatform.MouseKeyboard, ControlsInfo.ControllerPlatform.XboxPC })
+        {
+            ControlsInfo info = new GameObject(platform.ToString()).AddComponent<ControlsInfo>();
+            info.m_platform = platform;
+            controls.m_controlsInfo.Add(info);
+        }
+        controlsGo.SetActive(true);
+        GameObject sceneGo = Inactive("ControlsScene");
+        ControlsSceneManager scene = sceneGo.AddComponent<ControlsSceneManager>();
+        scene.m_standaloneControls = controls;
+        scene.m_parentItem = new GameObject("ControlsParent");
+        sceneGo.SetActive(true);
+        EngineHost.Step();
+
+        scene.SetEnabled(true);
+        Assert.True(controls.m_controlsInfo[0].gameObject.activeSelf);
+        Assert.False(controls.m_controlsInfo[1].gameObject.activeSelf);
+        Assert.True(controls.m_mouseDefaultText.activeSelf);
+
+        Click(controls.m_padControllerButton);
+        Assert.True(controls.m_controlsInfo[1].gameObject.activeSelf);
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Close_Controls_Confirm, null);
+        Assert.True(SaveLoad.IsUsingController());
+        scene.SetEnabled(false);
+        Assert.False(controls.m_controlsInfo[1].gameObject.activeSelf);
+
+        scene.SetEnabled(true);
+        Assert.True(controls.m_controlsInfo[1].gameObject.activeSelf);
+        Assert.False(controls.m_controlsInfo[0].gameObject.activeSelf);
+        Assert.True(controls.m_controllerDefaultText.activeSelf);
+    }
+
+    [Fact]
+    public void TheLanguageFollowsSteamsGameLanguageOnceOnlineHasStarted()
+    {
+        Steamworks.SteamApps.GameLanguage = "german";
+        Assert.Equal(OnlineService.Languages.ENGLISH, OnlineService.GetLanguage());
+
+        StartOnline();
+        Assert.Equal(OnlineService.Languages.GERMAN, OnlineService.GetLanguage());
+        Steamworks.SteamApps.GameLanguage = "italian";
+        Assert.Equal(OnlineService.Languages.ENGLISH, OnlineService.GetLanguage());
+    }
+
     private static OnlineService StartOnline()
     {
         OnlineService online = new GameObject("Online").AddComponent<OnlineService>();
@@ -254,6 +442,156 @@ public class SaveAndOnlineTests : TestWorld, IDisposable
         option.m_materialsAlwaysOn = new GameObject("AlwaysOn").AddComponent<MaterialSwapHelper>();
         go.SetActive(true);
         return option;
+    }
+
+    /// <summary>
+    /// The leaderboards screen as its scene holds it: a multi-orientation menu manager over the
+    /// entry rows (0), the Top/Up/Down/Bottom buttons (1), the Friends/Global/Local buttons (2) and
+    /// the Previous/Next buttons (3), the name label and the two overlays.
+    /// </summary>
+    private static LeaderboardsScreen BuildLeaderboardsScreen()
+    {
+        new GameObject("GameInput").AddComponent<GameInput>();
+        GameObject go = Inactive("LeaderboardsScreen");
+        MenusManagerMultiOrientation menus = go.AddComponent<MenusManagerMultiOrientation>();
+        LeaderboardsScreen screen = go.AddComponent<LeaderboardsScreen>();
+        GameMenuItem[] rows = new GameMenuItem[8];
+        for (int i = 0; i < rows.Length; i++)
+        {
+            GameObject row = Inactive("Row" + i);
+            LeaderboardUIElement element = row.AddComponent<LeaderboardUIElement>();
+            element.m_cRank = Text("Rank" + i);
+            element.m_cName = Text("Name" + i);
+            element.m_cScore = Text("Score" + i);
+            rows[i] = AddButton(row, i);
+        }
+        screen.m_leaderboardMenuItems = rows;
+        GameMenuItem[] navigation = Buttons("Top", "Up", "Down", "Bottom");
+        GameMenuItem[] types = Buttons("Friends", "Global", "Local");
+        GameMenuItem[] levels = Buttons("Previous", "Next");
+        screen.m_buttonTop = navigation[0];
+        screen.m_buttonUp = navigation[1];
+        screen.m_buttonDown = navigation[2];
+        screen.m_buttonBottom = navigation[3];
+        screen.m_buttonFriends = types[0];
+        screen.m_buttonGlobal = types[1];
+        screen.m_buttonLocal = types[2];
+        screen.m_buttonPrevious = levels[0];
+        screen.m_buttonNext = levels[1];
+        menus.m_controllers.Add(Controller<MenuControllerVertical>(go, 0, rows));
+        menus.m_controllers.Add(Controller<MenuControllerVertical>(go, 1, navigation));
+        menus.m_controllers.Add(Controller<MenuControllerHorizontal>(go, 2, types));
+        menus.m_controllers.Add(Controller<MenuControllerHorizontal>(go, 3, levels));
+        menus.m_ControllerLinkInfo = new MenusManagerMultiOrientation.MenuControllerLinkInfo[4];
+        for (int i = 0; i < 4; i++)
+        {
+            menus.m_ControllerLinkInfo[i] = new MenusManagerMultiOrientation.MenuControllerLinkInfo();
+        }
+        screen.m_LeaderboardNameLabel = Text("LeaderboardName");
+        screen.m_fetchingDataOverlay = new GameObject("FetchingOverlay");
+        screen.m_leaderboardMessageOverlay = new GameObject("MessageOverlay");
+        screen.m_messageOverlayTextObject = Text("MessageText");
+        go.SetActive(true);
+        return screen;
+    }
+
+    /// <summary>
+    /// The city map stage with a mission button (ActionSelectLevel) for each level.
+    /// </summary>
+    private static StageSceneLevels BuildCityMap(params string[] levels)
+    {
+        foreach (string level in levels)
+        {
+            GameObject button = Inactive(level);
+            button.AddComponent<ActionSelectLevel>().m_levelName = level;
+            AddButton(button, 0);
+        }
+        GameObject go = Inactive("LevelsMenu");
+        MenusManager menus = go.AddComponent<MenusManager>();
+        menus.m_controllers.Add(Controller<MenuControllerVertical>(go, 0, Buttons("Back")));
+        menus.m_controllers.Add(Controller<MenuControllerVertical>(go, 1, Buttons("Map")));
+        go.SetActive(true);
+        GameObject root = Inactive("CityMap");
+        StageSceneLevels stage = root.AddComponent<StageSceneLevels>();
+        stage.m_levelsMenuController = menus;
+        stage.m_settingsButton = new GameObject("Settings").AddComponent<Animator>();
+        stage.m_settingsMenuItemButton = Buttons("SettingsButton")[0];
+        GameObject mover = Inactive("Mover");
+        stage.m_moveWithinCityMap = mover.AddComponent<MoveOverTime>();
+        stage.m_moveWithinCityMap.m_objectToMove = mover;
+        mover.SetActive(true);
+        stage.m_nextButton = Buttons("Next")[0];
+        GameObject dialogs = Inactive("Dialogs");
+        stage.m_showQuitDialogAction = dialogs.AddComponent<ActionShowDialog>();
+        stage.m_leaderboardsOffLineDialog = dialogs.AddComponent<PromptDialog>();
+        root.SetActive(true);
+        return stage;
+    }
+
+    private static T Controller<T>(GameObject go, int index, GameMenuItem[] items) where T : MenuController
+    {
+        T controller = go.AddComponent<T>();
+        controller.m_menuIndex = index;
+        controller.m_menuItems.AddRange(items);
+        return controller;
+    }
+
+    private static GameMenuItem[] Buttons(params string[] names)
+    {
+        GameMenuItem[] buttons = new GameMenuItem[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            buttons[i] = AddButton(Inactive(names[i]), i);
+        }
+        return buttons;
+    }
+
+    private static GameMenuItem AddButton(GameObject go, int index)
+    {
+        go.AddComponent<BoxCollider>();
+        GameMenuItem item = go.AddComponent<GameMenuItem>();
+        item.m_invisibleForPlatforms = new RuntimePlatform[0];
+        item.m_materialSwaps = new MaterialSwapHelper[0];
+        item.m_mainTextColourSwap = new TextColourSwapHelper[0];
+        item.m_textColourSwap = new TextColourSwapHelper[0];
+        item.m_meshSwaps = new GameObject[0];
+        item.m_info = go.AddComponent<MenuItemInfo>();
+        item.m_info.m_index = index;
+        go.SetActive(true);
+        return item;
+    }
+
+    private static LocalisedText Text(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<TextMesh>();
+        go.AddComponent<MeshRenderer>();
+        return go.AddComponent<LocalisedText>();
+    }
+
+    private static string Label(LocalisedText text)
+    {
+        return text.GetComponent<TextMesh>().text;
+    }
+
+    private static string[] Row(LeaderboardsScreen screen, int index)
+    {
+        LeaderboardUIElement row = screen.m_leaderboardMenuItems[index].GetComponent<LeaderboardUIElement>();
+        return new[] { Label(row.m_cRank), Label(row.m_cName), Label(row.m_cScore) };
+    }
+
+    /// <summary>
+    /// A mouse click on the button, as the engine sends it: the pointer moves onto it, then the
+    /// button is released over it.
+    /// </summary>
+    private static void Click(GameMenuItem button)
+    {
+        EngineHost.MousePosition += new Vector3(5f, 0f, 0f);
+        EngineHost.Step();
+        EngineHost.SendMouseEnter(button.gameObject);
+        EngineHost.SendMouseUp(button.gameObject);
+        EngineHost.SendMouseExit(button.gameObject);
+        EngineHost.Step();
     }
 
     private static string SaveFile()

@@ -6,14 +6,17 @@ namespace Steamworks
     /// </summary>
     public static class SteamApps
     {
-        private const string k_gameLanguage = "english";
+        /// <summary>
+        /// Host side: the language the user has chosen for the game in Steam, "english" unless set.
+        /// </summary>
+        public static string GameLanguage { get; set; } = "english";
 
         /// <summary>
-        /// The language the user runs the game in: always English here.
+        /// The language the user runs the game in.
         /// </summary>
         public static string GetCurrentGameLanguage()
         {
-            return k_gameLanguage;
+            return GameLanguage;
         }
     }
 }

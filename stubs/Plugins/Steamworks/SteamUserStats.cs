@@ -35,6 +35,21 @@ namespace Steamworks
         }
 
         /// <summary>
+        /// Host side, for tests: another user's score on the named board (made if new), kept best,
+        /// as if uploaded from that user's machine.
+        /// </summary>
+        public static void AddOtherUsersScoreForTests(string pchLeaderboardName, ulong user, int score)
+        {
+            LeaderboardData board = s_leaderboards.Find(b => b.Name == pchLeaderboardName);
+            if (board == null)
+            {
+                board = new LeaderboardData(pchLeaderboardName, ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
+                s_leaderboards.Add(board);
+            }
+            board.Upload(user, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, score, new int[0]);
+        }
+
+        /// <summary>
         /// Asks for the user's stats and achievements; UserStatsReceived_t follows.
         /// </summary>
         public static bool RequestCurrentStats()
