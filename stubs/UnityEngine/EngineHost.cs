@@ -223,6 +223,12 @@ namespace UnityEngine
             return prefab;
         }
 
+        /// <summary>An engine asset (such as a prefab from CreatePrefab) that Resources.Load and LoadAll find at path, as the project's Resources folder would hold it.</summary>
+        public static void AddResource(string path, Object asset)
+        {
+            Resources.Add(path, asset);
+        }
+
         /// <summary>Sets an axis value (-1..1) read by Input.GetAxis from the next frame.</summary>
         public static void SetAxis(string name, float value)
         {

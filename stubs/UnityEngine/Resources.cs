@@ -47,7 +47,7 @@ namespace UnityEngine
             return asset;
         }
 
-        /// <summary>Every asset of type T in the folder (its .json/.txt files), or an empty array.</summary>
+        /// <summary>Every asset of type T in the folder (its .json/.txt files and the host's assets there), or an empty array.</summary>
         public static T[] LoadAll<T>(string path) where T : Object
         {
             List<T> found = new List<T>();
@@ -63,12 +63,25 @@ namespace UnityEngine
                     }
                 }
             }
+            foreach (KeyValuePair<string, Object> entry in s_cache)
+            {
+                T asset = entry.Value as T;
+                if (asset != null && entry.Key.StartsWith(path + "/") && !found.Contains(asset))
+                {
+                    found.Add(asset);
+                }
+            }
             return found.ToArray();
         }
 
         internal static void Reset()
         {
             s_cache.Clear();
+        }
+
+        internal static void Add(string path, Object asset)
+        {
+            s_cache[path] = asset;
         }
 
         private static Object LoadFile(string path, Type type)

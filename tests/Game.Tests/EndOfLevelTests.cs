@@ -1027,4 +1027,49 @@ public class EndOfLevelTests : TestWorld
         stage.SetStageActive(true);
         Assert.Equal(Enums.CharacterID.One, PlayerManager.TutorialPlayerID);
     }
+
+    [Fact]
+    public void GatherDestructiblesInfoReportsEachFurniturePrefabsMaterialsAndHealth()
+    {
+        GameObject chair = EngineHost.CreatePrefab("Chair", root =>
+        {
+            root.AddComponent<BoxCollider>();
+            DestructibleMeshSwap destructible = root.AddComponent<DestructibleMeshSwap>();
+            destructible.m_loopingAudioSource = root.AddComponent<AudioSource>();
+            destructible.m_singleAudioSource = root.AddComponent<AudioSource>();
+            destructible.m_meshes = new List<DestructibleMeshInfo>
+            {
+                new DestructibleMeshInfo { m_health = 0f, m_mesh = new GameObject("Wreck") },
+                new DestructibleMeshInfo { m_health = 100f, m_mesh = new GameObject("Intact") },
+                new DestructibleMeshInfo { m_health = 60f, m_mesh = new GameObject("Damaged") },
+            };
+            destructible.m_materialTypesPerStage = new List<DestructibleEffectStage>
+            {
+                new DestructibleEffectStage { m_materials = new List<Enums.MaterialType> { Enums.MaterialType.Wood, Enums.MaterialType.Glass } },
+                new DestructibleEffectStage { m_materials = new List<Enums.MaterialType> { Enums.MaterialType.Wood } },
+            };
+            foreach (DestructibleMeshInfo mesh in destructible.m_meshes)
+            {
+                mesh.m_mesh.transform.parent = root.transform;
+            }
+        });
+        EngineHost.AddResource("Destructibles/Furniture/Chair", chair);
+        string folder = System.IO.Directory.GetCurrentDirectory();
+        foreach (string old in System.IO.Directory.GetFiles(folder, "C:*_DEBUG.txt"))
+        {
+            System.IO.File.Delete(old);
+        }
+
+        new GameObject("Tool").AddComponent<GatherDestructiblesInfo>();
+        EngineHost.Step();
+
+        // The tool writes to a fixed Windows path, which is a file of that name here.
+        string[] reports = System.IO.Directory.GetFiles(folder, "C:*_DEBUG.txt");
+        Assert.Single(reports);
+        string report = System.IO.File.ReadAllText(reports[0]);
+        System.IO.File.Delete(reports[0]);
+        Assert.Contains("ID: Generic", report);
+        Assert.Contains("ANIMATION - FALSE", report);
+        Assert.Contains("MATERIALS\r\nWood\r\nGlass\r\nTOTAL HEALTH 160".Replace("\r\n", System.Environment.NewLine), report);
+    }
 }
