@@ -637,4 +637,288 @@ public class CopTests : TestWorld
         Assert.Equal(enemy.Position, cop.m_touchTarget.GetTargetPosition());
         Assert.True(cop.m_weaponHandler.IsOnEnemyTarget());
     }
+
+    [Fact]
+    public void LockOnCyclesBetweenTheTwoNearEnemiesOnEachPress()
+    {
+        EnemySpawnPoint near = null;
+        EnemySpawnPoint far = null;
+        StartLevel(() =>
+        {
+            near = EnemyPoint(new Vector3(2f, 0f, 3f));
+            far = EnemyPoint(new Vector3(-3f, 0f, 4f));
+        });
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        cop.m_touchTarget.GetComponent<SphereCollider>().radius = 10f;
+        EngineHost.StepSeconds(1f);
+
+        Press("LockOnTarget");
+        Assert.Equal(near.GetEnemyReference().Position, cop.m_touchTarget.GetTargetPosition());
+        Press("LockOnTarget");
+        Assert.Equal(far.GetEnemyReference().Position, cop.m_touchTarget.GetTargetPosition());
+        Press("LockOnTarget");
+        Assert.Equal(near.GetEnemyReference().Position, cop.m_touchTarget.GetTargetPosition());
+    }
+
+    /// <summary>
+    /// A civilian as a scene holds one: on the civilian layer, its body standing on the floor.
+    /// </summary>
+    private static CivilianAI Civilian(Vector3 position)
+    {
+        GameObject go = Inactive("Civilian");
+        go.transform.position = position;
+        go.layer = CollisionLayer.m_civilian;
+        go.AddComponent<Animator>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<Health>();
+        GameObject nav = Inactive("CivilianNav");
+        nav.transform.position = position;
+        nav.AddComponent<NavMeshAgent>();
+        CivilianAI civilian = go.AddComponent<CivilianAI>();
+        civilian.m_navmeshController = nav.AddComponent<NavmeshController>();
+        civilian.m_audioSourceVO = go.AddComponent<AudioSource>();
+        civilian.m_capsuleCollider = go.AddComponent<CapsuleCollider>();
+        civilian.m_capsuleCollider.center = new Vector3(0f, 1f, 0f);
+        civilian.m_visibleMesh = go;
+        nav.SetActive(true);
+        go.SetActive(true);
+        return civilian;
+    }
+
+    private static Door HingedDoor(Vector3 position)
+    {
+        GameObject go = Inactive("Door");
+        go.transform.position = position;
+        go.layer = CollisionLayer.m_door;
+        go.AddComponent<HingeJoint>();
+        go.AddComponent<BoxCollider>().size = new Vector3(2f, 4f, 0.2f);
+        Door door = go.AddComponent<Door>();
+        door.m_meshes = new System.Collections.Generic.List<DestructibleMeshInfo> { new DestructibleMeshInfo { m_health = 100f, m_mesh = new GameObject("Whole") } };
+        go.SetActive(true);
+        return door;
+    }
+
+    [Fact]
+    public void ABulletHurtsOnlyTheFirstOfACivilianADestructibleAndADoorAlongTheLineOfFire()
+    {
+        StartLevel();
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        CivilianAI civilian = Civilian(new Vector3(0f, 0f, 4f));
+        DestructibleMeshSwap crate = StageDestructible(new Vector3(0f, 0f, 7f));
+        crate.tag = UtilsGame.m_destructibleTag;
+        crate.GetComponent<BoxCollider>().size = new Vector3(1f, 4f, 1f);
+        Door door = HingedDoor(new Vector3(0f, 0f, 10f));
+        float crateHealth = crate.CurrentHealth;
+        float doorHealth = door.Health;
+        MouseOver(new Vector3(0f, 0f, 12f));
+        EngineHost.Step(2);
+
+        Press("Fire");
+        Assert.True(civilian.Health < civilian.InitialHealth);
+        Assert.Equal(crateHealth, crate.CurrentHealth);
+
+        civilian.gameObject.SetActive(false);
+        EngineHost.StepSeconds(1f);
+        Press("Fire");
+        Assert.True(crate.CurrentHealth < crateHealth);
+        Assert.Equal(doorHealth, door.Health);
+
+        crate.gameObject.SetActive(false);
+        EngineHost.StepSeconds(1f);
+        Press("Fire");
+        Assert.True(door.Health < doorHealth);
+    }
+
+    [Fact]
+    public void ThePartnerCalledToAPointFightsTheEnemyHeSeesWhenHeArrives()
+    {
+        EnemySpawnPoint point = null;
+        StartLevel(() =>
+        {
+            GameObject floor = new GameObject("Floor");
+            floor.layer = LayerMask.NameToLayer("floor");
+            floor.AddComponent<BoxCollider>().size = new Vector3(100f, 0.1f, 100f);
+            point = EnemyPoint(new Vector3(3f, 0f, 22f));
+        });
+        PlayerWithGun partner = Cop(Enums.CharacterID.Two);
+        EnemyAI enemy = point.GetEnemyReference();
+        MouseOver(new Vector3(3f, 0f, 10f));
+        bool arrived = false;
+        partner.AddAIReachedDestinationDelegate(() => arrived = true);
+
+        Press("Call_Cop");
+        Assert.True(StepUntil(() => arrived, 300));
+        Assert.Equal(enemy.InitialHealth, enemy.Health);
+
+        Assert.True(StepUntil(() => enemy.Health < enemy.InitialHealth, 120));
+        Assert.Same(enemy, partner.m_vision.GetTarget());
+    }
+
+    [Fact]
+    public void FiringEjectsACartridgeFromTheMuzzleThatSettlesOnWhatItTouches()
+    {
+        WeaponDamage pistol;
+        UtilsWeapon.GetWeponDamage(out pistol, Enums.WeaponTypes.Pistol);
+        pistol.m_cartrige = EngineHost.CreatePrefab("Cartridge", root =>
+        {
+            root.AddComponent<Rigidbody>();
+            root.AddComponent<BoxCollider>();
+            root.AddComponent<Cartridge>();
+            root.AddComponent<DeativatePoolItemAfterTime>();
+        });
+        StartLevel();
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        Assert.Null(Object.FindObjectOfType<Cartridge>());
+        MouseOver(cop.Position + new Vector3(0f, 0f, 5f));
+        EngineHost.Step();
+
+        Press("Fire");
+        Cartridge cartridge = Object.FindObjectOfType<Cartridge>();
+        Assert.NotNull(cartridge);
+        Assert.Equal(cop.CurrentWeapon.m_shootingPoint.position, cartridge.transform.position);
+        Assert.True(cartridge.GetComponent<Collider>().isTrigger);
+
+        EngineHost.SendTriggerEnter(cartridge.gameObject, BodyOf(cop));
+        Assert.False(cartridge.GetComponent<Rigidbody>().useGravity);
+        Assert.False(cartridge.GetComponent<Collider>().enabled);
+    }
+
+    private static GameObject Wall(Vector3 position)
+    {
+        GameObject wall = new GameObject("Wall");
+        wall.transform.position = position;
+        wall.layer = CollisionLayer.m_wall;
+        wall.AddComponent<BoxCollider>().size = new Vector3(3f, 4f, 0.2f);
+        return wall;
+    }
+
+    [Fact]
+    public void LockOnPassesOverANearerEnemyBehindAWallAndDropsATargetThatDies()
+    {
+        EnemySpawnPoint walled = null;
+        EnemySpawnPoint open = null;
+        StartLevel(() =>
+        {
+            walled = EnemyPoint(new Vector3(0f, 0f, 3f));
+            open = EnemyPoint(new Vector3(4f, 0f, 3f));
+            Wall(new Vector3(0f, 0f, 1.5f));
+        });
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        cop.m_touchTarget.GetComponent<SphereCollider>().radius = 10f;
+        EngineHost.StepSeconds(1f);
+
+        Press("LockOnTarget");
+        EnemyAI target = open.GetEnemyReference();
+        Assert.Equal(target.Position, cop.m_touchTarget.GetTargetPosition());
+
+        target.ApplyDamage(true, null, 1f, target.Position);
+        EngineHost.Step();
+        Assert.False(cop.m_touchTarget.HasTarget());
+        Assert.Equal(PlayerTouchTarget.InvalidPosition, cop.m_touchTarget.GetTargetPosition());
+    }
+
+    [Fact]
+    public void AWallStopsAShotButADestructibleLetsItOnToTheEnemyBehind()
+    {
+        EnemySpawnPoint behindWall = null;
+        EnemySpawnPoint behindCrate = null;
+        StartLevel(() =>
+        {
+            behindWall = EnemyPoint(new Vector3(0f, 0f, 8f));
+            behindCrate = EnemyPoint(new Vector3(-8f, 0f, 0f));
+        });
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        Wall(new Vector3(0f, 0f, 4f));
+        DestructibleMeshSwap crate = StageDestructible(new Vector3(-4f, 0f, 0f));
+        crate.tag = UtilsGame.m_destructibleTag;
+        crate.GetComponent<BoxCollider>().size = new Vector3(1f, 4f, 1f);
+        EnemyAI walled = behindWall.GetEnemyReference();
+        EnemyAI covered = behindCrate.GetEnemyReference();
+
+        MouseOver(walled.Position);
+        EngineHost.Step(2);
+        Press("Fire");
+        Assert.Equal(13, cop.CurrentWeapon.Ammo);
+        Assert.Equal(walled.InitialHealth, walled.Health);
+
+        float crateHealth = crate.CurrentHealth;
+        MouseOver(covered.Position);
+        EngineHost.StepSeconds(1f);
+        Press("Fire");
+        Assert.True(crate.CurrentHealth < crateHealth);
+        Assert.True(covered.Health < covered.InitialHealth);
+    }
+
+    [Fact]
+    public void ALandedCartridgeGoesBackToItsPoolAndFallsAgainWhenEjectedNextTime()
+    {
+        WeaponDamage pistol;
+        UtilsWeapon.GetWeponDamage(out pistol, Enums.WeaponTypes.Pistol);
+        pistol.m_cartrige = EngineHost.CreatePrefab("Cartridge", root =>
+        {
+            root.AddComponent<Rigidbody>();
+            root.AddComponent<BoxCollider>();
+            root.AddComponent<Cartridge>();
+            root.AddComponent<DeativatePoolItemAfterTime>();
+        });
+        StartLevel();
+        PlayerWithGun cop = Cop(Enums.CharacterID.One);
+        MouseOver(cop.Position + new Vector3(0f, 0f, 5f));
+        EngineHost.Step();
+        Press("Fire");
+        Cartridge landed = Object.FindObjectOfType<Cartridge>();
+        EngineHost.SendTriggerEnter(landed.gameObject, BodyOf(cop));
+
+        EngineHost.StepSeconds(1.1f);
+        Assert.Null(Object.FindObjectOfType<Cartridge>());
+        Press("Fire");
+
+        Cartridge again = Object.FindObjectOfType<Cartridge>();
+        Assert.Same(landed, again);
+        Assert.True(again.GetComponent<Rigidbody>().useGravity);
+        Assert.True(again.GetComponent<Collider>().enabled);
+    }
+
+    [Fact]
+    public void AShotHurtsANearEnemyMoreThanAFarOne()
+    {
+        EnemySpawnPoint nearPoint = null;
+        EnemySpawnPoint farPoint = null;
+        StartLevel(() =>
+        {
+            nearPoint = EnemyPoint(new Vector3(0f, 0f, 4f));
+            farPoint = EnemyPoint(new Vector3(0f, 0f, -16f));
+        });
+        EnemyAI near = nearPoint.GetEnemyReference();
+        EnemyAI far = farPoint.GetEnemyReference();
+
+        MouseOver(near.Position);
+        EngineHost.Step(2);
+        Press("Fire");
+        MouseOver(far.Position);
+        EngineHost.StepSeconds(1f);
+        Press("Fire");
+
+        float nearDamage = near.InitialHealth - near.Health;
+        float farDamage = far.InitialHealth - far.Health;
+        Assert.True(farDamage > 0f);
+        Assert.True(nearDamage > farDamage);
+    }
+
+    [Fact]
+    public void ThePartnersVisionPassesOverANearerEnemyBehindAWall()
+    {
+        EnemySpawnPoint walled = null;
+        EnemySpawnPoint open = null;
+        StartLevel(() =>
+        {
+            walled = EnemyPoint(new Vector3(3f, 0f, 6f));
+            open = EnemyPoint(new Vector3(8f, 0f, 4f));
+            Wall(new Vector3(3f, 0f, 3f));
+        });
+        PlayerWithGun partner = Cop(Enums.CharacterID.Two);
+
+        Assert.True(StepUntil(() => partner.m_vision.HasTarget(), 120));
+        Assert.Same(open.GetEnemyReference(), partner.m_vision.GetTarget());
+    }
 }

@@ -481,4 +481,35 @@ public class LevelTests : TestWorld
         go.SetActive(true);
         return destructible;
     }
+
+    [Fact]
+    public void TriggerFloorChangeGivesACharacterTheFootstepsOfItsFloor()
+    {
+        Assert.True(StepUntil(() => !ResourceLoadManager.IsCurrentlyLoadingResources(), 200));
+        AudioClip carpet = AudioClip.Create("Carpet", 44100, 1, 44100, false, false);
+        Resources.Load<AudioPlayer>("Audio/AudioPlayerContainer").m_maleAudio.m_footstepsRunCarpetAudioClips = new List<AudioClip> { carpet };
+        GameObject floor = Inactive("CarpetFloor");
+        floor.AddComponent<BoxCollider>().isTrigger = true;
+        floor.AddComponent<TriggerFloorChange>().m_floorType = Enums.FloorType.Carpet;
+        floor.SetActive(true);
+        GameObject cop = Inactive("Cop");
+        cop.tag = UtilsGame.m_playerTag;
+        cop.AddComponent<Animator>();
+        cop.AddComponent<Rigidbody>();
+        cop.AddComponent<Health>();
+        AudioSource steps = cop.AddComponent<AudioSource>();
+        BaseCharacter character = cop.AddComponent<BaseCharacter>();
+        character.m_visibleMesh = new GameObject("Mesh");
+        character.m_capsuleCollider = cop.AddComponent<CapsuleCollider>();
+        character.m_audioSourceVO = new GameObject("VO").AddComponent<AudioSource>();
+        cop.SetActive(true);
+        EngineHost.StepSeconds(0.3f);
+
+        cop.SendMessage("PlayFootstepAudio");
+        Assert.False(steps.isPlaying);
+
+        EngineHost.SendTriggerEnter(floor, character.m_capsuleCollider);
+        cop.SendMessage("PlayFootstepAudio");
+        Assert.True(steps.isPlaying);
+    }
 }

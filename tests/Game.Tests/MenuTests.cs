@@ -285,6 +285,73 @@ public class MenuTests : TestWorld
         Assert.True(LoadingScreen.IsCurrentlyLoading);
     }
 
+    [Fact]
+    public void TheMainMenuMovesToCopSelectionAndToACopsUpgradesAndQuitGoesBack()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        StageScenePlayers players = Stage<StageScenePlayers>(s =>
+        {
+            s.m_camera = new GameObject("CopsCamera").AddComponent<Camera>();
+            s.m_noofSelectedPlayersText = Text("Count");
+            s.m_scaleUpDownButton = new GameObject("PlayPulse").AddComponent<ScaleUpDown>();
+            s.m_playGameButton = Item(0, null);
+            s.m_moveWithinScene = Mover("CopsMove", Vector3.zero);
+            s.m_playersMenuController = Manager("CopsMenu");
+            s.m_playerSelectionActions = new ActionSelectCharacter[0];
+            s.m_backButton = Item(1, null);
+            s.m_nextButton = Item(2, null);
+        });
+        GameObject xpGo = Inactive("XP");
+        XPHud xp = xpGo.AddComponent<XPHud>();
+        xp.m_pendingXPText = xpGo.AddComponent<TextMesh>();
+        xpGo.SetActive(true);
+        GameObject screenGo = Inactive("Upgrades");
+        AttributesScreen screen = screenGo.AddComponent<AttributesScreen>();
+        screen.m_camera = screenGo.AddComponent<Camera>();
+        screen.m_confirmButton = Item(0, null);
+        screen.m_resetButton = Item(1, null);
+        screen.m_xpHUD = xp;
+        screenGo.SetActive(true);
+        StageScenePlayerAttributes upgrades = Stage<StageScenePlayerAttributes>(s =>
+        {
+            s.m_attributesScene = SceneWithCamera("UpgradesScene");
+            s.m_attributesScreen = screen;
+            s.m_attributesMenuController = Manager("UpgradesMenu");
+            s.m_backButton = Item(0, null);
+            s.m_showConfirmSaveDialog = new GameObject("ConfirmSave").AddComponent<ActionShowDialog>();
+        });
+        GameObject clips = Inactive("Fades");
+        clips.AddComponent<FadeClips>().m_audioSources = new List<AudioSource> { clips.AddComponent<AudioSource>() };
+        clips.SetActive(true);
+        GameObject managerGo = Inactive("MainMenu");
+        MainMenuSceneManager manager = managerGo.AddComponent<MainMenuSceneManager>();
+        manager.m_mainCamera = managerGo.AddComponent<Camera>();
+        manager.m_moveIntroToCityMap = Mover("IntroMove", Vector3.zero);
+        manager.m_fadeBetweenClips = new List<FadeBetweenClips>();
+        manager.m_scrollScene.m_leftScroll = new GameObject("Left").AddComponent<TriggerEvent>();
+        manager.m_scrollScene.m_rightScroll = new GameObject("Right").AddComponent<TriggerEvent>();
+        managerGo.SetActive(true);
+        EngineHost.Step();
+        Assert.False(players.m_playersMenuController.m_enabled);
+
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Show_PlayersSelection, null);
+        Assert.True(players.m_playersMenuController.m_enabled);
+        Assert.False(screen.m_camera.enabled);
+
+        GameInput.SendMenuMessage(Enums.InputMenuMessageID.Show_Attributes, "Murphy");
+        Assert.False(players.m_playersMenuController.m_enabled);
+        Assert.True(upgrades.m_attributesMenuController.m_enabled);
+        Assert.True(screen.m_camera.enabled);
+
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+        Assert.True(players.m_playersMenuController.m_enabled);
+        Assert.False(upgrades.m_attributesMenuController.m_enabled);
+        Assert.False(screen.m_camera.enabled);
+    }
+
     // ---------------------------------------------------------------- dialogs
 
     /// <summary>A yes/no prompt as a scene holds it: its buttons in a horizontal menu under its parent.</summary>
@@ -546,6 +613,472 @@ public class MenuTests : TestWorld
         EngineHost.SetKey(KeyCode.Escape, false);
         EngineHost.Step();
         Assert.Contains(Enums.InputMenuMessageID.Close_Controls_Cancel, messages);
+    }
+
+    // ---------------------------------------------------------------- more menu controllers and managers
+
+    /// <summary>A horizontal menu of items set out left to right, on an inactive manager object.</summary>
+    private static MenuControllerHorizontal Row(GameObject manager, int menuIndex, int items, float y = 0f)
+    {
+        MenuControllerHorizontal row = manager.AddComponent<MenuControllerHorizontal>();
+        row.m_menuIndex = menuIndex;
+        row.m_highlightMenuOnEnabled = true;
+        row.m_markerHighlightInfo.m_default = new GameObject("Highlight");
+        row.m_markerSelectionInfo.m_default = new GameObject("Selection");
+        for (int i = 0; i < items; i++)
+        {
+            GameMenuItem item = Item(i, manager.transform);
+            item.transform.position = new Vector3(2f * i, y, 0f);
+            row.m_menuItems.Add(item);
+        }
+        return row;
+    }
+
+    [Fact]
+    public void AHorizontalMenusManagerMovesBetweenItsRowsByUpDownKeysPadAndMouse()
+    {
+        GameObject go = Inactive("Rows");
+        HorizontalMenusManager menus = go.AddComponent<HorizontalMenusManager>();
+        MenuControllerHorizontal top = Row(go, 0, 2);
+        MenuControllerHorizontal bottom = Row(go, 1, 2);
+        menus.m_controllers.Add(bottom);
+        menus.m_controllers.Add(top);
+        go.SetActive(true);
+        EngineHost.Step();
+        Assert.Same(top, menus.m_controllers[0]);
+        menus.SetEnabledAndSelect(0);
+        EngineHost.StepSeconds(0.15f);
+        Push("Menu_Horizontal", 1f);
+        Assert.Equal(1, top.GetHighlightedItemIndex());
+
+        Push("Menu_Vertical", 1f);
+        Assert.Equal(1, menus.GetSelectedIndex());
+        Assert.True(bottom.IsEnabled());
+        Assert.False(top.IsEnabled());
+        Push("XBOX_MenuVertical", -1f);
+        Assert.Equal(0, menus.GetSelectedIndex());
+        Assert.True(top.IsEnabled());
+
+        EngineHost.MousePosition = new Vector3(100f, 100f, 0f);
+        EngineHost.Step();
+        EngineHost.SendMouseEnter(bottom.m_menuItems[1].gameObject);
+        Assert.Equal(1, menus.GetSelectedIndex());
+        Assert.True(bottom.IsEnabled());
+        Assert.False(top.IsEnabled());
+        Assert.Equal(1, bottom.GetHighlightedItemIndex());
+    }
+
+    [Fact]
+    public void AMultiOrientationManagerFollowsItsLinksToTheClosestItemOfTheLinkedMenu()
+    {
+        GameObject go = Inactive("Grid");
+        MenusManagerMultiOrientation menus = go.AddComponent<MenusManagerMultiOrientation>();
+        MenuControllerHorizontal top = Row(go, 0, 3);
+        MenuControllerHorizontal bottom = Row(go, 1, 3, -1f);
+        menus.m_controllers.Add(top);
+        menus.m_controllers.Add(bottom);
+        menus.m_ControllerLinkInfo = new[]
+        {
+            new MenusManagerMultiOrientation.MenuControllerLinkInfo { Down = 1 },
+            new MenusManagerMultiOrientation.MenuControllerLinkInfo { Up = 0 },
+        };
+        List<int> switches = new List<int>();
+        menus.EventOnSwitchToMenu += switches.Add;
+        go.SetActive(true);
+        EngineHost.Step();
+        menus.SetEnabledAndSelect(0);
+        EngineHost.StepSeconds(0.15f);
+        Push("Menu_Horizontal", 1f);
+        Push("Menu_Horizontal", 1f);
+        Assert.Equal(2, top.GetHighlightedItemIndex());
+
+        Push("Menu_Vertical", 1f);
+        Assert.True(bottom.IsEnabled());
+        Assert.False(top.IsEnabled());
+        Assert.Equal(2, bottom.GetHighlightedItemIndex());
+        Push("XBOX_MenuHorizontal", -1f);
+        Push("XBOX_MenuVertical", -1f);
+        Assert.True(top.IsEnabled());
+        Assert.Equal(1, top.GetHighlightedItemIndex());
+        Assert.Equal(new[] { 1, 0 }, switches);
+
+        // Up from the top row has no link: focus stays.
+        Push("Menu_Vertical", -1f);
+        Assert.True(top.IsEnabled());
+    }
+
+    [Fact]
+    public void ANextBackMenuSwapsItsHighlightBySidewaysKeysPadAndMouseAndSelectsTheHighlightedButton()
+    {
+        GameObject go = Inactive("NextBack");
+        MenuControllerNextBack menu = go.AddComponent<MenuControllerNextBack>();
+        menu.m_nextButton = Item(0, go.transform);
+        menu.m_backButton = Item(1, go.transform);
+        go.SetActive(true);
+        List<GameMenuItem> selected = new List<GameMenuItem>();
+        menu.m_nextButton.m_onSelected += selected.Add;
+        menu.m_backButton.m_onSelected += selected.Add;
+        EngineHost.Step();
+        menu.SetEnabled(true);
+        Assert.Same(menu.m_nextButton, menu.GetHighlightedItem());
+
+        Push("Menu_Horizontal", -1f);
+        Assert.Same(menu.m_backButton, menu.GetHighlightedItem());
+        Assert.Equal(UtilsMenu.States.Hovered, menu.m_backButton.CurrentState);
+        Tap("Menu_Select");
+        Assert.Same(menu.m_backButton, Assert.Single(selected));
+        Push("XBOX_MenuHorizontal", 1f);
+        Assert.Same(menu.m_nextButton, menu.GetHighlightedItem());
+        Tap("XBOX_Select");
+        Assert.Same(menu.m_nextButton, selected[1]);
+
+        EngineHost.MousePosition = new Vector3(100f, 100f, 0f);
+        EngineHost.Step();
+        EngineHost.SendMouseEnter(menu.m_backButton.gameObject);
+        Assert.Same(menu.m_backButton, menu.GetHighlightedItem());
+        EngineHost.SendMouseUp(menu.m_backButton.gameObject);
+        Assert.Same(menu.m_backButton, selected[2]);
+    }
+
+    [Fact]
+    public void AOneButtonMenuSelectsItsButtonByKeysPadAndMouseAndReportsAHoverWhileClosed()
+    {
+        GameObject go = Inactive("OneButton");
+        MenuControllerButton menu = go.AddComponent<MenuControllerButton>();
+        menu.m_button = Item(0, go.transform);
+        menu.m_enabledOnAwake = true;
+        go.SetActive(true);
+        int selected = 0;
+        menu.m_button.m_onSelected += item => selected++;
+        List<GameMenuItem> reported = new List<GameMenuItem>();
+        menu.m_onItemSelectedEvent += reported.Add;
+        EngineHost.Step();
+        Assert.Same(menu.m_button, menu.GetHighlightedItem());
+
+        Tap("Menu_Select");
+        Assert.Equal(1, selected);
+        Assert.Same(menu.m_button, Assert.Single(reported));
+        Tap("XBOX_Select");
+        Assert.Equal(2, selected);
+
+        List<GameMenuItem> hoveredWhileClosed = new List<GameMenuItem>();
+        menu.m_onItemHighlightedOnMenuDisabled += (index, item) => hoveredWhileClosed.Add(item);
+        menu.SetEnabled(false);
+        Tap("Menu_Select");
+        Assert.Equal(2, selected);
+        EngineHost.MousePosition = new Vector3(100f, 100f, 0f);
+        EngineHost.Step();
+        EngineHost.SendMouseEnter(menu.m_button.gameObject);
+        Assert.Same(menu.m_button, Assert.Single(hoveredWhileClosed));
+        EngineHost.SendMouseUp(menu.m_button.gameObject);
+        Assert.Equal(3, selected);
+
+        // A locked button makes the menu unusable.
+        menu.m_button.SetState(UtilsMenu.States.Locked);
+        Assert.False(menu.CanEnable());
+    }
+
+    // ---------------------------------------------------------------- settings screen
+
+    /// <summary>An on/off option of the settings scene: its toggle action, then the action that redraws it.</summary>
+    private static GameMenuItem Option(int index, Transform scene, ActionBase toggle, ActionSetMusicOnOff.AudioType type)
+    {
+        GameMenuItem item = Item(index, scene);
+        ActionButtonMaterialOnOff redraw = item.gameObject.AddComponent<ActionButtonMaterialOnOff>();
+        redraw.m_audioType = type;
+        redraw.m_onObject = new GameObject("On").AddComponent<MaterialSwapHelper>();
+        redraw.m_offObject = new GameObject("Off").AddComponent<MaterialSwapHelper>();
+        item.m_onSelectActions.Add(toggle);
+        item.m_onSelectActions.Add(redraw);
+        return item;
+    }
+
+    [Fact]
+    public void TheSettingsScreensTogglesChangeAndSaveTheSettingsAndQuitClosesIt()
+    {
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        SceneManager scene = SceneWithCamera("SettingsScene");
+        GameObject actions = new GameObject("ToggleActions");
+        GameMenuItem music = Option(0, scene.transform, actions.AddComponent<ActionSetMusicOnOff>(), ActionSetMusicOnOff.AudioType.Music);
+        GameMenuItem subtitles = Option(1, scene.transform, actions.AddComponent<ActionToggleSubtitles>(), ActionSetMusicOnOff.AudioType.Subtitles);
+        GameMenuItem close = Item(2, scene.transform);
+        ActionSendInputMenuMessage closeAction = close.gameObject.AddComponent<ActionSendInputMenuMessage>();
+        closeAction.m_messageID = Enums.InputMenuMessageID.Close_Options;
+        close.m_onSelectActions.Add(closeAction);
+        GameObject menuGo = Inactive("SettingsMenu");
+        MenusManager menus = menuGo.AddComponent<MenusManager>();
+        MenuControllerVertical options = menuGo.AddComponent<MenuControllerVertical>();
+        options.m_menuIndex = 0;
+        options.m_markerHighlightInfo.m_default = new GameObject("Highlight");
+        options.m_markerSelectionInfo.m_default = new GameObject("Selection");
+        options.m_menuItems.AddRange(new[] { music, subtitles, close });
+        menus.m_controllers.Add(options);
+        menuGo.SetActive(true);
+        StageSceneSettings stage = Stage<StageSceneSettings>(s =>
+        {
+            s.m_settingsScene = scene;
+            s.m_settingsMenuController = menus;
+            s.m_closeButton = close;
+        });
+        List<Enums.InputMenuMessageID> messages = new List<Enums.InputMenuMessageID>();
+        GameInput.RegisterMenuListener(new MenuMessages(messages));
+        EngineHost.Step();
+        Assert.False(scene.m_camera.enabled);
+
+        stage.EnableStage(null);
+        EngineHost.StepSeconds(0.15f);
+        Assert.True(scene.m_camera.enabled);
+        Assert.True(options.IsEnabled());
+        Assert.True(UtilsAudio.EnabledMusic);
+        Tap("Menu_Select");
+        Assert.False(UtilsAudio.EnabledMusic);
+        Assert.True(music.GetComponent<ActionButtonMaterialOnOff>().m_offObject.gameObject.activeSelf);
+        Push("Menu_Vertical", 1f);
+        Tap("Menu_Select");
+        Assert.True(UtilsAudio.EnabledSubtitles);
+        Assert.True(subtitles.GetComponent<ActionButtonMaterialOnOff>().m_onObject.gameObject.activeSelf);
+
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+        Assert.Equal(new[] { Enums.InputMenuMessageID.Close_Options }, messages);
+        stage.DisableStage();
+        Assert.False(scene.m_camera.enabled);
+        Assert.False(options.IsEnabled());
+    }
+
+    // ---------------------------------------------------------------- objective input box
+
+    [Fact]
+    public void TheObjectiveInputBoxShowsThePromptForItsActionAndHidesIt()
+    {
+        GameObject boxGo = Inactive("ObjectiveInputBox");
+        ObjectiveInputBox box = boxGo.AddComponent<ObjectiveInputBox>();
+        box.m_parentItem = new GameObject("BoxParent");
+        GameObject promptGo = Inactive("Prompt", box.m_parentItem.transform);
+        HudActionInput prompt = promptGo.AddComponent<HudActionInput>();
+        prompt.m_mouseKeyboardParent = new GameObject("MouseKeyboard");
+        prompt.m_mouseIcon = new GameObject("MouseIcon");
+        prompt.m_keyIcon = new GameObject("KeyIcon");
+        prompt.m_keyboardAlternative = new GameObject("Alternative");
+        prompt.m_pcText = Text("PcText", promptGo.transform);
+        prompt.m_orText = Text("OrText", promptGo.transform);
+        prompt.m_singleIcon = new GameObject("SingleIcon").AddComponent<MeshRenderer>();
+        prompt.m_rightIcon = new GameObject("RightIcon").AddComponent<MeshRenderer>();
+        prompt.m_iconMiddle_RB_LB = new GameObject("MiddleBumpers").AddComponent<MeshRenderer>();
+        prompt.m_iconAlternative_RB_LB = new GameObject("AlternativeBumpers").AddComponent<MeshRenderer>();
+        promptGo.SetActive(true);
+        box.m_hudActionInput = prompt;
+        boxGo.SetActive(true);
+        Assert.False(box.m_parentItem.activeSelf);
+
+        box.Show(UtilsInput.Action.Pickup);
+        Assert.True(box.m_parentItem.activeSelf);
+        Assert.True(prompt.m_keyIcon.activeSelf);
+        Assert.False(prompt.m_mouseIcon.activeSelf);
+        Assert.Equal("E", prompt.m_pcText.GetComponent<TextMesh>().text);
+        Assert.True(prompt.m_pcText.GetComponent<MeshRenderer>().enabled);
+        Assert.False(prompt.m_orText.gameObject.activeSelf);
+
+        box.Show(UtilsInput.Action.Fire);
+        Assert.True(prompt.m_mouseIcon.activeSelf);
+        Assert.False(prompt.m_keyIcon.activeSelf);
+
+        box.Hide();
+        Assert.False(box.m_parentItem.activeSelf);
+        Assert.False(prompt.m_mouseIcon.activeSelf);
+        Assert.False(prompt.m_pcText.GetComponent<MeshRenderer>().enabled);
+    }
+
+    // ---------------------------------------------------------------- rules the menus rest on
+
+    [Fact]
+    public void AMenusManagerSkipsAMenuWithNoUsableItemStopsAtTheEndUnlessItWrapsAndInvertsOnRequest()
+    {
+        MenusManager menus = Manager("Menus", 3);
+        foreach (GameMenuItem item in ((MenuController)menus.m_controllers[1]).m_menuItems)
+        {
+            item.SetState(UtilsMenu.States.Locked);
+        }
+        EngineHost.Step();
+        menus.SetEnabledAndSelect(0);
+        EngineHost.StepSeconds(0.15f);
+
+        Push("Menu_Horizontal", 1f);
+        Assert.Equal(2, menus.GetSelectedIndex());
+        menus.m_wrap = false;
+        Push("Menu_Horizontal", 1f);
+        Assert.Equal(2, menus.GetSelectedIndex());
+        menus.m_invertSelection = true;
+        Push("Menu_Horizontal", 1f);
+        Assert.Equal(0, menus.GetSelectedIndex());
+        Assert.True(menus.m_controllers[0].IsEnabled());
+    }
+
+    [Fact]
+    public void AMirroringRowOpensOnlyOnAPickedItemOfItsSourceTakesItsHighlightAndIgnoresSidewaysKeys()
+    {
+        GameObject go = Inactive("Rows");
+        HorizontalMenusManager menus = go.AddComponent<HorizontalMenusManager>();
+        MenuControllerHorizontal top = Row(go, 0, 3);
+        MenuControllerHorizontal mirror = Row(go, 1, 3, -1f);
+        top.m_maxSelectedItems = 2;
+        mirror.m_mirrorIndexFromMenu = top;
+        menus.m_controllers.Add(top);
+        menus.m_controllers.Add(mirror);
+        go.SetActive(true);
+        EngineHost.Step();
+        menus.SetEnabledAndSelect(0);
+        EngineHost.StepSeconds(0.15f);
+        Push("Menu_Horizontal", 1f);
+
+        Push("Menu_Vertical", 1f);
+        Assert.True(top.IsEnabled());
+        Assert.False(mirror.IsEnabled());
+        Tap("Menu_Select");
+        Push("Menu_Vertical", 1f);
+        Assert.True(mirror.IsEnabled());
+        Assert.Equal(1, mirror.GetHighlightedItemIndex());
+        Assert.Equal(UtilsMenu.States.Hovered, mirror.m_menuItems[1].CurrentState);
+        Push("Menu_Horizontal", 1f);
+        Assert.Equal(1, mirror.GetHighlightedItemIndex());
+    }
+
+    [Fact]
+    public void AMultiOrientationLinkToAnEmptyMenuFollowsThatMenusOwnLinkAndADeadEndKeepsFocus()
+    {
+        GameObject go = Inactive("Column");
+        MenusManagerMultiOrientation menus = go.AddComponent<MenusManagerMultiOrientation>();
+        MenuControllerHorizontal top = Row(go, 0, 2);
+        MenuControllerHorizontal empty = Row(go, 1, 2, -1f);
+        MenuControllerHorizontal bottom = Row(go, 2, 2, -2f);
+        menus.m_controllers.AddRange(new BaseMenuController[] { top, empty, bottom });
+        menus.m_ControllerLinkInfo = new[]
+        {
+            new MenusManagerMultiOrientation.MenuControllerLinkInfo { Down = 1 },
+            new MenusManagerMultiOrientation.MenuControllerLinkInfo { Down = 2 },
+            new MenusManagerMultiOrientation.MenuControllerLinkInfo { Up = 1 },
+        };
+        go.SetActive(true);
+        foreach (GameMenuItem item in empty.m_menuItems)
+        {
+            item.SetState(UtilsMenu.States.Locked);
+        }
+        EngineHost.Step();
+        menus.SetEnabledAndSelect(0);
+        EngineHost.StepSeconds(0.15f);
+
+        Push("Menu_Vertical", 1f);
+        Assert.True(bottom.IsEnabled());
+        Assert.False(empty.IsEnabled());
+        Push("Menu_Vertical", -1f);
+        Assert.True(bottom.IsEnabled());
+        Assert.False(top.IsEnabled());
+    }
+
+    [Fact]
+    public void ANextBackMenuUsesOnlyItsVisibleButtons()
+    {
+        GameObject go = Inactive("NextBack");
+        MenuControllerNextBack menu = go.AddComponent<MenuControllerNextBack>();
+        menu.m_nextButton = Item(0, go.transform);
+        menu.m_backButton = Item(1, go.transform);
+        go.SetActive(true);
+        EngineHost.Step();
+        menu.m_backButton.SetVisible(false);
+        menu.SetEnabled(true);
+        Push("Menu_Horizontal", -1f);
+        Assert.Same(menu.m_nextButton, menu.GetHighlightedItem());
+
+        menu.SetEnabled(false);
+        menu.m_backButton.SetVisible(true);
+        menu.m_nextButton.SetVisible(false);
+        menu.SetEnabled(true);
+        Assert.Same(menu.m_backButton, menu.GetHighlightedItem());
+        Assert.Equal(UtilsMenu.States.Hovered, menu.m_backButton.CurrentState);
+
+        menu.m_backButton.SetVisible(false);
+        Assert.False(menu.HasValidItems());
+    }
+
+    [Fact]
+    public void TheSettingsScreenIgnoresQuitJustAfterOpeningAndWhileAPromptIsShown()
+    {
+        EngineHost.RegisterScene(UtilsGame.GetMainSceneName(), () => { });
+        Application.LoadLevel(UtilsGame.GetMainSceneName());
+        EngineHost.Step();
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        SceneManager scene = SceneWithCamera("SettingsScene");
+        GameMenuItem close = Item(0, scene.transform);
+        ActionSendInputMenuMessage closeAction = close.gameObject.AddComponent<ActionSendInputMenuMessage>();
+        closeAction.m_messageID = Enums.InputMenuMessageID.Close_Options;
+        close.m_onSelectActions.Add(closeAction);
+        StageSceneSettings stage = Stage<StageSceneSettings>(s =>
+        {
+            s.m_settingsScene = scene;
+            s.m_settingsMenuController = Manager("SettingsMenu");
+            s.m_closeButton = close;
+        });
+        PromptDialog dialog = YesNoDialog();
+        List<Enums.InputMenuMessageID> messages = new List<Enums.InputMenuMessageID>();
+        GameInput.RegisterMenuListener(new MenuMessages(messages));
+        EngineHost.Step();
+
+        stage.EnableStage(null);
+        PressEscape();
+        Assert.Empty(messages);
+        EngineHost.StepSeconds(0.15f);
+        dialog.ShowDialog("MESSAGE", Button(new GameObject("Ok")));
+        PressEscape();
+        Assert.Empty(messages);
+        dialog.HideDialog();
+        PressEscape();
+        Assert.Equal(new[] { Enums.InputMenuMessageID.Close_Options }, messages);
+    }
+
+    private static void PressEscape()
+    {
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.Step();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void WithAPadTheInputPromptAddsTheOrTextAndZoomShowsPlusMinusAsItsAlternativeKey()
+    {
+        GameObject promptGo = Inactive("Prompt");
+        HudActionInput prompt = promptGo.AddComponent<HudActionInput>();
+        prompt.m_mouseKeyboardParent = new GameObject("MouseKeyboard");
+        prompt.m_mouseIcon = new GameObject("MouseIcon");
+        prompt.m_keyIcon = new GameObject("KeyIcon");
+        prompt.m_keyboardAlternative = new GameObject("Alternative");
+        prompt.m_keyboardAlternativeIcon = new GameObject("AlternativeIcon");
+        prompt.m_keyboardAlternativeText = Text("AlternativeText");
+        prompt.m_pcText = Text("PcText");
+        prompt.m_orText = Text("OrText");
+        prompt.m_singleIcon = new GameObject("SingleIcon").AddComponent<MeshRenderer>();
+        prompt.m_rightIcon = new GameObject("RightIcon").AddComponent<MeshRenderer>();
+        prompt.m_iconMiddle_RB_LB = new GameObject("MiddleBumpers").AddComponent<MeshRenderer>();
+        prompt.m_iconAlternative_RB_LB = new GameObject("AlternativeBumpers").AddComponent<MeshRenderer>();
+        prompt.m_middlePosition = new Vector3(1f, 0f, 0f);
+        prompt.m_rightPosition = new Vector3(2f, 0f, 0f);
+        prompt.m_leftPositionWithAlternativeKey = new Vector3(-1f, 0f, 0f);
+        promptGo.SetActive(true);
+
+        prompt.SetHudInput(UtilsInput.Action.Zoom);
+        Assert.False(prompt.m_orText.gameObject.activeSelf);
+        Assert.Equal(prompt.m_rightPosition, prompt.m_mouseKeyboardParent.transform.localPosition);
+        Assert.True(prompt.m_keyboardAlternative.activeSelf);
+        Assert.False(prompt.m_keyboardAlternativeIcon.activeSelf);
+        Assert.Equal("+ -", prompt.m_keyboardAlternativeText.GetComponent<TextMesh>().text);
+
+        EngineHost.SetJoystickNames("Xbox 360 Controller");
+        EngineHost.StepSeconds(1.1f);
+        prompt.SetHudInput(UtilsInput.Action.Zoom);
+        Assert.True(prompt.m_orText.gameObject.activeSelf);
+        Assert.Equal(prompt.m_leftPositionWithAlternativeKey, prompt.m_mouseKeyboardParent.transform.localPosition);
     }
 
     /// <summary>Records the menu messages sent, as the main menu's scene manager receives them.</summary>
