@@ -73,6 +73,7 @@ public class FadeInOut : MonoBehaviour
         m_currentFadeToTextureSpeed = m_fadeToTextureSpeed;
         m_currentFadeToSceneSpeed = m_fadeToSceneSpeed;
         m_state = m_initialState;
+        m_direction = (m_state == FadeState.FadeToScene) ? -1.0f : 1.0f;
     }
 
     private void Update()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 /// <summary>
 /// The cops of a level: spawning with their HUD panels, moving and aiming, shooting, melee,
@@ -61,13 +62,6 @@ public class CopTests : TestWorld
         });
     }
 
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     /// <summary>
     /// A level as its scene holds it: the manager with two spawn points, two HUD spawn points,
     /// the camera and its target, the no-ammo text, the retry menu and the call marker; then the
@@ -124,32 +118,6 @@ public class CopTests : TestWorld
             }
         });
         EngineHost.Step(2);
-    }
-
-    private static GameObject HudPrefab()
-    {
-        return EngineHost.CreatePrefab("HudPanel", root =>
-        {
-            MenuItemHUDCharacter hud = root.AddComponent<MenuItemHUDCharacter>();
-            hud.m_ammoText = Child(root, "Ammo").AddComponent<TextMesh>();
-            GameObject healthBar = Child(root, "HealthBar");
-            healthBar.AddComponent<MeshRenderer>();
-            hud.m_healthBar = healthBar.transform;
-            hud.m_textScale = Child(root, "TextScale").AddComponent<ScaleUpDown>();
-            hud.m_weaponScale = Child(root, "WeaponScale").AddComponent<ScaleUpDown>();
-            hud.m_walkieTalkie = Child(root, "WalkieTalkie");
-            hud.m_survivorPackItem = Child(root, "SurvivorPack");
-            hud.m_invisibleForPlatforms = new RuntimePlatform[0];
-            hud.m_materialSwaps = new MaterialSwapHelper[0];
-            hud.m_meshSwaps = new GameObject[0];
-            hud.m_mainTextColourSwap = new TextColourSwapHelper[0];
-            hud.m_textColourSwap = new TextColourSwapHelper[0];
-            hud.m_weaponPistol = Child(root, "PistolIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponRifle = Child(root, "RifleIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponShotgun = Child(root, "ShotgunIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponUzi = Child(root, "UziIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponGrenadeLauncher = Child(root, "LauncherIcon").AddComponent<MeshRenderer>();
-        });
     }
 
     private PlayerWithGun Cop(Enums.CharacterID id)
@@ -366,41 +334,11 @@ public class CopTests : TestWorld
     }
 
     /// <summary>
-    /// An enemy prefab as the engine asset holds it (as in EnemyTests): the body with EnemyAI and
-    /// its parts, the navigation object beside it.
-    /// </summary>
-    private static GameObject EnemyPrefab()
-    {
-        return EngineHost.CreatePrefab("Enemy", root =>
-        {
-            GameObject body = Child(root, "Body");
-            body.tag = UtilsGame.m_enemyTag;
-            body.layer = CollisionLayer.m_enemy;
-            body.AddComponent<Animator>();
-            body.AddComponent<Rigidbody>();
-            body.AddComponent<Health>();
-            body.AddComponent<AudioSource>();
-            CapsuleCollider capsule = body.AddComponent<CapsuleCollider>();
-            capsule.center = new Vector3(0, 1, 0);
-            CharacterVision vision = body.AddComponent<CharacterVision>();
-            vision.m_targetType = Enums.CharacterType.Player;
-            GameObject nav = Child(root, "Nav");
-            nav.AddComponent<NavMeshAgent>();
-            EnemyAI enemy = body.AddComponent<EnemyAI>();
-            enemy.m_vision = vision;
-            enemy.m_navmeshController = nav.AddComponent<NavmeshController>();
-            enemy.m_capsuleCollider = capsule;
-            enemy.m_visibleMesh = body;
-            enemy.m_audioSourceVO = body.GetComponent<AudioSource>();
-        });
-    }
-
-    /// <summary>
     /// A scene's enemy spawn point that spawns on awake, unarmed so it never shoots back.
     /// </summary>
     private static EnemySpawnPoint EnemyPoint(Vector3 position)
     {
-        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab();
+        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab<EnemyAI>("Enemy");
         GameObject go = Inactive("EnemyPoint");
         go.transform.position = position;
         EnemySpawnPoint point = go.AddComponent<EnemySpawnPoint>();

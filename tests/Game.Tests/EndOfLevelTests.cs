@@ -127,12 +127,7 @@ public class EndOfLevelTests : TestWorld
     private static GameMenuItem Button(string name)
     {
         GameObject go = Inactive(name);
-        GameMenuItem item = go.AddComponent<GameMenuItem>();
-        item.m_invisibleForPlatforms = new RuntimePlatform[0];
-        item.m_materialSwaps = new MaterialSwapHelper[0];
-        item.m_meshSwaps = new GameObject[0];
-        item.m_mainTextColourSwap = new TextColourSwapHelper[0];
-        item.m_textColourSwap = new TextColourSwapHelper[0];
+        GameMenuItem item = SceneBuilders.AddGameMenuItem(go);
         go.SetActive(true);
         return item;
     }

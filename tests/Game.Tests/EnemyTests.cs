@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 /// <summary>
 /// Enemies: spawn points, groups, the manager's refills and counts, and the guards' own states.
@@ -13,43 +14,6 @@ public class EnemyTests : TestWorld
     public EnemyTests()
     {
         GameManager.CurrentlyPlayingLevel = "Bauhaus_Part2";
-    }
-
-    /// <summary>
-    /// An enemy prefab as the engine asset holds it: a root with the body (EnemyAI and its parts)
-    /// and, beside the body, the navigation object; the vision sits on the body.
-    /// </summary>
-    private static GameObject EnemyPrefab()
-    {
-        return EnemyPrefab<EnemyAI>();
-    }
-
-    private static GameObject EnemyPrefab<T>() where T : EnemyAI
-    {
-        return EngineHost.CreatePrefab(typeof(T).Name, root =>
-        {
-            GameObject body = new GameObject("Body");
-            body.transform.parent = root.transform;
-            body.tag = UtilsGame.m_enemyTag;
-            body.layer = CollisionLayer.m_enemy;
-            body.AddComponent<Animator>();
-            body.AddComponent<Rigidbody>();
-            body.AddComponent<Health>();
-            body.AddComponent<AudioSource>();
-            CapsuleCollider capsule = body.AddComponent<CapsuleCollider>();
-            capsule.center = new Vector3(0, 1, 0);
-            CharacterVision vision = body.AddComponent<CharacterVision>();
-            vision.m_targetType = Enums.CharacterType.Player;
-            GameObject nav = new GameObject("Nav");
-            nav.transform.parent = root.transform;
-            nav.AddComponent<NavMeshAgent>();
-            EnemyAI enemy = body.AddComponent<T>();
-            enemy.m_vision = vision;
-            enemy.m_navmeshController = nav.AddComponent<NavmeshController>();
-            enemy.m_capsuleCollider = capsule;
-            enemy.m_visibleMesh = body;
-            enemy.m_audioSourceVO = body.GetComponent<AudioSource>();
-        });
     }
 
     /// <summary>
@@ -93,7 +57,7 @@ public class EnemyTests : TestWorld
 
     private static EnemiesManager Manager(params EnemySpawnPoint[] points)
     {
-        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab();
+        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab<EnemyAI>();
         EnemiesManager manager = new EnemiesManager();
         manager.SetSpawnPoints(points);
         manager.UpdateMultiplierWithDifficultyMode();
@@ -874,16 +838,6 @@ public class EnemyTests : TestWorld
         return spawner;
     }
 
-    private static StageListenToInputMessage ListenStage(string name, Enums.InputMessageID message)
-    {
-        GameObject go = Inactive(name);
-        StageListenToInputMessage stage = go.AddComponent<StageListenToInputMessage>();
-        stage.m_isSubStage = true;
-        stage.m_messageID = message;
-        go.SetActive(true);
-        return stage;
-    }
-
     private static ObjectiveCompletedEffect Effect(string name)
     {
         GameObject go = Inactive(name);
@@ -932,28 +886,8 @@ public class EnemyTests : TestWorld
         SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
         GameManager.SelectedCharacters.Add("Kowalski");
         UtilsGame.GetCharacterInfo("Kowalski").m_prefab = CopPrefab();
-        UtilsGame.GetCharacterInfo("Kowalski").m_hudPrefab = EngineHost.CreatePrefab("HudPanel", root =>
-        {
-            MenuItemHUDCharacter hud = root.AddComponent<MenuItemHUDCharacter>();
-            hud.m_ammoText = Child(root, "Ammo").AddComponent<TextMesh>();
-            hud.m_healthBar = Child(root, "HealthBar").transform;
-            hud.m_healthBar.gameObject.AddComponent<MeshRenderer>();
-            hud.m_textScale = Child(root, "TextScale").AddComponent<ScaleUpDown>();
-            hud.m_weaponScale = Child(root, "WeaponScale").AddComponent<ScaleUpDown>();
-            hud.m_walkieTalkie = Child(root, "WalkieTalkie");
-            hud.m_survivorPackItem = Child(root, "SurvivorPack");
-            hud.m_invisibleForPlatforms = new RuntimePlatform[0];
-            hud.m_materialSwaps = new MaterialSwapHelper[0];
-            hud.m_meshSwaps = new GameObject[0];
-            hud.m_mainTextColourSwap = new TextColourSwapHelper[0];
-            hud.m_textColourSwap = new TextColourSwapHelper[0];
-            hud.m_weaponPistol = Child(root, "PistolIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponRifle = Child(root, "RifleIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponShotgun = Child(root, "ShotgunIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponUzi = Child(root, "UziIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponGrenadeLauncher = Child(root, "LauncherIcon").AddComponent<MeshRenderer>();
-        });
-        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab();
+        UtilsGame.GetCharacterInfo("Kowalski").m_hudPrefab = HudPrefab();
+        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab<EnemyAI>();
         PlayerManager manager = null;
         EngineHost.BuildScene(() =>
         {
@@ -1031,13 +965,6 @@ public class EnemyTests : TestWorld
             weapon.m_shootingPoint = Child(pistol, "Muzzle").transform;
             cop.m_weaponHandler.m_weapons.Add(weapon);
         });
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
     }
 
     private static void Kill(EnemySpawnPoint point)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 /// <summary>
 /// The front end: the city map, cop selection, upgrades, the loading screen and localised text.
@@ -439,12 +440,7 @@ public class FrontEndTests : TestWorld
 
     private static GameMenuItem AddMenuItem(GameObject go)
     {
-        GameMenuItem item = go.AddComponent<GameMenuItem>();
-        item.m_invisibleForPlatforms = new RuntimePlatform[0];
-        item.m_materialSwaps = new MaterialSwapHelper[0];
-        item.m_mainTextColourSwap = new TextColourSwapHelper[0];
-        item.m_textColourSwap = new TextColourSwapHelper[0];
-        item.m_meshSwaps = new GameObject[0];
+        GameMenuItem item = AddGameMenuItem(go);
         item.m_info = go.AddComponent<MenuItemInfo>();
         return item;
     }
@@ -474,14 +470,6 @@ public class FrontEndTests : TestWorld
         }
         go.SetActive(true);
         return menus;
-    }
-
-    private static LocalisedText Text(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<TextMesh>();
-        go.AddComponent<MeshRenderer>();
-        return go.AddComponent<LocalisedText>();
     }
 
     private static MoveOverTime Mover()

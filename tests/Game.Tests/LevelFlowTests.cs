@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 public class LevelFlowTests : TestWorld
 {
@@ -287,14 +288,5 @@ public class LevelFlowTests : TestWorld
         screen.m_hudActionInput = Inactive("HudInput", go.transform).AddComponent<HudActionInput>();
         go.SetActive(true);
         return screen;
-    }
-
-    private static LocalisedText Text(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        go.AddComponent<TextMesh>();
-        go.AddComponent<MeshRenderer>();
-        return go.AddComponent<LocalisedText>();
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Poly2Tri;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 public class LevelTests : TestWorld
 {
@@ -427,16 +428,6 @@ public class LevelTests : TestWorld
         destructible.m_minimapIcon = new GameObject("MinimapIcon");
         go.SetActive(true);
         return group;
-    }
-
-    private static StageListenToInputMessage ListenStage(string name, Enums.InputMessageID message)
-    {
-        GameObject go = Inactive(name);
-        StageListenToInputMessage stage = go.AddComponent<StageListenToInputMessage>();
-        stage.m_isSubStage = true;
-        stage.m_messageID = message;
-        go.SetActive(true);
-        return stage;
     }
 
     private static StageRunActions RunActionsStage(string name, GameObject toEnable)

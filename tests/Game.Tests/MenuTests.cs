@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 public class MenuTests : TestWorld
 {
@@ -425,15 +426,6 @@ public class MenuTests : TestWorld
         Assert.False(PromptDialog.IsDialogVisible);
         Assert.False(yes.activeSelf);
         Assert.Equal(2, closed);
-    }
-
-    private static LocalisedText Text(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        go.AddComponent<TextMesh>();
-        go.AddComponent<MeshRenderer>();
-        return go.AddComponent<LocalisedText>();
     }
 
     [Fact]

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 public class SaveAndOnlineTests : TestWorld, IDisposable
 {
@@ -549,24 +550,11 @@ public class SaveAndOnlineTests : TestWorld, IDisposable
     private static GameMenuItem AddButton(GameObject go, int index)
     {
         go.AddComponent<BoxCollider>();
-        GameMenuItem item = go.AddComponent<GameMenuItem>();
-        item.m_invisibleForPlatforms = new RuntimePlatform[0];
-        item.m_materialSwaps = new MaterialSwapHelper[0];
-        item.m_mainTextColourSwap = new TextColourSwapHelper[0];
-        item.m_textColourSwap = new TextColourSwapHelper[0];
-        item.m_meshSwaps = new GameObject[0];
+        GameMenuItem item = AddGameMenuItem(go);
         item.m_info = go.AddComponent<MenuItemInfo>();
         item.m_info.m_index = index;
         go.SetActive(true);
         return item;
-    }
-
-    private static LocalisedText Text(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<TextMesh>();
-        go.AddComponent<MeshRenderer>();
-        return go.AddComponent<LocalisedText>();
     }
 
     private static string Label(LocalisedText text)
