@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 /// <summary>
 /// The actions that stages and triggers run on the cops, the enemies and the civilians of a level.
@@ -281,67 +282,6 @@ public class GameplayActionTests : TestWorld
         });
     }
 
-    private static GameObject HudPrefab()
-    {
-        return EngineHost.CreatePrefab("HudPanel", root =>
-        {
-            MenuItemHUDCharacter hud = root.AddComponent<MenuItemHUDCharacter>();
-            hud.m_ammoText = Child(root, "Ammo").AddComponent<TextMesh>();
-            hud.m_healthBar = Child(root, "HealthBar").transform;
-            hud.m_healthBar.gameObject.AddComponent<MeshRenderer>();
-            hud.m_textScale = Child(root, "TextScale").AddComponent<ScaleUpDown>();
-            hud.m_weaponScale = Child(root, "WeaponScale").AddComponent<ScaleUpDown>();
-            hud.m_walkieTalkie = Child(root, "WalkieTalkie");
-            hud.m_survivorPackItem = Child(root, "SurvivorPack");
-            hud.m_invisibleForPlatforms = new RuntimePlatform[0];
-            hud.m_materialSwaps = new MaterialSwapHelper[0];
-            hud.m_meshSwaps = new GameObject[0];
-            hud.m_mainTextColourSwap = new TextColourSwapHelper[0];
-            hud.m_textColourSwap = new TextColourSwapHelper[0];
-            hud.m_weaponPistol = Child(root, "PistolIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponRifle = Child(root, "RifleIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponShotgun = Child(root, "ShotgunIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponUzi = Child(root, "UziIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponGrenadeLauncher = Child(root, "LauncherIcon").AddComponent<MeshRenderer>();
-        });
-    }
-
-    /// <summary>
-    /// An enemy prefab: a root with the body (EnemyAI, its vision) and the navigation object.
-    /// </summary>
-    private static GameObject EnemyPrefab()
-    {
-        return EngineHost.CreatePrefab("Enemy", root =>
-        {
-            GameObject body = Child(root, "Body");
-            body.tag = UtilsGame.m_enemyTag;
-            body.layer = CollisionLayer.m_enemy;
-            body.AddComponent<Animator>();
-            body.AddComponent<Rigidbody>();
-            body.AddComponent<Health>();
-            body.AddComponent<AudioSource>();
-            CapsuleCollider capsule = body.AddComponent<CapsuleCollider>();
-            capsule.center = new Vector3(0, 1, 0);
-            CharacterVision vision = body.AddComponent<CharacterVision>();
-            vision.m_targetType = Enums.CharacterType.Player;
-            GameObject nav = Child(root, "Nav");
-            nav.AddComponent<NavMeshAgent>();
-            EnemyAI enemy = body.AddComponent<EnemyAI>();
-            enemy.m_vision = vision;
-            enemy.m_navmeshController = nav.AddComponent<NavmeshController>();
-            enemy.m_capsuleCollider = capsule;
-            enemy.m_visibleMesh = body;
-            enemy.m_audioSourceVO = body.GetComponent<AudioSource>();
-        });
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     /// <summary>
     /// A level as its scene holds it: the player manager with two spawn points, two HUD spawn
     /// points, the camera, the no-ammo text, the retry menu and the call marker, and what the test
@@ -366,7 +306,7 @@ public class GameplayActionTests : TestWorld
         UtilsGame.GetCharacterInfo("Murphy").m_prefab = CopPrefab("CopB");
         UtilsGame.GetCharacterInfo("Kowalski").m_hudPrefab = HudPrefab();
         UtilsGame.GetCharacterInfo("Murphy").m_hudPrefab = HudPrefab();
-        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab();
+        UtilsGame.GetEnemyInfo(Enums.EnemyTypes.Vilan_Fat).m_prefab = EnemyPrefab<EnemyAI>("Enemy");
 
         EngineHost.BuildScene(() =>
         {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 /// <summary>
 /// The Action* scripts that stages, triggers and menu items run, each through its Execute.
@@ -39,11 +40,7 @@ public class SceneActionTests : TestWorld
     {
         GameObject go = Inactive(name);
         go.AddComponent<BoxCollider>();
-        GameObject text = new GameObject(name + "Text");
-        text.transform.parent = go.transform;
-        text.AddComponent<TextMesh>();
-        text.AddComponent<MeshRenderer>();
-        text.AddComponent<LocalisedText>();
+        GameObject text = Text(name + "Text", go.transform).gameObject;
         GameMenuItem item = go.AddComponent<GameMenuItem>();
         item.m_invisibleForPlatforms = new RuntimePlatform[0];
         item.m_materialSwaps = new MaterialSwapHelper[0];

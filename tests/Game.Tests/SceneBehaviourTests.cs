@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static SceneBuilders;
 
 /// <summary>
 /// The small scene scripts that do one job each in the scenes that hold them, driven through their
@@ -244,116 +245,15 @@ public class SceneBehaviourTests : TestWorld
         Assert.Equal(2, opened);
         Assert.Equal(1, covered);
     }
+
     private PlayerManager m_manager;
-    private GameObject m_retryMenu;
-    private Camera_SmoothFollow m_camera;
 
     /// <summary>
-    /// The cop prefab as the engine asset holds it: the character on the root, its mesh, audio
-    /// sources, overlay, melee, shield, touch target, vision and a pistol as children.
-    /// </summary>
-    private static GameObject CopPrefab(string name)
-    {
-        return EngineHost.CreatePrefab(name, root =>
-        {
-            root.tag = "Player";
-            root.layer = LayerMask.NameToLayer("player");
-            root.AddComponent<Animator>();
-            root.AddComponent<Rigidbody>();
-            root.AddComponent<Health>();
-            root.AddComponent<AudioSource>();
-            CapsuleCollider capsule = root.AddComponent<CapsuleCollider>();
-            root.AddComponent<NavMeshAgent>();
-            NavmeshController navmesh = root.AddComponent<NavmeshController>();
-            PlayerWithGun cop = root.AddComponent<PlayerWithGun>();
-            cop.m_capsuleCollider = capsule;
-            cop.m_navmeshController = navmesh;
-            cop.m_visibleMesh = Child(root, "Mesh");
-            cop.m_audioSourceVO = Child(root, "VO").AddComponent<AudioSource>();
-            cop.m_audioSourceWeapons = Child(root, "WeaponAudio").AddComponent<AudioSource>();
-            GameObject overwatch = Child(root, "Overwatch");
-            overwatch.AddComponent<MeshRenderer>();
-            cop.m_overwatchMesh = overwatch.AddComponent<OverwatchMesh>();
-            cop.m_meleeAttack = Child(root, "Melee").AddComponent<MeleeAttack>();
-            cop.m_protectiveShield = Child(root, "Shield");
-            GameObject touch = Child(root, "TouchTarget");
-            touch.AddComponent<SphereCollider>();
-            cop.m_touchTarget = touch.AddComponent<PlayerTouchTarget>();
-            CharacterVision vision = Child(root, "Vision").AddComponent<CharacterVision>();
-            cop.m_vision = vision;
-            GameObject pistol = Child(root, "Pistol");
-            Weapon weapon = pistol.AddComponent<Weapon>();
-            weapon.m_weaponType = Enums.WeaponTypes.Pistol;
-            weapon.m_renderer = Child(pistol, "Renderer");
-            weapon.m_shootingPoint = Child(pistol, "Muzzle").transform;
-            weapon.m_shootingPoint.localPosition = new Vector3(0f, 1.5f, 0.5f);
-            cop.m_weaponHandler.m_weapons.Add(weapon);
-            GameObject launcher = Child(root, "Launcher");
-            Weapon grenades = launcher.AddComponent<Weapon>();
-            grenades.m_weaponType = Enums.WeaponTypes.GrenadeLauncher;
-            grenades.m_renderer = Child(launcher, "Renderer");
-            grenades.m_shootingPoint = Child(launcher, "Muzzle").transform;
-            grenades.m_shootingPoint.localPosition = new Vector3(0f, 1.5f, 0.5f);
-            cop.m_weaponHandler.m_weapons.Add(grenades);
-        });
-    }
-
-    /// <summary>
-    /// A level as its scene holds it: the manager with two spawn points, two HUD spawn points,
-    /// the camera and its target, the no-ammo text, the retry menu and the call marker; then the
-    /// two selected cops are spawned by the manager's Awake/Start.
+    /// The two-cop level (SceneBuilders.StartCopLevel), keeping its manager.
     /// </summary>
     private void StartLevel(System.Action addToScene = null)
     {
-        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
-        GameManager.CurrentlyPlayingLevel = "Bauhaus_Part2";
-        GameManager.SelectedCharacters.Add("Kowalski");
-        GameManager.SelectedCharacters.Add("Murphy");
-        UtilsGame.GetCharacterInfo("Kowalski").m_prefab = CopPrefab("CopA");
-        UtilsGame.GetCharacterInfo("Murphy").m_prefab = CopPrefab("CopB");
-        UtilsGame.GetCharacterInfo("Kowalski").m_hudPrefab = HudPrefab();
-        UtilsGame.GetCharacterInfo("Murphy").m_hudPrefab = HudPrefab();
-
-        EngineHost.BuildScene(() =>
-        {
-            new GameObject("GameInput").AddComponent<GameInput>();
-            GameObject cameraObject = new GameObject("Camera");
-            cameraObject.tag = "MainCamera";
-            cameraObject.AddComponent<Camera>();
-            m_camera = cameraObject.AddComponent<Camera_SmoothFollow>();
-            GameObject target = new GameObject("CameraTarget");
-            m_camera.m_target = target.transform;
-
-            GameObject managerObject = new GameObject("PlayerManager");
-            m_manager = managerObject.AddComponent<PlayerManager>();
-            m_manager.m_cameraTarget = target.transform;
-            m_manager.m_cameraScript = m_camera;
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject spawn = Child(managerObject, "Spawn" + i);
-                spawn.transform.position = new Vector3(i * 3f, 0f, 0f);
-                spawn.AddComponent<SpawnPoint>();
-                GameObject hud = new GameObject("HudSpawn" + i);
-                hud.tag = UtilsGame.m_hudSpawnPointTag;
-                hud.AddComponent<SpawnPoint>();
-            }
-            GameObject noAmmo = new GameObject("NoAmmo");
-            noAmmo.AddComponent<TextMesh>();
-            LocalisedText text = noAmmo.AddComponent<LocalisedText>();
-            m_manager.m_noAmmoText = noAmmo.AddComponent<DisplayText>();
-            m_manager.m_noAmmoText.m_localisedText = new LocalisedText[] { text };
-            m_retryMenu = new GameObject("RetryMenu");
-            m_retryMenu.AddComponent<MenuController>();
-            m_manager.m_retryMenu = m_retryMenu;
-            m_manager.m_copIndicatorAI = new GameObject("CallMarker");
-            m_manager.m_copIndicatorAI.AddComponent<AudioSource>();
-            m_manager.m_enemiesManager.m_arrestedHUD = new GameObject("ArrestedHUD");
-            if (addToScene != null)
-            {
-                addToScene();
-            }
-        });
-        EngineHost.Step(2);
+        m_manager = StartCopLevel(addToScene);
     }
 
     private PlayerWithGun Cop(Enums.CharacterID id)
@@ -366,39 +266,6 @@ public class SceneBehaviourTests : TestWorld
             }
         }
         return null;
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
-    private static GameObject HudPrefab()
-    {
-        return EngineHost.CreatePrefab("HudPanel", root =>
-        {
-            MenuItemHUDCharacter hud = root.AddComponent<MenuItemHUDCharacter>();
-            hud.m_ammoText = Child(root, "Ammo").AddComponent<TextMesh>();
-            GameObject healthBar = Child(root, "HealthBar");
-            healthBar.AddComponent<MeshRenderer>();
-            hud.m_healthBar = healthBar.transform;
-            hud.m_textScale = Child(root, "TextScale").AddComponent<ScaleUpDown>();
-            hud.m_weaponScale = Child(root, "WeaponScale").AddComponent<ScaleUpDown>();
-            hud.m_walkieTalkie = Child(root, "WalkieTalkie");
-            hud.m_survivorPackItem = Child(root, "SurvivorPack");
-            hud.m_invisibleForPlatforms = new RuntimePlatform[0];
-            hud.m_materialSwaps = new MaterialSwapHelper[0];
-            hud.m_meshSwaps = new GameObject[0];
-            hud.m_mainTextColourSwap = new TextColourSwapHelper[0];
-            hud.m_textColourSwap = new TextColourSwapHelper[0];
-            hud.m_weaponPistol = Child(root, "PistolIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponRifle = Child(root, "RifleIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponShotgun = Child(root, "ShotgunIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponUzi = Child(root, "UziIcon").AddComponent<MeshRenderer>();
-            hud.m_weaponGrenadeLauncher = Child(root, "LauncherIcon").AddComponent<MeshRenderer>();
-        });
     }
 
     private static GameObject PackPrefab(string name, Enums.HealthPickupTypes type)
@@ -450,16 +317,6 @@ public class SceneBehaviourTests : TestWorld
         Assert.Equal(1, survivors);
     }
 
-    private static StageListenToInputMessage Stage(string name, Enums.InputMessageID message)
-    {
-        GameObject go = Inactive(name);
-        StageListenToInputMessage stage = go.AddComponent<StageListenToInputMessage>();
-        stage.m_isSubStage = true;
-        stage.m_messageID = message;
-        go.SetActive(true);
-        return stage;
-    }
-
     private bool ChangeCopSwitches()
     {
         PlayerWithGun selected = Cop(Enums.CharacterID.One).IsSelected ? Cop(Enums.CharacterID.One) : Cop(Enums.CharacterID.Two);
@@ -493,9 +350,9 @@ public class SceneBehaviourTests : TestWorld
             GameObject levelObject = Inactive("Level");
             LevelStages level = levelObject.AddComponent<LevelStages>();
             level.m_orderByIndex = true;
-            level.m_stages.Add(Stage("Intro", Enums.InputMessageID.Jump));
-            callStage = Stage("CallCop", Enums.InputMessageID.Sprint);
-            changeStage = Stage("ChangeCop", Enums.InputMessageID.Jump);
+            level.m_stages.Add(ListenStage("Intro", Enums.InputMessageID.Jump));
+            callStage = ListenStage("CallCop", Enums.InputMessageID.Sprint);
+            changeStage = ListenStage("ChangeCop", Enums.InputMessageID.Jump);
             level.m_stages.Add(callStage);
             level.m_stages.Add(changeStage);
             levelObject.SetActive(true);

@@ -78,6 +78,117 @@ internal static class SceneBuilders
     }
 
     /// <summary>
+    /// The cop prefab as the engine asset holds it: the character on the root, its mesh, audio
+    /// sources, overlay, melee, shield, touch target, vision, a pistol and a grenade launcher as
+    /// children.
+    /// </summary>
+    public static GameObject CopPrefab(string name)
+    {
+        return EngineHost.CreatePrefab(name, root =>
+        {
+            root.tag = "Player";
+            root.layer = LayerMask.NameToLayer("player");
+            root.AddComponent<Animator>();
+            root.AddComponent<Rigidbody>();
+            root.AddComponent<Health>();
+            root.AddComponent<AudioSource>();
+            CapsuleCollider capsule = root.AddComponent<CapsuleCollider>();
+            root.AddComponent<NavMeshAgent>();
+            NavmeshController navmesh = root.AddComponent<NavmeshController>();
+            PlayerWithGun cop = root.AddComponent<PlayerWithGun>();
+            cop.m_capsuleCollider = capsule;
+            cop.m_navmeshController = navmesh;
+            cop.m_visibleMesh = Child(root, "Mesh");
+            cop.m_audioSourceVO = Child(root, "VO").AddComponent<AudioSource>();
+            cop.m_audioSourceWeapons = Child(root, "WeaponAudio").AddComponent<AudioSource>();
+            GameObject overwatch = Child(root, "Overwatch");
+            overwatch.AddComponent<MeshRenderer>();
+            cop.m_overwatchMesh = overwatch.AddComponent<OverwatchMesh>();
+            cop.m_meleeAttack = Child(root, "Melee").AddComponent<MeleeAttack>();
+            cop.m_protectiveShield = Child(root, "Shield");
+            GameObject touch = Child(root, "TouchTarget");
+            touch.AddComponent<SphereCollider>();
+            cop.m_touchTarget = touch.AddComponent<PlayerTouchTarget>();
+            CharacterVision vision = Child(root, "Vision").AddComponent<CharacterVision>();
+            cop.m_vision = vision;
+            GameObject pistol = Child(root, "Pistol");
+            Weapon weapon = pistol.AddComponent<Weapon>();
+            weapon.m_weaponType = Enums.WeaponTypes.Pistol;
+            weapon.m_renderer = Child(pistol, "Renderer");
+            weapon.m_shootingPoint = Child(pistol, "Muzzle").transform;
+            weapon.m_shootingPoint.localPosition = new Vector3(0f, 1.5f, 0.5f);
+            cop.m_weaponHandler.m_weapons.Add(weapon);
+            GameObject launcher = Child(root, "Launcher");
+            Weapon grenades = launcher.AddComponent<Weapon>();
+            grenades.m_weaponType = Enums.WeaponTypes.GrenadeLauncher;
+            grenades.m_renderer = Child(launcher, "Renderer");
+            grenades.m_shootingPoint = Child(launcher, "Muzzle").transform;
+            grenades.m_shootingPoint.localPosition = new Vector3(0f, 1.5f, 0.5f);
+            cop.m_weaponHandler.m_weapons.Add(grenades);
+        });
+    }
+
+    /// <summary>
+    /// A level as its scene holds it: the manager with two spawn points, two HUD spawn points,
+    /// the camera and its target, the no-ammo text, the retry menu and the call marker; then the
+    /// two selected cops are spawned by the manager's Awake/Start. Returns the level's manager.
+    /// </summary>
+    public static PlayerManager StartCopLevel(System.Action addToScene = null)
+    {
+        PlayerManager manager = null;
+        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        GameManager.CurrentlyPlayingLevel = "Bauhaus_Part2";
+        GameManager.SelectedCharacters.Add("Kowalski");
+        GameManager.SelectedCharacters.Add("Murphy");
+        UtilsGame.GetCharacterInfo("Kowalski").m_prefab = CopPrefab("CopA");
+        UtilsGame.GetCharacterInfo("Murphy").m_prefab = CopPrefab("CopB");
+        UtilsGame.GetCharacterInfo("Kowalski").m_hudPrefab = HudPrefab();
+        UtilsGame.GetCharacterInfo("Murphy").m_hudPrefab = HudPrefab();
+
+        EngineHost.BuildScene(() =>
+        {
+            new GameObject("GameInput").AddComponent<GameInput>();
+            GameObject cameraObject = new GameObject("Camera");
+            cameraObject.tag = "MainCamera";
+            cameraObject.AddComponent<Camera>();
+            Camera_SmoothFollow camera = cameraObject.AddComponent<Camera_SmoothFollow>();
+            GameObject target = new GameObject("CameraTarget");
+            camera.m_target = target.transform;
+
+            GameObject managerObject = new GameObject("PlayerManager");
+            manager = managerObject.AddComponent<PlayerManager>();
+            manager.m_cameraTarget = target.transform;
+            manager.m_cameraScript = camera;
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject spawn = Child(managerObject, "Spawn" + i);
+                spawn.transform.position = new Vector3(i * 3f, 0f, 0f);
+                spawn.AddComponent<SpawnPoint>();
+                GameObject hud = new GameObject("HudSpawn" + i);
+                hud.tag = UtilsGame.m_hudSpawnPointTag;
+                hud.AddComponent<SpawnPoint>();
+            }
+            GameObject noAmmo = new GameObject("NoAmmo");
+            noAmmo.AddComponent<TextMesh>();
+            LocalisedText text = noAmmo.AddComponent<LocalisedText>();
+            manager.m_noAmmoText = noAmmo.AddComponent<DisplayText>();
+            manager.m_noAmmoText.m_localisedText = new LocalisedText[] { text };
+            GameObject retryMenu = new GameObject("RetryMenu");
+            retryMenu.AddComponent<MenuController>();
+            manager.m_retryMenu = retryMenu;
+            manager.m_copIndicatorAI = new GameObject("CallMarker");
+            manager.m_copIndicatorAI.AddComponent<AudioSource>();
+            manager.m_enemiesManager.m_arrestedHUD = new GameObject("ArrestedHUD");
+            if (addToScene != null)
+            {
+                addToScene();
+            }
+        });
+        EngineHost.Step(2);
+        return manager;
+    }
+
+    /// <summary>
     /// A sub-stage of a scene that completes when the game input sends the message.
     /// </summary>
     public static StageListenToInputMessage ListenStage(string name, Enums.InputMessageID message)
