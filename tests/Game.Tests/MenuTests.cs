@@ -260,7 +260,7 @@ public class MenuTests : TestWorld
         Assert.True(logoArt.activeSelf);
 
         // The logo waits for its animation to loop, then the camera moves to the city map.
-        logo.m_logoAnimator.Play("Base Layer.LACopsLogoStart_loop");
+        logo.m_logoAnimator.Play((int)typeof(StageSceneLogo).GetField("m_logoLoopState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
         Assert.True(StepUntil(() => levels.m_levelsMenuController.m_enabled, 300));
         Assert.False(logoArt.activeSelf);
 
