@@ -227,28 +227,6 @@ public class EnemyTests : TestWorld
         Assert.Equal(cost, ScoreManager.GetLevelScore(Enums.ScoreType.CivilainsKilled));
     }
 
-    private static CivilianAI Civilian(Vector3 position, params Transform[] wayPoints)
-    {
-        GameObject go = Inactive("Civilian");
-        go.transform.position = position;
-        go.AddComponent<Animator>();
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<Health>();
-        GameObject nav = Inactive("CivilianNav");
-        nav.transform.position = position;
-        nav.AddComponent<NavMeshAgent>();
-        CivilianAI civilian = go.AddComponent<CivilianAI>();
-        civilian.m_navmeshController = nav.AddComponent<NavmeshController>();
-        civilian.m_audioSourceVO = go.AddComponent<AudioSource>();
-        civilian.m_capsuleCollider = go.AddComponent<CapsuleCollider>();
-        civilian.m_visibleMesh = go;
-        civilian.m_timeInIdleState = 0.5f;
-        civilian.m_wayPoints.AddRange(wayPoints);
-        nav.SetActive(true);
-        go.SetActive(true);
-        return civilian;
-    }
-
     [Fact]
     public void AWaveStartsWhenACopEntersItsTriggerSpawnsThroughItsDoorAndEndsWhenDefeated()
     {
@@ -836,18 +814,6 @@ public class EnemyTests : TestWorld
         Point(name + "_P", position, false, door.transform);
         door.SetActive(true);
         return spawner;
-    }
-
-    private static ObjectiveCompletedEffect Effect(string name)
-    {
-        GameObject go = Inactive(name);
-        go.AddComponent<Animator>();
-        go.AddComponent<AudioSource>();
-        ObjectiveCompletedEffect effect = go.AddComponent<ObjectiveCompletedEffect>();
-        effect.m_particleSystem = go.AddComponent<ParticleSystem>();
-        effect.m_text = new GameObject(name + "Text");
-        go.SetActive(true);
-        return effect;
     }
 
     private static void Hit(EnemyAI boss, BaseCharacter cop, int times)

@@ -241,48 +241,6 @@ public class GameplayActionTests : TestWorld
     }
 
     /// <summary>
-    /// The cop prefab as the engine asset holds it: the character, its mesh, overlay, melee,
-    /// touch target and vision, with a pistol and a grenade launcher.
-    /// </summary>
-    private static GameObject CopPrefab(string name)
-    {
-        return EngineHost.CreatePrefab(name, root =>
-        {
-            root.tag = UtilsGame.m_playerTag;
-            root.layer = CollisionLayer.m_player;
-            root.AddComponent<Animator>();
-            root.AddComponent<Rigidbody>();
-            root.AddComponent<Health>();
-            root.AddComponent<AudioSource>();
-            root.AddComponent<NavMeshAgent>();
-            PlayerWithGun cop = root.AddComponent<PlayerWithGun>();
-            cop.m_capsuleCollider = root.AddComponent<CapsuleCollider>();
-            cop.m_navmeshController = root.AddComponent<NavmeshController>();
-            cop.m_visibleMesh = Child(root, "Mesh");
-            cop.m_audioSourceVO = Child(root, "VO").AddComponent<AudioSource>();
-            cop.m_audioSourceWeapons = Child(root, "WeaponAudio").AddComponent<AudioSource>();
-            GameObject overwatch = Child(root, "Overwatch");
-            overwatch.AddComponent<MeshRenderer>();
-            cop.m_overwatchMesh = overwatch.AddComponent<OverwatchMesh>();
-            cop.m_meleeAttack = Child(root, "Melee").AddComponent<MeleeAttack>();
-            cop.m_protectiveShield = Child(root, "Shield");
-            GameObject touch = Child(root, "TouchTarget");
-            touch.AddComponent<SphereCollider>();
-            cop.m_touchTarget = touch.AddComponent<PlayerTouchTarget>();
-            cop.m_vision = Child(root, "Vision").AddComponent<CharacterVision>();
-            foreach (Enums.WeaponTypes type in new[] { Enums.WeaponTypes.Pistol, Enums.WeaponTypes.GrenadeLauncher })
-            {
-                GameObject gun = Child(root, type.ToString());
-                Weapon weapon = gun.AddComponent<Weapon>();
-                weapon.m_weaponType = type;
-                weapon.m_renderer = Child(gun, "Renderer");
-                weapon.m_shootingPoint = Child(gun, "Muzzle").transform;
-                cop.m_weaponHandler.m_weapons.Add(weapon);
-            }
-        });
-    }
-
-    /// <summary>
     /// A level as its scene holds it: the player manager with two spawn points, two HUD spawn
     /// points, the camera, the no-ammo text, the retry menu and the call marker, and what the test
     /// adds; the two selected cops spawn when it starts.

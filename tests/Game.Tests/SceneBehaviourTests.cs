@@ -379,39 +379,6 @@ public class SceneBehaviourTests : TestWorld
         Assert.True(ChangeCopSwitches());
     }
 
-    private static ObjectiveCompletedEffect Effect(string name)
-    {
-        GameObject go = Inactive(name);
-        go.AddComponent<Animator>();
-        go.AddComponent<AudioSource>();
-        ObjectiveCompletedEffect effect = go.AddComponent<ObjectiveCompletedEffect>();
-        effect.m_particleSystem = go.AddComponent<ParticleSystem>();
-        effect.m_text = new GameObject(name + "Text");
-        go.SetActive(true);
-        return effect;
-    }
-
-    private static CivilianAI Civilian(Vector3 position)
-    {
-        GameObject go = Inactive("Civilian");
-        go.transform.position = position;
-        go.AddComponent<Animator>();
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<Health>();
-        GameObject nav = Inactive("CivilianNav");
-        nav.transform.position = position;
-        nav.AddComponent<NavMeshAgent>();
-        CivilianAI civilian = go.AddComponent<CivilianAI>();
-        civilian.m_navmeshController = nav.AddComponent<NavmeshController>();
-        civilian.m_audioSourceVO = go.AddComponent<AudioSource>();
-        civilian.m_capsuleCollider = go.AddComponent<CapsuleCollider>();
-        civilian.m_visibleMesh = go;
-        civilian.m_timeInIdleState = 0.5f;
-        nav.SetActive(true);
-        go.SetActive(true);
-        return civilian;
-    }
-
     /// <summary>
     /// A rescue level as its scene holds it: the loading screen, the exit trigger, the timer text
     /// that pulses, the two failure effects, the civilian and the stage in the level's stages.

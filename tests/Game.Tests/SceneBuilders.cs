@@ -228,4 +228,48 @@ internal static class SceneBuilders
         item.m_textColourSwap = new TextColourSwapHelper[0];
         return item;
     }
+
+    /// <summary>
+    /// A civilian as a scene holds one: its body, and its navigation object beside it, walking
+    /// between the way points it is given.
+    /// </summary>
+    public static CivilianAI Civilian(Vector3 position, params Transform[] wayPoints)
+    {
+        GameObject go = new GameObject("Civilian");
+        go.SetActive(false);
+        go.transform.position = position;
+        go.AddComponent<Animator>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<Health>();
+        GameObject nav = new GameObject("CivilianNav");
+        nav.SetActive(false);
+        nav.transform.position = position;
+        nav.AddComponent<NavMeshAgent>();
+        CivilianAI civilian = go.AddComponent<CivilianAI>();
+        civilian.m_navmeshController = nav.AddComponent<NavmeshController>();
+        civilian.m_audioSourceVO = go.AddComponent<AudioSource>();
+        civilian.m_capsuleCollider = go.AddComponent<CapsuleCollider>();
+        civilian.m_visibleMesh = go;
+        civilian.m_timeInIdleState = 0.5f;
+        civilian.m_wayPoints.AddRange(wayPoints);
+        nav.SetActive(true);
+        go.SetActive(true);
+        return civilian;
+    }
+
+    /// <summary>
+    /// An objective-completed effect as a scene holds one: its particles and its text.
+    /// </summary>
+    public static ObjectiveCompletedEffect Effect(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.AddComponent<Animator>();
+        go.AddComponent<AudioSource>();
+        ObjectiveCompletedEffect effect = go.AddComponent<ObjectiveCompletedEffect>();
+        effect.m_particleSystem = go.AddComponent<ParticleSystem>();
+        effect.m_text = new GameObject(name + "Text");
+        go.SetActive(true);
+        return effect;
+    }
 }
