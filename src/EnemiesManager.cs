@@ -261,8 +261,12 @@ public class EnemiesManager
 				continue;
 			}
 			enemy.TypeOfEnemy = point.m_enemyType;
-			enemy.LevelSpawnPointIndex = m_enemySpawnPoints.IndexOf(point);
-			m_freeSpawnPoints.Remove(enemy.LevelSpawnPointIndex);
+			int pointIndex = m_enemySpawnPoints.IndexOf(point);
+			if(pointIndex >= 0)
+			{
+				enemy.LevelSpawnPointIndex = pointIndex;
+				m_freeSpawnPoints.Remove(pointIndex);
+			}
 			// the point is no longer waiting to be spawned
 			if(m_pointsToSpawnLater.Contains(point))
 			{

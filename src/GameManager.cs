@@ -289,6 +289,7 @@ public static class GameManager
 		bool doesItHaveEnemyWaves = levelInfo == null ? false : levelInfo.m_hasEnemyWaves;
 
 		CurrentlyPlayingLevel = CurrentLevel;
+		ScoreManager.ResetAllScore();
 		loadingScreen.Load (CurrentLevel, doesItHaveEnemyWaves);
 	}
 

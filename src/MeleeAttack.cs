@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The cop's melee strike: it reaches the nearest enemy in a sphere just in front of the cop. A
+/// The cop's melee strike: it reaches the nearest enemy in a sphere along the cop's aim. A
 /// standing enemy is knocked down; one that is down from a strike (for its m_knockDownTime), or
 /// one surrendering because this strike's damage would finish it, is arrested instead.
 /// </summary>
@@ -18,7 +18,7 @@ public class MeleeAttack : MonoBehaviour
     }
 
     /// <summary>
-    /// Distance from the cop to the centre of the strike, along his facing.
+    /// Distance from the cop to the centre of the strike, along his aim.
     /// </summary>
     public float m_range = 1.0f;
 
@@ -43,7 +43,7 @@ public class MeleeAttack : MonoBehaviour
     private int m_damageLevel = 1;
 
     /// <summary>
-    /// The cop who strikes: his facing aims the strike and he is credited with knock-downs.
+    /// The cop who strikes: his aim directs the strike and he is credited with knock-downs.
     /// </summary>
     public void SetPlayerTransform(Transform playerTransform)
     {
@@ -60,7 +60,7 @@ public class MeleeAttack : MonoBehaviour
     }
 
     /// <summary>
-    /// Strikes in front of the cop standing at position. Returns true when an enemy was hit
+    /// Strikes along the aim of the cop standing at position. Returns true when an enemy was hit
     /// (knocked down or arrested), with type Enemy; false with None when nothing was in reach.
     /// </summary>
     public bool StartAttack(out AttackType type, Vector3 position)
@@ -147,7 +147,7 @@ public class MeleeAttack : MonoBehaviour
     /// </summary>
     private EnemyAI FindEnemyInReach(Vector3 position)
     {
-        Vector3 forward = m_playerTransform.forward;
+        Vector3 forward = m_player != null ? m_player.GetForwardFacing() : m_playerTransform.forward;
         forward.y = 0.0f;
         if (forward.sqrMagnitude > 0.0001f)
         {

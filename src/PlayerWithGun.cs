@@ -531,7 +531,7 @@ public class PlayerWithGun : BaseCharacter, IInputListener
 	}
 	public void SetEnableTutorialShooting( bool enabled )
 	{
-		m_tutorialDisableShoot = enabled;
+		m_tutorialDisableShoot = !enabled;
 	}
 	/// <summary>
 	/// An unselected character also gets the point as its AI moving target. The transform is always

@@ -361,12 +361,14 @@ public class CopTests : TestWorld
     }
 
     [Fact]
-    public void MeleeKnocksDownTheEnemyInFrontAndASecondStrikeArrestsIt()
+    public void MeleeKnocksDownTheEnemyInTheAimAndASecondStrikeArrestsIt()
     {
         EnemySpawnPoint point = null;
-        StartLevel(() => point = EnemyPoint(new Vector3(0f, 0f, 1.5f)));
+        StartLevel(() => point = EnemyPoint(new Vector3(0f, 0f, -1.5f)));
         EnemyAI enemy = point.GetEnemyReference();
         float health = enemy.Health;
+        MouseOver(enemy.Position);
+        Assert.True(Cop(Enums.CharacterID.One).transform.forward == Vector3.forward);
 
         EngineHost.StepSeconds(0.5f);
         Press("MeleeAttack");

@@ -85,10 +85,14 @@ public class EnemyTests : TestWorld
         EnemySpawnPoint first = null;
         EnemySpawnPoint later = null;
         EnemiesGroup group = null;
+        GameObject unlisted = null;
         TriggerSendEventOnEnter enter = null;
         PlayerManager players = StartLevel(() =>
         {
             first = Point("P0", new Vector3(0, 0, 30));
+            unlisted = Inactive("UnlistedGroup");
+            unlisted.AddComponent<EnemiesGroup>();
+            Point("P2", new Vector3(0, 0, 50), false, unlisted.transform);
             GameObject groupObject = Inactive("Group");
             group = groupObject.AddComponent<EnemiesGroup>();
             later = Point("P1", new Vector3(0, 0, 40), false, groupObject.transform);
@@ -121,6 +125,11 @@ public class EnemyTests : TestWorld
         Assert.True(StepUntil(() => manager.NoofEnemies == 2, 200));
         Assert.NotSame(spawned, later.GetEnemyReference());
         Assert.Same(firstEnemy, first.GetEnemyReference());
+
+        unlisted.SetActive(true);
+        EnemyAI unlistedEnemy = manager.SpawnGroup(unlisted.GetComponent<EnemiesGroup>())[0];
+        unlistedEnemy.ApplyDamage(false, null, 1000f, unlistedEnemy.Position);
+        Assert.True(StepUntil(() => manager.NoofEnemies == 3, 200));
     }
 
     [Fact]

@@ -53,18 +53,24 @@ public class LevelFlowTests : TestWorld
     }
 
     [Fact]
-    public void ReturnToFirstSectionLoadsTheMissionStartAndTheFlowStartsOver()
+    public void ReturnToFirstSectionLoadsTheMissionStartAndTheFlowAndScoresStartOver()
     {
         LoadingScreen loadingScreen = MakeLoadingScreen();
-        Play("ApartmentBust", "ApartmentBust_Part3", "ApartmentBust_Part3");
+        Play("ApartmentBust", "ApartmentBust");
+        StatsManager.OnEnemyKilled();
+        GameManager.TriggerNextLevel(loadingScreen);
+        Assert.True(StepUntilLoaded("ApartmentBust_Part2"));
 
         GameManager.ReturnToFirstSectionOfCurrentLevel(loadingScreen);
 
         Assert.True(StepUntilLoaded("ApartmentBust"));
         Assert.True(GameManager.IsAtFirstLevelSection());
         Assert.Equal("", GameManager.SubPart);
+        Assert.Equal(0, ScoreManager.GetLevelScore(Enums.ScoreType.Kills));
+        StatsManager.OnEnemyKilled();
         GameManager.TriggerNextLevel(loadingScreen);
         Assert.True(StepUntilLoaded("ApartmentBust_Part2"));
+        Assert.Equal(1000, ScoreManager.GetTotalLevelScore("ApartmentBust", Enums.ScoreType.Kills));
     }
 
     [Fact]

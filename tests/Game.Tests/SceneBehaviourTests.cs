@@ -377,6 +377,13 @@ public class SceneBehaviourTests : TestWorld
         popup.m_closeButton.SetState(UtilsMenu.States.Selected);
         EngineHost.StepSeconds(0.6f);
         Assert.True(ChangeCopSwitches());
+        PlayerWithGun shooter = Cop(Enums.CharacterID.One).IsSelected ? Cop(Enums.CharacterID.One) : Cop(Enums.CharacterID.Two);
+        int ammo = shooter.CurrentWeapon.Ammo;
+        EngineHost.SetButton("Fire", true);
+        EngineHost.Step();
+        EngineHost.SetButton("Fire", false);
+        EngineHost.Step();
+        Assert.Equal(ammo - 1, shooter.CurrentWeapon.Ammo);
     }
 
     /// <summary>
