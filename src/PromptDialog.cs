@@ -33,7 +33,8 @@ public class PromptDialog : MonoBehaviour
     public event OnDialogShown m_onDialogShownEvent;
 
     /// <summary>
-    /// Called when the dialog is closed, before the chosen button's actions run.
+    /// Called when the dialog closes itself (a button, or quit/back with SetSendEventOnQuitFlag),
+    /// before the chosen button's actions run; not when a caller hides it.
     /// </summary>
     public event OnDialogClosed m_onDialogClosedEvent;
 
@@ -89,7 +90,7 @@ public class PromptDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes the dialog and sends the closed event; does nothing when it is not shown.
+    /// Closes the dialog from outside, without the closed event; does nothing when it is not shown.
     /// </summary>
     public void HideDialog()
     {
@@ -106,11 +107,6 @@ public class PromptDialog : MonoBehaviour
         }
 
         SetVisible(false);
-
-        if (m_onDialogClosedEvent != null)
-        {
-            m_onDialogClosedEvent();
-        }
     }
 
     /// <summary>
@@ -189,7 +185,7 @@ public class PromptDialog : MonoBehaviour
         {
             if (GameInput.GetInput_Quit() || GameInput.GetInput_DialogBack())
             {
-                HideDialog();
+                CloseItself();
             }
         }
     }
@@ -294,7 +290,7 @@ public class PromptDialog : MonoBehaviour
     /// </summary>
     private void OnButtonSelected(DialogButtonInfo info)
     {
-        HideDialog();
+        CloseItself();
 
         if (info == null || info.m_actions == null)
         {
@@ -309,6 +305,19 @@ public class PromptDialog : MonoBehaviour
             }
 
             action.Execute();
+        }
+    }
+
+    /// <summary>
+    /// The dialog's own close: hidden, then the closed event.
+    /// </summary>
+    private void CloseItself()
+    {
+        HideDialog();
+
+        if (m_onDialogClosedEvent != null)
+        {
+            m_onDialogClosedEvent();
         }
     }
 

@@ -121,7 +121,7 @@ public class MenuTests : TestWorld
     }
 
     [Fact]
-    public void TheAimCheckDialogClosesWhenThePauseMenuOpens()
+    public void TheAimCheckDialogClosesWhenThePauseMenuOpensAndTheGameStaysPaused()
     {
         GameObject dialogGo = Inactive("Prompt");
         PromptDialog dialog = dialogGo.AddComponent<PromptDialog>();
@@ -144,6 +144,7 @@ public class MenuTests : TestWorld
 
         GameInput.SendMenuMessage(Enums.InputMenuMessageID.Show_Pause, null);
         Assert.False(PromptDialog.IsDialogVisible);
+        Assert.Equal(0f, Time.timeScale);
         Assert.False(check.m_dialogCamera.enabled);
         Assert.False(check.m_mouseIcon.activeSelf);
     }

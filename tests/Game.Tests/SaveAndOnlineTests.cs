@@ -267,6 +267,14 @@ public class SaveAndOnlineTests : TestWorld, IDisposable
         EngineHost.StepSeconds(0.5f);
         Assert.Equal(new[] { "1", "[unknown]", "900" }, Row(screen, 0));
         Assert.Equal(new[] { "2", "Player", "500" }, Row(screen, 1));
+
+        for (int user = 100; user < 130; user++)
+        {
+            Steamworks.SteamUserStats.AddOtherUsersScoreForTests("DonutStore", (ulong)user, user < 110 ? 2000 + user : user);
+        }
+        Click(screen.m_buttonGlobal);
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal(new[] { "12", "Player", "500" }, Row(screen, 0));
     }
 
     [Fact]

@@ -254,9 +254,9 @@ namespace Steamworks
 
         /// <summary>
         /// Downloads entries; LeaderboardScoresDownloaded_t follows. Global: the ranks from
-        /// nRangeStart to nRangeEnd (1 is the top). GlobalAroundUser: the ranks from the user's rank
-        /// plus nRangeStart to plus nRangeEnd, none when the user has no entry. Friends: the entries
-        /// of the user and the user's friends, whatever the range.
+        /// nRangeStart to nRangeEnd (1 is the top). GlobalAroundUser: as many ranks as the range
+        /// spans, in a window that holds the user, none when the user has no entry. Friends: the
+        /// entries of the user and the user's friends, whatever the range.
         /// </summary>
         public static SteamAPICall_t DownloadLeaderboardEntries(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardDataRequest eLeaderboardDataRequest, int nRangeStart, int nRangeEnd)
         {
@@ -272,9 +272,13 @@ namespace Steamworks
                 switch (eLeaderboardDataRequest)
                 {
                     case ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser:
+                        // The start is ignored: as many entries as the range spans, around the
+                        // user, shifted to stay within the board.
                         if (userRank > 0)
                         {
-                            rows = board.Ranks(userRank + nRangeStart, userRank + nRangeEnd);
+                            int span = nRangeEnd - nRangeStart + 1;
+                            int first = Math.Max(1, Math.Min(userRank - span / 2, board.Count - span + 1));
+                            rows = board.Ranks(first, first + span - 1);
                         }
                         break;
                     case ELeaderboardDataRequest.k_ELeaderboardDataRequestFriends:
