@@ -11,14 +11,19 @@ public class ActionPauseCutscene : ActionBase
 
 	public override void Execute()
 	{
-		// Counts only while a cutscene plays in a pausable state, so calls outside one leave the
-		// count untouched.
+		// Counts only while a cutscene plays in a pausable state; calls made while no cutscene
+		// plays clear any count left over from an earlier one.
+		if (!GameManager.IsDisplayingACutscene())
+		{
+			sm_iCutScenePauseRefCount = 0;
+		}
 		if (GameManager.GameIsInAPausableState() && GameManager.IsDisplayingACutscene())
 		{
-			sm_iCutScenePauseRefCount += m_pauseCutscene ? 1 : -1;
+			int iPrevCount = sm_iCutScenePauseRefCount;
+			sm_iCutScenePauseRefCount = Mathf.Max(0, sm_iCutScenePauseRefCount + (m_pauseCutscene ? 1 : -1));
 			// Pause fires on the first request and resume only when the last is released; for
 			// example two pauses need two resumes.
-			if (m_pauseCutscene && sm_iCutScenePauseRefCount == 1 || !m_pauseCutscene && sm_iCutScenePauseRefCount == 0) 
+			if (m_pauseCutscene && sm_iCutScenePauseRefCount == 1 || !m_pauseCutscene && iPrevCount == 1) 
 			{
 				UtilsMenu.HandleCutScenePause(m_pauseCutscene);
 			}
