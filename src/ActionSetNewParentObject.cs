@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -16,7 +17,7 @@ public class ActionSetNewParentObject : ActionBase
 		}
 
 		// -- Loop round the children.
-		foreach(Transform item in m_fromObject.transform)
+		foreach(Transform item in m_fromObject.transform.Cast<Transform>().ToList())
 		{
 			// -- Set the parent.
 			item.parent = m_newParentObject.transform;
