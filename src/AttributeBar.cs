@@ -14,6 +14,7 @@ public class AttributeBar : MonoBehaviour
         	
 	private int m_currentIndex = -1;
     private int m_selectedIndex = -1;
+    private bool m_initialised = false;
 
     public int PendingXPAddedToBar { get; private set; }	
 	
@@ -32,6 +33,7 @@ public class AttributeBar : MonoBehaviour
         // one.
         m_currentIndex = Mathf.Clamp(index - 1, -1, m_bars.Count - 1);
         m_selectedIndex = -1;
+        m_initialised = true;
 
         bool bMaxIndex = false;
 		for (int i = 0; i < m_bars.Count; i++)
@@ -191,7 +193,7 @@ public class AttributeBar : MonoBehaviour
     void HandleOnAddSelected(GameMenuItem menuItem)
     {
         //If the bar has not been initialised.
-        if (m_currentIndex == -1)
+        if (!m_initialised)
         {
             return;
         }
@@ -230,7 +232,7 @@ public class AttributeBar : MonoBehaviour
     void HandleOnRemoveSelected(GameMenuItem menuItem)
     {
         //If the bar has not been initialised.
-        if (m_currentIndex == -1)
+        if (!m_initialised)
         {
             return;
         }

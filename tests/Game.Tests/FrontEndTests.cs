@@ -119,6 +119,7 @@ public class FrontEndTests : TestWorld
     {
         SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
         SaveLoad.AddXP(5 - SaveLoad.GetXP());
+        SaveLoad.GetPlayerAttributes("Murphy").m_speedLevel = 0;
         AttributesScreen screen = BuildAttributesScreen(2);
         PlayerAttributesHUD hud = BuildCopAttributesHud("Murphy");
         EngineHost.Step();
@@ -129,12 +130,14 @@ public class FrontEndTests : TestWorld
 
         Button("HealthAdd").SetState(UtilsMenu.States.Selected);
         Button("Shotgun").SetState(UtilsMenu.States.Selected);
-        Assert.Equal("2", screen.m_xpHUD.m_pendingXPText.text);
+        Button("SpeedAdd").SetState(UtilsMenu.States.Selected);
+        Assert.Equal("1", screen.m_xpHUD.m_pendingXPText.text);
         Assert.Equal(WeaponHud.States.SelectedToBuy, screen.m_weaponItems[0].CurrentState);
 
         screen.m_confirmButton.SetState(UtilsMenu.States.Selected);
-        Assert.Equal(2, SaveLoad.GetXP());
+        Assert.Equal(1, SaveLoad.GetXP());
         Assert.Equal(2, SaveLoad.GetPlayerAttributes("Murphy").GetLevel(Enums.PlayerAtrributeType.Health));
+        Assert.Equal(1, SaveLoad.GetPlayerAttributes("Murphy").GetLevel(Enums.PlayerAtrributeType.Speed));
         Assert.True(SaveLoad.GetPlayerAttributes("Murphy").IsWeaponOwned(Enums.WeaponTypes.Shotgun));
         hud.UpdateAttributes();
         Assert.Equal(BarMaterials.States.Purchased, hud.m_healthBars[1].GetCurrentState());
