@@ -142,7 +142,7 @@ public void Update()
 
 	// A jump from positive hold straight to negative is reported as a release first; Negative
 	// follows next frame.
-	if ( previousState == State.Positive && m_currentState == State.Negative )
+	if ( previousState == State.Positive && ( m_currentState == State.Negative || m_currentState == State.NegativeDown ) )
 	{
 		m_currentState = State.PositiveUp;
 	}
