@@ -95,7 +95,7 @@ public class Bullet : MonoBehaviour
         #endregion
 
         // Avoid damaging shooter
-        if (collision.gameObject == m_damageInfo.m_shooter.gameObject)
+        if (m_damageInfo.m_shooter != null && collision.gameObject == m_damageInfo.m_shooter.gameObject)
         {
             // Returning here skips Destroy, so the bullet survives touching its shooter and keeps
             // flying.
