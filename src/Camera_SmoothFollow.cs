@@ -218,9 +218,8 @@ public class Camera_SmoothFollow : MonoBehaviour
         // axes.
         m_targetPosition = m_target.position + m_target.up * m_height - m_target.forward * m_distance;
 
-        // Called only from Start, so this single partial Lerp step is the only move toward the
-        // target.
-        m_transform.position = Vector3.Lerp(m_transform.position, m_targetPosition, Time.deltaTime * m_transitionSpeed);
+        // Called only from Start, so the camera is placed directly at the target position.
+        m_transform.position = m_targetPosition;
         m_transform.LookAt(m_target);
     }
 

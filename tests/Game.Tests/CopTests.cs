@@ -391,6 +391,7 @@ public class CopTests : TestWorld
         MeleeDamageInfo melee;
         UtilsWeapon.GetMeleeDamage(out melee);
         enemy.ApplyDamage(false, null, enemy.Health - melee.m_damage.GetValueForLevel(1), enemy.Position);
+        MouseOver(enemy.Position);
         EngineHost.StepSeconds(0.5f);
 
         Press("MeleeAttack");
