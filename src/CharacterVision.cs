@@ -41,6 +41,7 @@ public class CharacterVision : MonoBehaviour
 	
 	public void ActivateVision()
 	{
+		enabled = true;
 		m_activeVision = true;
 	}
 	
