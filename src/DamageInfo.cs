@@ -34,9 +34,9 @@ public class DamageInfo
     public static float GetDamageDifference(float min, float max)
     {
         float diff = max - min;
-        // Clamps the span into [min, max]; e.g. min 10, max 15 gives 5 clamped up to 10, and min
+        // Keeps the span non-negative; e.g. min 10, max 15 gives 5, and min
         // 5, max 20 gives 15.
-        diff = Mathf.Clamp(diff, min, max);
+        diff = Mathf.Max(diff, 0f);
 
         return diff;
     }
