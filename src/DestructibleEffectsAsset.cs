@@ -48,7 +48,7 @@ public class DestructibleEffectsAsset : ScriptableObject
         // Loads all the effect to the m_effects dictionary
         m_effects.Add(Enums.MaterialType.Blood, m_bloodEffects);
         // Each key maps to the serialized list object itself, so later edits to these lists show
-        // up here, but assigning a new list to a field afterwards is not picked up.
+        // up here; a new list assigned to a field afterwards is picked up when OnEnable runs.
         m_effects.Add(Enums.MaterialType.Concrete, m_concreteEffects);
         m_effects.Add(Enums.MaterialType.Glass, m_glassEffects);
         m_effects.Add(Enums.MaterialType.Sparks, m_sparksEffects);
@@ -58,6 +58,21 @@ public class DestructibleEffectsAsset : ScriptableObject
         m_effects.Add(Enums.MaterialType.Fabric, m_fabricEffects);
         m_effects.Add(Enums.MaterialType.Clay, m_clayEffects);
         m_effects.Add(Enums.MaterialType.Metal, m_metalEffects);
+    }
+
+    // Refreshes the m_effects entries with the lists assigned by deserialization
+    private void OnEnable()
+    {
+        m_effects[Enums.MaterialType.Blood] = m_bloodEffects;
+        m_effects[Enums.MaterialType.Concrete] = m_concreteEffects;
+        m_effects[Enums.MaterialType.Glass] = m_glassEffects;
+        m_effects[Enums.MaterialType.Sparks] = m_sparksEffects;
+        m_effects[Enums.MaterialType.Wood] = m_woodEffects;
+        m_effects[Enums.MaterialType.Fire] = m_fireEffects;
+        m_effects[Enums.MaterialType.Leaves] = m_leavesEffects;
+        m_effects[Enums.MaterialType.Fabric] = m_fabricEffects;
+        m_effects[Enums.MaterialType.Clay] = m_clayEffects;
+        m_effects[Enums.MaterialType.Metal] = m_metalEffects;
     }
 
     /// <summary>
