@@ -154,9 +154,9 @@ public class DestructibleMeshSwap : MonoBehaviour
             m_explosionEffect.ApplyExplosion();
         }
 
-        // previousDestroyedState is checked here, so the collider is disabled only on a hit that
-        // lands after destruction, not on the destroying hit itself.
-        if (previousDestroyedState && m_disableOnDestroyed)
+        // IsDestroyed is checked after damage, so the collider is disabled on the destroying hit
+        // itself.
+        if (IsDestroyed && m_disableOnDestroyed)
         {
             m_collider.enabled = false;
         }
