@@ -221,10 +221,10 @@ public class DestructiblesGroup : BaseDestructibleGroup
             m_onGroupDestroyed();
         }
 
-        if (m_groupEffect != null)
+        if (m_groupEffect != null && m_noofItemsDestroyed >= m_destructibles.Count)
         {
-            // The group effect is set inactive here, so this handler never turns it on.
-            m_groupEffect.SetActive(false);
+            // The group effect is shown once all the destructibles are destroyed.
+            m_groupEffect.SetActive(true);
         }
     }
 }
