@@ -203,13 +203,14 @@ public class EnemyAI : BaseCharacter {
 			return false;
 		}
 
-		// A melee hit marks the guard arrested before the damage is applied. If it dies,
-		// UpdateDying then takes the arrest path and waits for Arrested_Loop instead of the normal
-		// death animation.
+		// A melee hit marks the guard arrested before the damage is applied, and it stays arrested
+		// only if it dies: UpdateDying then takes the arrest path and waits for Arrested_Loop
+		// instead of the normal death animation.
 		m_arrested = true;
 
 		OnDamage(damage);
 		OnHealthChanged();
+		m_arrested = m_health.IsDead;
 
 		if (m_health.IsDead) {
 			EndStateSetup();
