@@ -5,7 +5,7 @@ using UnityEngine;
 [Serializable]
 public class EnemyVOInfo {
 	/// <summary>
-	/// Category map over the public lists, rebuilt by the constructor rather than serialized.
+	/// Category map over the public lists, refreshed on each lookup rather than serialized.
 	/// </summary>
 	private Dictionary<Enums.TypeEnemyVO, List<AudioClip>> m_audioClips  = new Dictionary<Enums.TypeEnemyVO, List<AudioClip>>();
 
@@ -35,6 +35,10 @@ public class EnemyVOInfo {
 	/// </summary>
 	private List<AudioClip> GetClips(Enums.TypeEnemyVO category)
 	{
+		m_audioClips[Enums.TypeEnemyVO.Arrested] = m_arrestedClips;
+		m_audioClips[Enums.TypeEnemyVO.Pain] = m_painClips;
+		m_audioClips[Enums.TypeEnemyVO.Spotted] = m_spottedClips;
+		m_audioClips[Enums.TypeEnemyVO.Death] = m_deathClips;
 		if (!m_audioClips.ContainsKey(category))
 			return null;
 			
