@@ -162,8 +162,11 @@ public class FadeInOut : MonoBehaviour
         float speed = (m_state == FadeState.FadeToTexture) ? m_currentFadeToTextureSpeed : m_currentFadeToSceneSpeed;
       
         // Calculate fade alpha
-        m_alpha += Time.deltaTime * speed * m_direction;
-        m_alpha = Mathf.Clamp01(m_alpha);
+        if (Event.current.type == EventType.Repaint)
+        {
+            m_alpha += Time.deltaTime * speed * m_direction;
+            m_alpha = Mathf.Clamp01(m_alpha);
+        }
 
         // Set black opacity
         GUI.color = new Color(0, 0, 0, m_alpha);

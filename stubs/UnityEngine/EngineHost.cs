@@ -155,6 +155,9 @@ namespace UnityEngine
                 MonoBehaviour.RunCoroutines(false);
                 MoveAgents();
                 RunPhase("LateUpdate");
+                Event.current.type = EventType.Layout;
+                RunPhase("OnGUI");
+                Event.current.type = EventType.Repaint;
                 RunPhase("OnGUI");
                 MonoBehaviour.RunCoroutines(true);
                 RunDueDestroys();
