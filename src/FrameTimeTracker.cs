@@ -28,9 +28,17 @@ public class FrameTimeTracker : MonoBehaviour
     /// </summary>
     private static Stopwatch sm_cStopwatchAwake = new Stopwatch();
     private static Stopwatch sm_cStopWatchUpdateDelta = new Stopwatch();
+    private static FrameTimeTracker sm_cInstance;
 
     void Awake()
     {
+        if (sm_cInstance != null && sm_cInstance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        sm_cInstance = this;
+
         // Kept across scene loads so frame timing runs continuously.
         DontDestroyOnLoad(gameObject);
         sm_cStopwatchAwake.Reset();
