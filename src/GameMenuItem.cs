@@ -557,6 +557,7 @@ public class GameMenuItem : MonoBehaviour
     void OnDisable()
     {
         CancelInvoke();
+        m_hasToggled = false;
     }
 
     void Awake()
@@ -733,6 +734,11 @@ public class GameMenuItem : MonoBehaviour
             // Dropping to Unselected lets SetHoveredState, which skips already-hovered items,
             // apply the hover look again.
             m_currentState = UtilsMenu.States.Unselected;
+
+            if (m_objectToOffset != null)
+            {
+                m_objectToOffset.position = m_initialPosition;
+            }
         }
 
         SetHoveredState();
