@@ -27,12 +27,23 @@ public class GameplayEffectsAsset : ScriptableObject
     //========================================================
     public GameplayEffectsAsset()
     {
-        // Every category must be added here, or its requests return null.
+        // Every category must be added here and in OnEnable, or its requests return null.
         m_effects.Add(Category.FloorAmmoPickup, m_floorAmmoPickup);
         m_effects.Add(Category.FloorWeaponPickup, m_floorWeaponPickup);
         m_effects.Add(Category.HudAmmoPickup, m_hudAmmoPickup);
         m_effects.Add(Category.HudWeaponPickup, m_hudWeaponPickup);
         m_effects.Add(Category.DoorDestruction, m_doorDestruction);
+    }
+    //---------------------------------------------------------
+    private void OnEnable()
+    {
+        // The lists are deserialized after the constructor, so point the lookup at the loaded lists.
+        m_effects[Category.FloorAmmoPickup] = m_floorAmmoPickup;
+        m_effects[Category.FloorWeaponPickup] = m_floorWeaponPickup;
+        m_effects[Category.HudAmmoPickup] = m_hudAmmoPickup;
+        m_effects[Category.HudWeaponPickup] = m_hudWeaponPickup;
+        m_effects[Category.DoorDestruction] = m_doorDestruction;
+        m_poolsList = null;
     }
     //---------------------------------------------------------
     public void InitialisePools()
