@@ -35,8 +35,7 @@ public class GatherDestructiblesInfo : MonoBehaviour
             data.AppendLine("ID: " + script.m_destructubleType.ToString());
             bool hasAnimation = false;
             float totalHealth = 0f;
-            // The loop stops at the first mesh with an Animator, so TOTAL HEALTH only sums meshes
-            // up to and including that one.
+            // TOTAL HEALTH sums every mesh; ANIMATION is true if any mesh has an Animator.
             foreach (DestructibleMeshInfo mesh in script.m_meshes)
             {
                 totalHealth += mesh.m_health;
@@ -46,7 +45,6 @@ public class GatherDestructiblesInfo : MonoBehaviour
                     continue;
                 }
                 hasAnimation = true;
-                break;
             }
 
             data.AppendLine("ANIMATION - " + hasAnimation.ToString().ToUpper());
