@@ -182,12 +182,17 @@ public class HorizontalMenusManager : MonoBehaviour
             return;
 
         // Steps forward and wraps to 0, stopping after one full lap back at m_index. For example,
-        // with 3 menus and m_index 2 it checks 0, then 1. If m_index is -1, the lap stops only
-        // when the index wraps round to -1.
+        // with 3 menus and m_index 2 it checks 0, then 1. If m_index is -1, the lap stops when
+        // the index reaches the end of the list.
         for (; index != m_index; index++)
         {
             if (index == m_controllers.Count)
+            {
+                if (m_index == -1)
+                    break;
+
                 index = 0;
+            }
 
             if (IsValidIndex(index) && m_controllers[index].HasValidItems())
             {

@@ -659,6 +659,17 @@ public class MenuTests : TestWorld
         Assert.True(bottom.IsEnabled());
         Assert.False(top.IsEnabled());
         Assert.Equal(1, bottom.GetHighlightedItemIndex());
+
+        // A manager whose only row claims an index past its list has no menu to go to: down
+        // returns and leaves the row off.
+        GameObject lost = Inactive("LostRows");
+        HorizontalMenusManager none = lost.AddComponent<HorizontalMenusManager>();
+        MenuControllerHorizontal misplaced = Row(lost, 3, 1);
+        none.m_controllers.Add(misplaced);
+        lost.SetActive(true);
+        none.SetEnabledAndSelect(0);
+        Push("Menu_Vertical", 1f);
+        Assert.False(misplaced.IsEnabled());
     }
 
     [Fact]
