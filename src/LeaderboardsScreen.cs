@@ -294,9 +294,9 @@ public class LeaderboardsScreen : MonoBehaviour
             && (ELeaderboardDataFetchState.FetchingData == m_eCurrentDataFetchState))   // And we didn't get a successful response
         {
             FetchOverlay_Deactivate();
-            // The state stays FetchingData after a timeout, so IsFetchingData keeps blocking input
-            // until a new fetch is started, for example from the type or level buttons, which call
-            // SetDisabled and bypass none of the checks; only StartGetLeaderboardAsync resets it.
+            // The state leaves FetchingData after a timeout, so IsFetchingData stops blocking input
+            // and a new fetch can be started.
+            m_eCurrentDataFetchState = ELeaderboardDataFetchState.DataFetchCompleted;
             PlatformHandleLeaderboardTimeout();
         }
     }   //  COThirtySecondTimeout()
@@ -374,7 +374,7 @@ public class LeaderboardsScreen : MonoBehaviour
                 // One page earlier, clamped at the top. From remote index 36: 36 - 12 = 24, and
                 // the top row becomes cache index 11, the row just above the old top at 12.
                 iNewIndexOfLeaderboardEntryAt0thIndexOfCache = Mathf.Max(0, m_iIndexOfRemoteLeaderboardEntryAt0thIndexOfLocalData - iDataFetchPageSize);
-                iIndexInCacheOfTopRankShownInUI = (iDataFetchPageSize - 1);
+                iIndexInCacheOfTopRankShownInUI = Mathf.Max(0, (m_iIndexOfRemoteLeaderboardEntryAt0thIndexOfLocalData + iPreFetchIndexInCachedDataOf0thUIElement - 1) - iNewIndexOfLeaderboardEntryAt0thIndexOfCache);
             }
             else if (ELeaderboardFetchType.CurrentUser == eDataFetchType)
             {
