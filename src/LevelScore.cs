@@ -170,7 +170,7 @@ public class LevelScore
 	public void IncreaseCopDeathsCount()
 	{
 		++m_noofCopDeaths;
-		int score = m_noofCopDeaths * UtilsGame.GetScoring(Enums.ScoreType.NoofDeaths);
+		int score = GetScore(Enums.ScoreType.NoofDeaths) + UtilsGame.GetScoring(Enums.ScoreType.NoofDeaths);
 		SetScore(Enums.ScoreType.NoofDeaths, score);
 	}
 
@@ -594,8 +594,12 @@ public static class ScoreManager
 		}
 
 		LevelInfo levelInfo = UtilsGame.GetLevelInfo(level);
+		if(levelInfo == null)
+		{
+			return Enums.ScoreGrade.D;
+		}
 		float result = m_totalScores[level].CalculateTotalScore();
-		// levelInfo is used here before the null check below, so that check only guards the
+		// levelInfo is known to be set here, so the check below only guards the
 		// difficulty multiplier.
 		float totalScore = levelInfo.m_totalScore.m_totalEnemiesScore;
 		ScoringAsset scoring = UtilsGame.GetScoring();
