@@ -74,8 +74,7 @@ public class LevelStages : MonoBehaviour
             UtilsErrors.ThrowError(GetType().Name, "Failed to find player manager.", name);
         }
 
-        // End-of-level trigger starts hidden and is enabled only once all stages complete with the
-        // last-stage effect on.
+        // End-of-level trigger starts hidden and is enabled only once all stages complete.
         m_trigger = GameObject.FindGameObjectWithTag("EndOfLevel");
         if (m_trigger != null)
         {
@@ -248,8 +247,8 @@ public class LevelStages : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends the level only when no end-of-level trigger exists; otherwise completion comes from
-    /// that trigger.
+    /// Ends the level only when no end-of-level trigger exists; otherwise enables that trigger,
+    /// and completion comes from it.
     /// </summary>
     private void TriggerAllCompleted()
     {
@@ -262,6 +261,8 @@ public class LevelStages : MonoBehaviour
 
             return;
         }
+
+        EnableTrigger();
     }
 
     private void EnableTrigger()

@@ -433,6 +433,28 @@ public class EnemyTests : TestWorld
     }
 
     [Fact]
+    public void WithAnEndOfLevelTriggerTheLastStageShowsTheTriggerAfterItsDelay()
+    {
+        GameObject exit = null;
+        StartLevel(() =>
+        {
+            exit = new GameObject("Exit");
+            exit.tag = "EndOfLevel";
+            GameObject levelObject = Inactive("Level");
+            LevelStages level = levelObject.AddComponent<LevelStages>();
+            level.m_stages.Add(ListenStage("Stage", Enums.InputMessageID.Jump));
+            level.m_delay = 1f;
+            levelObject.SetActive(true);
+        });
+        Assert.False(exit.activeSelf);
+
+        GameInput.SendMessage(Enums.InputMessageID.Jump, null);
+        EngineHost.StepSeconds(1.2f);
+
+        Assert.True(exit.activeSelf);
+    }
+
+    [Fact]
     public void TheLastStageCompletingWithNoCopAliveDoesNotEndTheLevel()
     {
         StageListenToInputMessage stage = null;
