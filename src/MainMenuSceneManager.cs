@@ -134,9 +134,9 @@ public class MainMenuSceneManager : MonoBehaviour, IMenuInputListener
 
             case Enums.InputMenuMessageID.Transition_PreLogoToLogo:
                 {
-                    // The save manager is notified only when the active user id is -1 and that id
+                    // The save manager is notified only when the active user id is not -1 and that id
                     // still passes UserIdIsValid.
-                    if (UserService.GetActiveUsersId() == -1
+                    if (UserService.GetActiveUsersId() != -1
                         && UserService.UserIdIsValid(UserService.GetActiveUsersId()))
                     {
                         SaveLoadManager.OnActiveUserWasSet();
