@@ -21,8 +21,9 @@ public class MeleeDamageInfo
 
     public void Initialise()
     {
-        // Only m_damage is initialised here; m_damageOnDestructibles is not.
+        // Both m_damage and m_damageOnDestructibles are initialised here.
         m_damage.Initialise();
+        m_damageOnDestructibles.Initialise();
     }
 
     public void InitialisePools()
