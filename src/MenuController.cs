@@ -698,13 +698,13 @@ public class MenuController : BaseMenuController
     }
 
     /// <summary>
-    /// Cancelling here can leave m_canHighlight false until something resets it, because
-    /// ResetCanHighlight will not run.
+    /// Cancelling here stops ResetCanHighlight from running, so m_canHighlight is reset directly.
     /// </summary>
     void OnDisable()
     {
         LastMenuActionWrapStatus = ELastMenuActionWrapStatus.NotAWrap;
         CancelInvoke();
+        m_canHighlight = true;
     }
 
     // ------------------------------------
@@ -780,13 +780,13 @@ public class MenuController : BaseMenuController
 
         int index = menuItem.m_info.m_index;
 
-        // The highlighted index, not the item's own index, is recorded as selected. The item's
-        // index then becomes the highlight.
+        // The item's own index is recorded as selected. The item's index then becomes the
+        // highlight.
         CheckMaxSelectedItems(index);
 
-        if (!m_selectedItemsIndex.Contains(m_highlightedIndex))
+        if (!m_selectedItemsIndex.Contains(index))
         {
-            m_selectedItemsIndex.Add(m_highlightedIndex);
+            m_selectedItemsIndex.Add(index);
         }
 
         m_highlightedIndex = index;
@@ -1041,18 +1041,28 @@ public class MenuController : BaseMenuController
 
         int numIterations = 0;
 
-        // Skips null, locked, disabled and invisible items and wraps around the ends. It stops
-        // after Count + 1 checks, or on getting back to the start, so a menu with no valid item
-        // can return an invalid index.
+        // Skips null, locked, disabled and invisible items and wraps around the ends when wrapping
+        // is on. It stops after Count + 1 checks, or on getting back to the start, so a menu with
+        // no valid item can return an invalid index.
         while (!isValid)
         {
             if (next >= m_menuItems.Count)
             {
+                if (!m_wrap)
+                {
+                    LastMenuActionWrapStatus = ELastMenuActionWrapStatus.WrapDenied_BackToFront;
+                    return m_highlightedIndex;
+                }
                 LastMenuActionWrapStatus = ELastMenuActionWrapStatus.Wrap_BackToFront;
                 next = 0;
             }
             if (next < 0)
             {
+                if (!m_wrap)
+                {
+                    LastMenuActionWrapStatus = ELastMenuActionWrapStatus.WrapDenied_FrontToBack;
+                    return m_highlightedIndex;
+                }
                 LastMenuActionWrapStatus = ELastMenuActionWrapStatus.Wrap_FrontToBack;
                 next = m_menuItems.Count - 1;
             }
