@@ -137,6 +137,13 @@ public class MenuControllerButton : BaseMenuController
         {
             SetMenuItemGlow(true);
         }
+
+        // When hover ends on a closed menu, the glow is turned off again.
+        if (!m_enabled &&
+            !hovered)
+        {
+            SetMenuItemGlow(false);
+        }
     }
 
     // ------------------------------------------------------------------------------
