@@ -186,7 +186,7 @@ public class MenuControllerNextBack : BaseMenuController
         {
             // When the highlighted item reports an unhover, it is forced back to Hovered, so the
             // highlight stays while this menu owns focus.
-            if (hovered == false)
+            if ((hovered == false) && (m_enabled == true))
             {
                 menuItem.SetState(UtilsMenu.States.Hovered);
             }
