@@ -643,7 +643,7 @@ public class MenusManager : MonoBehaviour
     /// </summary>
     void EnableCurrentIndex()
     {
-		if(m_controllers == null)
+		if(m_controllers == null || m_enabled == false)
 		{
 			return;
 		}
