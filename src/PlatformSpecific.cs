@@ -13,8 +13,18 @@ public class PlatformSpecific : MonoBehaviour
 	{
 		bool isActive = false;
 
-		// Only the standalone flag decides visibility; the other flags are ignored.
+		// The flag matching the current platform decides visibility.
+#if UNITY_EDITOR
+		isActive = m_editor;
+#elif UNITY_XBOXONE
+		isActive = m_xBox;
+#elif UNITY_PS4
+		isActive = m_pS4;
+#elif UNITY_IOS || UNITY_ANDROID
+		isActive = m_touch;
+#else
 		isActive = m_standalone;
+#endif
 	
 		gameObject.SetActive( isActive );
 	}
