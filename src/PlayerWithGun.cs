@@ -1138,6 +1138,11 @@ public class PlayerWithGun : BaseCharacter, IInputListener
 		{
 			return;
 		}
+
+		if( m_tutorialDisableShoot )
+		{
+			return;
+		}
 		
 		if( m_weaponHandler.Shoot( Enums.ShotType.Constant ) )
 		{
