@@ -519,9 +519,28 @@ public class SaveData : ISerializable
         MemoryStream cStream = new MemoryStream(aBytes);
 
         BinaryFormatter cFormatter = new BinaryFormatter();
-        cFormatter.Binder = new VersionDeserializationBinder();
+        cFormatter.Binder = new SaveDataOnlyBinder();
 
         return (SaveData)cFormatter.Deserialize(cStream);
+    }
+
+    // Resolves types through the version binder and accepts only SaveData.
+    private sealed class SaveDataOnlyBinder : SerializationBinder
+    {
+        private readonly SerializationBinder m_inner = new VersionDeserializationBinder();
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = m_inner.BindToType(assemblyName, typeName)
+                ?? Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
+
+            if (type != typeof(SaveData))
+            {
+                throw new SerializationException("Unexpected type in save data: " + typeName);
+            }
+
+            return type;
+        }
     }
     
     public void CheckDataOnLoad()
