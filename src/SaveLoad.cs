@@ -520,7 +520,7 @@ public static class SaveLoad
     case State.User_Loading:
     {
       PlatformLoad(m_path);
-      return State.User_Loaded_OK;
+      return (CurrentState == State.Error_User_LoadFailed) ? State.Error_User_LoadFailed : State.User_Loaded_OK;
     }
 
     case State.User_Save_Requested:
@@ -597,6 +597,7 @@ public static class SaveLoad
       catch
       {
         m_gameData = CreateDefaultSaveGameData();
+        CurrentState = State.Error_User_LoadFailed;
       }
     }
 

@@ -73,6 +73,15 @@ public class SaveAndOnlineTests : TestWorld, IDisposable
         Assert.True(UtilsAudio.EnabledSubtitles);
         Assert.True(UtilsCamera.m_minimapOnScreen);
         Assert.True(SaveLoad.IsUsingController());
+
+        // A save file spoilt on disk is reported as a failed load, not as loaded.
+        SaveLoadManager.OnQuitGame_SaveData();
+        foreach (string file in Directory.GetFiles(s_saveFolder))
+        {
+            File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+        }
+        UserService.SetActiveUserAndPad(UserService.GetUserIdFromPadId(0), 0);
+        Assert.True(StepUntil(() => SaveLoad.CurrentState == SaveLoad.State.Error_User_LoadFailed, 10));
     }
 
     [Fact]
