@@ -18,6 +18,11 @@ public class StageListenToInputMessage : StageBase, IInputListener
         GameInput.RegisterListener(this);
     }
 
+    void OnDestroy()
+    {
+        GameInput.UnRegisterListener(this);
+    }
+
     public void OnInputEvent(Enums.InputMessageID messageID, object parameter)
     {
         // Messages that arrive while the stage is inactive are ignored, but the listener stays
