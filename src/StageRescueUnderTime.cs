@@ -135,8 +135,8 @@ public class StageRescueUnderTime : StageBase
 			if(m_timeIsUpEffect != null) { m_timeIsUpEffect.Show(); }
             if (m_scaleUpDown != null) { m_scaleUpDown.StopScale(); }
             if(m_timeAudioSource != null) { m_timeAudioSource.Stop(); }
-            if(m_playerManager != null) {
-                // Assumes m_enemiesManager is set whenever a player manager exists.
+            if(m_playerManager != null && m_playerManager.m_enemiesManager != null) {
+                // Skipped when the player manager has no enemies manager.
                 m_playerManager.m_enemiesManager.TriggerEndOfLevelState(false);
             }
 
@@ -171,6 +171,7 @@ public class StageRescueUnderTime : StageBase
 
     void HandleCivilianDeath(BaseCharacter character)
     {
+		if (m_stopTimer) { return; }
 		m_stopTimer = true;
 		if(m_civilianKilledEffect != null) { m_civilianKilledEffect.Show(); }
         if(m_scaleUpDown != null) { m_scaleUpDown.StopScale(); }

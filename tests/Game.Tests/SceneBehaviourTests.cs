@@ -470,6 +470,11 @@ public class SceneBehaviourTests : TestWorld
         Assert.Equal("0:02", timer.text);
         Assert.False(stage.m_timeIsUpEffect.m_text.activeSelf);
         Assert.Equal("Bauhaus_Part2", GameManager.CurrentlyPlayingLevel);
+
+        stage.m_civilianToRescue.ApplyDamage(false, null, 1000f, stage.m_civilianToRescue.Position);
+        EngineHost.StepSeconds(3.5f);
+        Assert.False(stage.m_civilianKilledEffect.m_text.activeSelf);
+        Assert.Equal("Bauhaus_Part2", GameManager.CurrentlyPlayingLevel);
     }
 
     [Fact]
