@@ -267,6 +267,12 @@ public class StageScenePlayerAttributes : StageSceneBase
 					m_backButton.ShowGlow(false);
 				}
 				
+				if (m_attributesScreen != null && !m_attributesScreen.CanClose() && m_actionShowPendingAttributes != null)
+				{
+					ShowPendingAttributesDialog();
+					return;
+				}
+				
 				GameInput.SendMenuMessage(KEY_INPUT, null );	
 			}
 		}
