@@ -79,7 +79,7 @@ public class StageWithSubStages : StageBase
         }
 
         int next = index + 1;
-        if (next < m_subStages.Count) {
+        if (m_activateStages && next < m_subStages.Count) {
             m_subStages[next].SetStageActive(true);
         }
     }
