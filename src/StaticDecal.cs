@@ -253,8 +253,8 @@ public class StaticDecal : MonoBehaviour
 
             if (distanceFromCollider != 0)
             {
+                localDecalPosition = decal.transform.localPosition;
                 localDecalPosition.x = distanceFromCollider;
-                localDecalPosition.y = decal.transform.position.y;
 
                 decal.transform.localPosition = localDecalPosition;
             }
@@ -274,6 +274,7 @@ public class StaticDecal : MonoBehaviour
 
             if (distanceFromCollider != 0)
             {
+                localDecalPosition = decal.transform.localPosition;
                 localDecalPosition.z = distanceFromCollider;
                 decal.transform.localPosition = localDecalPosition;
             }
