@@ -26,6 +26,15 @@ public class StaticDecalEffectsAsset : ScriptableObject
 		m_effects.Add(Enums.StaticDecalType.Blood, m_bloodEffects);
     }
 
+	/* re-link the dictionary to the lists assigned when the asset was loaded. */
+	private void OnEnable()
+	{
+		m_effects[Enums.StaticDecalType.Cracked] = m_crakedEffects;
+		m_effects[Enums.StaticDecalType.Shattered] = m_shatteredEffects;
+		m_effects[Enums.StaticDecalType.Metal] = m_metalEffects;
+		m_effects[Enums.StaticDecalType.Blood] = m_bloodEffects;
+	}
+
 	public GameObject GetRandomEffect(Enums.StaticDecalType category)
 	{
 		List<GameObject> effects = GetEffects(category);
