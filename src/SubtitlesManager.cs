@@ -104,9 +104,10 @@ public class SubtitlesManager : MonoBehaviour
 				if (colourIndex >= m_characterLineColours.Count) {
 					colourIndex = 0;
 				}
-				// Dictionary.Add throws if two listeners share one character name, which stops the
-				// remaining listeners from being subscribed.
-				m_nameToColourMap.Add(listener.m_characterName, m_characterLineColours[colourIndex]);
+				// Listeners sharing one character name share the colour of the first one found.
+				if (!m_nameToColourMap.ContainsKey(listener.m_characterName)) {
+					m_nameToColourMap.Add(listener.m_characterName, m_characterLineColours[colourIndex]);
+				}
 			}
 			listener.m_onAnimEvent += DisplayNextLine;
 			listener.m_onHideAnimEvent += HideAllLines;
@@ -137,6 +138,9 @@ public class SubtitlesManager : MonoBehaviour
 		if (m_background != null) {
 			m_background.SetActive(false);
 		}
+
+		// The next line after a hide starts a new group at index 0.
+		m_lineIndex = -1;
 	}
 
 	void DisplayNextLine(string key, SubtitlesListener.Names characterName)
