@@ -87,6 +87,7 @@ public static class UtilsText
         float sizeHeight = renderer.bounds.size.y;
 
         Vector3 scaleDefault = transform.localScale;
+        float sizeHeightDefault = sizeHeight;
 
         // Both fits scale from the original scale, so the height pass replaces the width pass
         // instead of compounding it.
@@ -100,7 +101,7 @@ public static class UtilsText
         }
         if (sizeHeight >= height)
         {
-            transform.localScale = GetScale(scaleDefault, sizeHeight, height);
+            transform.localScale = GetScale(scaleDefault, sizeHeightDefault, height);
 
             //get the final size
             sizeWidth = renderer.bounds.size.x;
