@@ -494,9 +494,10 @@ public class Weapon : MonoBehaviour
     private bool FireBullet(WeaponDamage damage, BaseCharacter shooter, WeaponHandler.WeaponPoint firingTransform, Vector3 towardsPoint, TargetInfo target)
     {
         // The aim point is flattened to the muzzle height, so distance scaling ignores vertical
-        // offset. The launch direction, however, uses the ray hit point.
+        // offset. The launch direction, however, uses the ray hit point, or the target position
+        // when no hit point was recorded.
         towardsPoint.y              = firingTransform.m_position.y;
-        Vector3 directionToShoot    = UtilsMaths.GetDirection(firingTransform.m_position, target.m_rayTargetPoint, true);
+        Vector3 directionToShoot    = UtilsMaths.GetDirection(firingTransform.m_position, (Vector3.zero == target.m_rayTargetPoint) ? target.GetTargePosition() : target.m_rayTargetPoint, true);
 
         if(m_info == null)
         {
