@@ -41,7 +41,7 @@ public class WeaponTargetFinder
 			WeaponTargetFinder.m_layersToIgnoreNegative |= 1 << LayerMask.NameToLayer("door");
 			if (characterType == Enums.CharacterType.Enemy)
 			{
-				WeaponTargetFinder.m_layersToIgnoreNegative = 1 << LayerMask.NameToLayer("player");
+				WeaponTargetFinder.m_layersToIgnoreNegative |= 1 << LayerMask.NameToLayer("player");
 			}
 			else
 			{
