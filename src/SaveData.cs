@@ -525,7 +525,7 @@ public class SaveData : ISerializable
     }
 
     // Resolves types through the version binder and accepts only SaveData.
-    private sealed class SaveDataOnlyBinder : SerializationBinder
+    public sealed class SaveDataOnlyBinder : SerializationBinder
     {
         private readonly SerializationBinder m_inner = new VersionDeserializationBinder();
 

@@ -589,7 +589,7 @@ public static class SaveLoad
     else
     {
       BinaryFormatter bformatter = new BinaryFormatter();
-      bformatter.Binder = new VersionDeserializationBinder();
+      bformatter.Binder = new SaveData.SaveDataOnlyBinder();
       try
       {
         m_gameData = (SaveData)bformatter.Deserialize(stream);
