@@ -6,7 +6,7 @@ using UnityEngine;
 public class CivilianVOInfo
 {
 	/// <summary>
-	/// Maps each voice category to one of the public lists below; built in the constructor, not
+	/// Maps each voice category to one of the public lists below; refreshed on each lookup, not
 	/// serialized.
 	/// </summary>
 	private Dictionary<Enums.TypeCivilianVO, List<AudioClip>> m_audioClips  = new Dictionary<Enums.TypeCivilianVO, List<AudioClip>>();
@@ -39,6 +39,10 @@ public class CivilianVOInfo
 	/// </summary>
 	private List<AudioClip> GetClips(Enums.TypeCivilianVO category)
 	{
+		m_audioClips[Enums.TypeCivilianVO.Death] = m_deathClips;
+		m_audioClips[Enums.TypeCivilianVO.HelpCry] = m_help;
+		m_audioClips[Enums.TypeCivilianVO.Pain] = m_painClips;
+		m_audioClips[Enums.TypeCivilianVO.Saved] = m_saved;
 		if (!m_audioClips.ContainsKey(category))
 			return null;
 			

@@ -30,8 +30,8 @@ public class DecalEffectsAsset : ScriptableObject
     //========================================================
     public DecalEffectsAsset()
     {
-        // Each type is bound to its list once at construction. Entries added in the inspector
-        // later reach the dictionary through these same list references.
+        // Each type is bound to its list at construction, and again in OnEnable to the lists
+        // loaded with the asset.
         m_effects.Add(Enums.DecalType.Blood, m_blood);
         m_effects.Add(Enums.DecalType.BodyExplosion, m_bodyExplosion);
         m_effects.Add(Enums.DecalType.BulletMultiOnConcrete, m_bulletMultiOnConcrete);
@@ -42,6 +42,21 @@ public class DecalEffectsAsset : ScriptableObject
         m_effects.Add(Enums.DecalType.BulletSingleOnWood, m_bulletSingleOnWood);
         m_effects.Add(Enums.DecalType.GlassShattered, m_glassShattered);
         m_effects.Add(Enums.DecalType.Cracked, m_cracked);
+    }
+    //---------------------------------------------------------
+    private void OnEnable()
+    {
+        // The lists are deserialized after the constructor, so point the lookup at the loaded lists.
+        m_effects[Enums.DecalType.Blood] = m_blood;
+        m_effects[Enums.DecalType.BodyExplosion] = m_bodyExplosion;
+        m_effects[Enums.DecalType.BulletMultiOnConcrete] = m_bulletMultiOnConcrete;
+        m_effects[Enums.DecalType.BulletMultiOnMetal] = m_bulletMultiOnMetal;
+        m_effects[Enums.DecalType.BulletMultiOnWood] = m_bulletMultiOnWood;
+        m_effects[Enums.DecalType.BulletSingleOnConcrete] = m_bulletSingleOnConcrete;
+        m_effects[Enums.DecalType.BulletSingleOnMetal] = m_bulletSingleOnMetal;
+        m_effects[Enums.DecalType.BulletSingleOnWood] = m_bulletSingleOnWood;
+        m_effects[Enums.DecalType.GlassShattered] = m_glassShattered;
+        m_effects[Enums.DecalType.Cracked] = m_cracked;
     }
     //--------------------------------------------------------
     public GameObject GetRandomEffect(Enums.DecalType category)

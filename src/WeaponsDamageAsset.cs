@@ -32,6 +32,15 @@ public class WeaponsDamageAsset : ScriptableObject
 		this.m_weaponsDamage.Add(Enums.WeaponTypes.None, null);
 		this.m_weaponsDamage.Add(Enums.WeaponTypes.Melee, null);
 	}
+	private void OnEnable()
+	{
+		// The damage settings are deserialized after the constructor, so point the lookup at the loaded ones.
+		this.m_weaponsDamage[Enums.WeaponTypes.Pistol] = this.m_pistolDamage;
+		this.m_weaponsDamage[Enums.WeaponTypes.Shotgun] = this.m_shotgunDamage;
+		this.m_weaponsDamage[Enums.WeaponTypes.Uzi] = this.m_uziDamage;
+		this.m_weaponsDamage[Enums.WeaponTypes.AssaultRifle] = this.m_assaultRifleDamage;
+		this.m_weaponsDamage[Enums.WeaponTypes.GrenadeLauncher] = this.m_grenadeLauncherDamage;
+	}
 	public void Initialise()
 	{
 		Enums.WeaponTypes[] array = new Enums.WeaponTypes[this.m_weaponsDamage.Keys.Count];
