@@ -43,12 +43,11 @@ public class WeaponsDamageAsset : ScriptableObject
 	}
 	public void Initialise()
 	{
-		Enums.WeaponTypes[] array = new Enums.WeaponTypes[this.m_weaponsDamage.Keys.Count];
-		this.m_weaponsDamage.Keys.CopyTo(array, 0);
-		Enums.WeaponTypes[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Enums.WeaponTypes[] weaponTypes = new Enums.WeaponTypes[this.m_weaponsDamage.Keys.Count];
+		this.m_weaponsDamage.Keys.CopyTo(weaponTypes, 0);
+		for (int i = 0; i < weaponTypes.Length; i++)
 		{
-			Enums.WeaponTypes key = array2[i];
+			Enums.WeaponTypes key = weaponTypes[i];
 			if (this.m_weaponsDamage[key] != null)
 			{
 				this.m_weaponsDamage[key].Initialise();
@@ -58,12 +57,11 @@ public class WeaponsDamageAsset : ScriptableObject
 	}
 	public void InitialisePools()
 	{
-		Enums.WeaponTypes[] array = new Enums.WeaponTypes[this.m_weaponsDamage.Keys.Count];
-		this.m_weaponsDamage.Keys.CopyTo(array, 0);
-		Enums.WeaponTypes[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Enums.WeaponTypes[] weaponTypes = new Enums.WeaponTypes[this.m_weaponsDamage.Keys.Count];
+		this.m_weaponsDamage.Keys.CopyTo(weaponTypes, 0);
+		for (int i = 0; i < weaponTypes.Length; i++)
 		{
-			Enums.WeaponTypes key = array2[i];
+			Enums.WeaponTypes key = weaponTypes[i];
 			if (this.m_weaponsDamage[key] != null)
 			{
 				this.m_weaponsDamage[key].InitialisePools();
@@ -78,12 +76,11 @@ public class WeaponsDamageAsset : ScriptableObject
 	}
 	public void ClearPools()
 	{
-		Enums.WeaponTypes[] array = new Enums.WeaponTypes[this.m_weaponsDamage.Keys.Count];
-		this.m_weaponsDamage.Keys.CopyTo(array, 0);
-		Enums.WeaponTypes[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Enums.WeaponTypes[] weaponTypes = new Enums.WeaponTypes[this.m_weaponsDamage.Keys.Count];
+		this.m_weaponsDamage.Keys.CopyTo(weaponTypes, 0);
+		for (int i = 0; i < weaponTypes.Length; i++)
 		{
-			Enums.WeaponTypes key = array2[i];
+			Enums.WeaponTypes key = weaponTypes[i];
 			if (this.m_weaponsDamage[key] != null)
 			{
 				this.m_weaponsDamage[key].ClearPools();
