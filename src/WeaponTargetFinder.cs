@@ -72,16 +72,16 @@ public class WeaponTargetFinder
 		}
 		// The angle widens each attempt and both sides are tried. For example, angle 5 gives ±5,
 		// ±10 and so on up to ±50 degrees.
-		for (uint num = 0u; num < WeaponTargetFinder.m_noofAttempts; num += 1u)
+		for (uint attempt = 0u; attempt < WeaponTargetFinder.m_noofAttempts; attempt += 1u)
 		{
-			float num2 = angle + angle * num;
-			Vector3 conePoint = WeaponTargetFinder.GetConePoint(from, num2);
+			float coneAngle = angle + angle * attempt;
+			Vector3 conePoint = WeaponTargetFinder.GetConePoint(from, coneAngle);
 			Debug.DrawLine(from.m_position, conePoint, Color.magenta);
 			if (this.FindTarget(ref targetInfo, from.m_position, conePoint, collisionType))
 			{
 				return true;
 			}
-			conePoint = WeaponTargetFinder.GetConePoint(from, -num2);
+			conePoint = WeaponTargetFinder.GetConePoint(from, -coneAngle);
 			Debug.DrawLine(from.m_position, conePoint, Color.magenta);
 			if (this.FindTarget(ref targetInfo, from.m_position, conePoint, collisionType))
 			{
@@ -122,34 +122,34 @@ public class WeaponTargetFinder
 	}
 	public static Vector3 GetTunnelPoint(bool negative, int index, float raycastSpacing, WeaponHandler.WeaponPoint fromPoint)
 	{
-		Vector3 vector = negative ? (fromPoint.m_right * -1f) : fromPoint.m_right;
+		Vector3 side = negative ? (fromPoint.m_right * -1f) : fromPoint.m_right;
 		// The offset is spacing * (index + 1). With 0.05 and 25 rays per side, this gives 0.05 to
 		// 1.25 units left and right.
-		float num = raycastSpacing + (float)index * raycastSpacing;
-		Vector3 vector2 = fromPoint.m_position + vector * num;
-		return vector2 + fromPoint.m_forward * WeaponTargetFinder.m_lineLength;
+		float offset = raycastSpacing + index * raycastSpacing;
+		Vector3 sidePoint = fromPoint.m_position + side * offset;
+		return sidePoint + fromPoint.m_forward * WeaponTargetFinder.m_lineLength;
 	}
 	public static Vector3 GetConePoint(WeaponHandler.WeaponPoint fromPoint, float angle)
 	{
 		// Rotates around the Y axis only, and the result is put back at the origin's height, so
 		// the cone is flat.
 		Quaternion rotation = Quaternion.Euler(0f, angle, 0f);
-		Vector3 vector = rotation * fromPoint.m_forward;
-		Vector3 vector2 = fromPoint.m_position + vector * WeaponTargetFinder.m_lineLength;
-		vector2.y = fromPoint.m_position.y;
-		return vector2;
+		Vector3 direction = rotation * fromPoint.m_forward;
+		Vector3 conePoint = fromPoint.m_position + direction * WeaponTargetFinder.m_lineLength;
+		conePoint.y = fromPoint.m_position.y;
+		return conePoint;
 	}
 	private bool PerformRaycast(ref TargetInfo targetInfo, Vector3 origin, Vector3 target, Weapon.CollisionType collisionType)
 	{
 		RaycastHit raycastHit;
-		Vector3 vector = origin;
+		Vector3 rayOrigin = origin;
 		// Both ends are moved to the same height, so the ray is horizontal whatever the heights of
 		// the inputs. The distance is unlimited.
-		vector.y = CharacterVision.m_offsetY;
-		Vector3 vector2 = target;
-		vector2.y = CharacterVision.m_offsetY;
-		Vector3 direction = UtilsMaths.GetDirection(vector, vector2, true);
-		if (!Physics.Raycast(vector, direction, out raycastHit, float.PositiveInfinity, WeaponTargetFinder.m_layersToIgnoreNegative))
+		rayOrigin.y = CharacterVision.m_offsetY;
+		Vector3 rayTarget = target;
+		rayTarget.y = CharacterVision.m_offsetY;
+		Vector3 direction = UtilsMaths.GetDirection(rayOrigin, rayTarget, true);
+		if (!Physics.Raycast(rayOrigin, direction, out raycastHit, float.PositiveInfinity, WeaponTargetFinder.m_layersToIgnoreNegative))
 		{
 			return false;
 		}
@@ -157,7 +157,7 @@ public class WeaponTargetFinder
 		{
 			return false;
 		}
-		if (this.IsFarAway(vector, raycastHit.collider.transform.position))
+		if (this.IsFarAway(rayOrigin, raycastHit.collider.transform.position))
 		{
 			return false;
 		}
@@ -188,7 +188,7 @@ public class WeaponTargetFinder
 			// Recasts the same ray through everything except the listed layers, so a player or
 			// enemy behind the destructible is also recorded. The destructible hit counts as a
 			// target either way.
-			if (Physics.Raycast(vector, direction, out raycastHit, float.PositiveInfinity, WeaponTargetFinder.m_layersToIgnore))
+			if (Physics.Raycast(rayOrigin, direction, out raycastHit, float.PositiveInfinity, WeaponTargetFinder.m_layersToIgnore))
 			{
 				if (this.FindPlayerTarget(ref targetInfo, raycastHit, collisionType))
 				{
