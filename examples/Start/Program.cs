@@ -24,6 +24,7 @@ public static class Program
         saveLoad.AddComponent<SaveLoadManager>().m_SavingUI = new GameObject("SavingUI");
         saveLoad.SetActive(true);
         new GameObject("GameInput").AddComponent<GameInput>();
+        new GameObject("UserService").AddComponent<UserService>();
 
         // Two splashes, their times and the loading screen, as the boot scene sets them.
         GameObject boot = Inactive("ShowAllSplashesThenLoadScene");

@@ -202,7 +202,7 @@ public class MenuTests : TestWorld
     [Fact]
     public void TheMainMenuGoesFromPreLogoToLogoToTheCityMapAndEachMessageMovesToItsStage()
     {
-        SaveLoad.DEBUGONLY_InitialiseWithDefaultData();
+        new GameObject("UserService").AddComponent<UserService>();
         GameObject saveLoad = Inactive("SaveLoadManager");
         SaveLoadManager saving = saveLoad.AddComponent<SaveLoadManager>();
         saving.m_SavingUI = Inactive("SavingUI");
