@@ -306,11 +306,10 @@ public class EnemiesManager
 	/// </summary>
 	private void HandleEnemyArrested(BaseCharacter character)
 	{
-		if(m_arrestedHUD == null)
+		if(m_arrestedHUD != null)
 		{
-			return;
+			m_arrestedHUD.SetActive(true);
 		}
-		m_arrestedHUD.SetActive(true);
 		// A direct cast throws rather than returning null, so this null check only catches a null
 		// character.
 		EnemyAI enemy = (EnemyAI)character;

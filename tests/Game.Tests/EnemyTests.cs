@@ -151,7 +151,7 @@ public class EnemyTests : TestWorld
     [Fact]
     public void KillsAndArrestsCountForScoreAndQuickKillsPlayTheMultiKillLines()
     {
-        EnemySpawnPoint[] points = new EnemySpawnPoint[5];
+        EnemySpawnPoint[] points = new EnemySpawnPoint[6];
         for (int i = 0; i < points.Length; i++)
         {
             points[i] = Point("P" + i, new Vector3(20 * i, 0, 0));
@@ -175,10 +175,16 @@ public class EnemyTests : TestWorld
         Assert.Equal(2, lines.m_played.Count);
         EnemyAI last = points[4].GetEnemyReference();
         Assert.True(last.ApplyMeleeDamage(last.InitialHealth, last.Position, true));
-        Assert.Equal(0, manager.NoofEnemies);
+        Assert.Equal(1, manager.NoofEnemies);
         Assert.True(manager.m_arrestedHUD.activeSelf);
         Assert.Equal(UtilsGame.GetScoring(Enums.ScoreType.Arrests), ScoreManager.GetLevelScore(Enums.ScoreType.Arrests));
         Assert.Equal(4 * kills, ScoreManager.GetLevelScore(Enums.ScoreType.Kills));
+
+        // Without an arrested HUD in the level, an arrest still takes the enemy off the live list.
+        manager.m_arrestedHUD = null;
+        EnemyAI unwatched = points[5].GetEnemyReference();
+        Assert.True(unwatched.ApplyMeleeDamage(unwatched.InitialHealth, unwatched.Position, true));
+        Assert.Equal(0, manager.NoofEnemies);
     }
 
     [Fact]
